@@ -1,0 +1,17 @@
+#!/usr/bin/env bash
+# Installs what is missing (Debian: mono-complete, mono-fastcgi-server4, nginx-light, curl),
+# builds the module, the stand-in host and the tests, and runs the tests.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+missing=""
+command -v mono > /dev/null || missing="$missing mono-complete"
+command -v fastcgi-mono-server4 > /dev/null || missing="$missing mono-fastcgi-server4"
+command -v nginx > /dev/null || missing="$missing nginx-light"
+command -v curl > /dev/null || missing="$missing curl"
+if [ -n "$missing" ]; then
+  sudo=""
+  [ "$(id -u)" = 0 ] || sudo=sudo
+  $sudo apt-get update -q
+  DEBIAN_FRONTEND=noninteractive $sudo apt-get install -y -q $missing
+fi
+dotnet test Welririx.CDR.Use.sln -nologo

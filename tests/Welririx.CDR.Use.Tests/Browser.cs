@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Web;
+
+namespace Welririx.CDR.Use.Tests
+{
+    /// <summary>Opens pages and posts Web Forms back as a browser does: with the form's fields
+    /// (hidden ones too), the values typed, and the name of the button clicked.</summary>
+    public class Browser
+    {
+        private readonly HttpClient m_client;
+        private Uri m_url;
+
+        public Browser(string baseUrl)
+        {
+            m_client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
+            m_url = new Uri(baseUrl);
+        }
+
+        public string Html { get; private set; }
+
+        /// <summary>The page as read: tags dropped, spaces folded.</summary>
+        public string Text
+        {
+            get { return HttpUtility.HtmlDecode(Regex.Replace(Regex.Replace(Html, "<[^>]+>", " "), @"\s+", " ")); }
+        }
+
+        public Browser Open(string path)
+        {
+            return Read(m_client.GetAsync(new Uri(m_url, path)).Result);
+        }
+
+        public Browser Follow(string linkText)
+        {
+            Match link = Regex.Match(Html, "<a href=\"([^\"]*)\">" + Regex.Escape(linkText) + "</a>");
+            return Open(HttpUtility.HtmlDecode(link.Groups[1].Value));
+        }
+
+        /// <summary>The value of the field whose name ends with the id.</summary>
+        public string Field(string id)
+        {
+            return Fields().Single(f => Names(f.Key, id)).Value;
+        }
+
+        /// <summary>Posts the form back with the values (id, value, id, value ...) and the button.</summary>
+        public Browser Click(string button, params string[] values)
+        {
+            Dictionary<string, string> fields = Fields();
+            for (int i = 0; i < values.Length; i += 2)
+                fields[Names().Single(n => Names(n, values[i]))] = values[i + 1];
+            fields[Names().Single(n => Names(n, button))] = "x";
+            string action = HttpUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+            return Read(m_client.PostAsync(new Uri(m_url, action), new FormUrlEncodedContent(fields)).Result);
+        }
+
+        /// <summary>Whether a form field's name is that of the control of the id.</summary>
+        private static bool Names(string name, string id)
+        {
+            return name == id || name.EndsWith("$" + id);
+        }
+
+        private Browser Read(HttpResponseMessage response)
+        {
+            Html = response.Content.ReadAsStringAsync().Result;
+            if (!response.IsSuccessStatusCode)
+                throw new InvalidOperationException(response.StatusCode + ": " + Text);
+            m_url = response.RequestMessage.RequestUri;
+            return this;
+        }
+
+        private IEnumerable<string> Names()
+        {
+            return Regex.Matches(Html, "name=\"([^\"]*)\"").Cast<Match>().Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value));
+        }
+
+        private Dictionary<string, string> Fields()
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (Match input in Regex.Matches(Html, "<input([^>]*)>"))
+            {
+                var attributes = Regex.Matches(input.Groups[1].Value, "(\\w+)=\"([^\"]*)\"").Cast<Match>()
+                    .ToDictionary(a => a.Groups[1].Value, a => HttpUtility.HtmlDecode(a.Groups[2].Value));
+                string type = attributes.ContainsKey("type") ? attributes["type"] : "text";
+                if (attributes.ContainsKey("name") && type != "submit" && ((type != "radio" && type != "checkbox") || attributes.ContainsKey("checked")))
+                    fields[attributes["name"]] = attributes.ContainsKey("value") ? attributes["value"] : "";
+            }
+            foreach (Match area in Regex.Matches(Html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
+                fields[HttpUtility.HtmlDecode(area.Groups[1].Value)] = HttpUtility.HtmlDecode(area.Groups[2].Value).TrimStart('\r', '\n');
+            return fields;
+        }
+    }
+}

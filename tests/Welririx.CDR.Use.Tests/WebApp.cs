@@ -1,0 +1,64 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using Xunit;
+
+namespace Welririx.CDR.Use.Tests
+{
+    /// <summary>The web application, started with the README's command on free ports for the tests.</summary>
+    public sealed class WebApp : IDisposable
+    {
+        private readonly int m_port = FreePort();
+
+        public WebApp()
+        {
+            Script("start.sh");
+            var deadline = DateTime.Now.AddMinutes(3);
+            using (var client = new HttpClient())
+                while (true)
+                {
+                    try
+                    {
+                        if (client.GetAsync(BaseUrl + "Default.aspx").Result.StatusCode == HttpStatusCode.OK)
+                            return;
+                    }
+                    catch (AggregateException) when (DateTime.Now < deadline) { }
+                    Thread.Sleep(1000);
+                }
+        }
+
+        public string BaseUrl { get { return "http://127.0.0.1:" + m_port + "/"; } }
+
+        public Browser Browser() { return new Browser(BaseUrl); }
+
+        public void Dispose() { Script("stop.sh"); }
+
+        private void Script(string name)
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Welririx.CDR.Use.sln")))
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            var start = new ProcessStartInfo("bash", "scripts/" + name) { WorkingDirectory = root, UseShellExecute = false };
+            start.EnvironmentVariables["WX_PORT"] = m_port.ToString();
+            start.EnvironmentVariables["WX_FCGI_PORT"] = FreePort().ToString();
+            start.EnvironmentVariables["WX_NO_BUILD"] = "1";
+            Process.Start(start).WaitForExit();
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+
+    [CollectionDefinition("web")]
+    public class WebCollection : ICollectionFixture<WebApp> { }
+}

@@ -1,0 +1,13 @@
+<%@ Page Language="C#" %>
+<%-- The host's start page (a stand-in): the Use module's top-level jobs, started through Start.axd. --%>
+<!DOCTYPE html>
+<html>
+<head><title>Welririx CDR - Use applications</title></head>
+<body>
+  <h1>Use applications</h1>
+  <h2>Batch task settings</h2>
+  <ul>
+    <li><a href="Start.axd?applet=Welririx.Core.BatchProcessing.TaskDefinitionApplet&amp;arg=Welririx.CDR.Use.ProcessNextStateControlApplet">Process next state</a></li>
+  </ul>
+</body>
+</html>
