@@ -8,6 +8,8 @@
   <h2>Batch task settings</h2>
   <ul>
     <li><a href="Start.axd?applet=Welririx.Core.BatchProcessing.TaskDefinitionApplet&amp;arg=Welririx.CDR.Use.ProcessNextStateControlApplet">Process next state</a></li>
+    <li><a href="Start.axd?applet=Welririx.Core.BatchProcessing.TaskDefinitionApplet&amp;arg=Welririx.CDR.Use.PeriodicInspControlApplet">Periodic inspections</a></li>
+    <li><a href="Start.axd?applet=Welririx.Core.BatchProcessing.TaskDefinitionApplet&amp;arg=Welririx.CDR.Use.UsePreparePeriodicInspControlApplet">Prepare periodic inspections</a></li>
   </ul>
 </body>
 </html>

@@ -36,5 +36,13 @@ namespace Welririx.Core
             m_values = row;
             return Result.Success;
         }
+
+        /// <summary>The components of type T whose row refers to this one through the field.</summary>
+        protected List<T> SelectRelated<T>(string field) where T : Component, new()
+        {
+            object key = GetValue<object>(TableName + "Key");
+            return DataStore.Select(typeof(T).Name, r => DataStore.Same(r, field, key))
+                .Select(r => new T { m_values = r }).ToList();
+        }
     }
 }

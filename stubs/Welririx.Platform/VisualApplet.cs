@@ -10,6 +10,7 @@ using System.Web.UI;
 using Welririx.Core;
 using Welririx.Security;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.UI.Web
 {
@@ -19,6 +20,7 @@ namespace Welririx.UI.Web
         private Control m_view;
         private HttpContext m_viewRequest;
         private string m_prefix = "";
+        private EventDelegate m_callback;
 
         public VisualApplet()
         {
@@ -102,6 +104,33 @@ namespace Welririx.UI.Web
             NeedsInitialLoad = true;
             AppletHost.Show(this);
             return Result.Success;
+        }
+
+        /// <summary>Opens the named applet through its InitView with the arguments; when it closes, the callback gets its values.</summary>
+        protected Result CallChildApplet(string className, EventDelegate callback, params object[] args)
+        {
+            VisualApplet child = AppletHost.Create(className);
+            if (child == null)
+                return new Result(1, ResultSeverity.Error, "No applet " + className + ".");
+            child.Parent = this;
+            Children.Add(child);
+            child.m_callback = callback;
+            Result result = AppletHost.InitView(child, args);
+            if (!result.IsSuccess)
+                child.Remove();
+            return result;
+        }
+
+        /// <summary>Closes this applet: the page of the nearest applet above that owns one is shown again, and the callback gets the values.</summary>
+        protected Result CloseView(params object[] values)
+        {
+            VisualApplet owner = Parent;
+            while (owner != null && owner.ViewPage == null)
+                owner = owner.Parent;
+            Remove();
+            if (owner != null)
+                AppletHost.Show(owner);
+            return m_callback == null ? Result.Success : m_callback(values);
         }
 
         protected Result OpenMessageBox(string text)

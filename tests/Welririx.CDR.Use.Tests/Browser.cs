@@ -74,7 +74,7 @@ namespace Welririx.CDR.Use.Tests
 
         private IEnumerable<string> Names()
         {
-            return Regex.Matches(Html, "name=\"([^\"]*)\"").Cast<Match>().Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value));
+            return Regex.Matches(Html, "name=\"([^\"]*)\"").Cast<Match>().Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value)).Distinct();
         }
 
         private Dictionary<string, string> Fields()

@@ -1,14 +1,17 @@
+using System.Collections.Generic;
 using Welririx.Core;
 
 namespace Welririx.CDR.Use
 {
     /// <summary>
-    /// A type of Use application (e.g. "RES"), identified by its code.
+    /// A type of Use application (e.g. "RES"), identified by its code and holding the
+    /// inspection types that belong to it.
     /// </summary>
     public interface IApplicationType
     {
         string ApplicationType { get; set; }
         int ApplicationTypeKey { get; }
+        IEnumerable<IInspectionType> InspectionTypes { get; }
         Result LoadByID();
     }
 
@@ -23,6 +26,11 @@ namespace Welririx.CDR.Use
         public int ApplicationTypeKey
         {
             get { return GetValue<int>("ApplicationTypeKey"); }
+        }
+
+        public IEnumerable<IInspectionType> InspectionTypes
+        {
+            get { return SelectRelated<InspectionType>("ApplicationType"); }
         }
 
         /// <summary>Loads the type of the code set in ApplicationType.</summary>
