@@ -14,4 +14,5 @@ if [ -n "$missing" ]; then
   $sudo apt-get update -q
   DEBIAN_FRONTEND=noninteractive $sudo apt-get install -y -q $missing
 fi
-dotnet test Welririx.CDR.Use.sln -nologo
+dotnet build Welririx.CDR.Use.sln -nologo
+dotnet test Welririx.CDR.Use.sln -nologo --no-build
