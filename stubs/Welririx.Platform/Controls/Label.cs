@@ -1,12 +1,7 @@
-// Stand-in for the platform's Label: its value is its text.
+// Stand-in for the platform's Label: a System.Web label.
 namespace Welririx.UI.Web.Controls
 {
-    public class Label : System.Web.UI.WebControls.Label, IValueControl
+    public class Label : System.Web.UI.WebControls.Label
     {
-        public object Value
-        {
-            get { return Text; }
-            set { Text = value == null ? "" : value.ToString(); }
-        }
     }
 }
