@@ -1,6 +1,5 @@
 // Stand-in for the platform's ContainedVisualApplet: an applet whose view is shown inside a
 // UserControlContainer of another applet's view.
-using System.Linq;
 using Welririx.Core;
 using Welririx.UI.Web.Controls;
 
@@ -11,8 +10,7 @@ namespace Welririx.UI.Web
         /// <summary>Opens the applet in the container: default values now, InitialLoad when it is first shown.</summary>
         public virtual Result InitViewEx(object key, UserControlContainer ucc)
         {
-            Parent = AppletHost.OwnerOf(ucc);
-            Parent.Children.Add(this);
+            AppletHost.OwnerOf(ucc).AddChild(this);
             ContainerId = ucc.ID;
             Result result = SetDefaultValues();
             NeedsInitialLoad = true;

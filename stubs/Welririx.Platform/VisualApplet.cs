@@ -29,7 +29,7 @@ namespace Welririx.UI.Web
         }
 
         public VisualContext VContext { get; private set; }
-        internal VisualApplet Parent { get; set; }
+        internal VisualApplet Parent { get; private set; }
         internal List<VisualApplet> Children { get; private set; }
         /// <summary>The page this applet shows itself in, when it owns a page.</summary>
         internal string ViewPage { get; private set; }
@@ -112,8 +112,7 @@ namespace Welririx.UI.Web
             VisualApplet child = AppletHost.Create(className);
             if (child == null)
                 return new Result(1, ResultSeverity.Error, "No applet " + className + ".");
-            child.Parent = this;
-            Children.Add(child);
+            AddChild(child);
             child.m_callback = callback;
             Result result = AppletHost.InitView(child, args);
             if (!result.IsSuccess)
@@ -156,12 +155,12 @@ namespace Welririx.UI.Web
             return ViewControls().FirstOrDefault(c => c.ID == PlainId(name));
         }
 
-        /// <summary>The value of a control: the typed value of the control while the view is shown, else the kept value.</summary>
         internal UserControlContainer FindContainer(string id)
         {
             return FindControl(id) as UserControlContainer;
         }
 
+        /// <summary>The value of a control: the typed value of the control while the view is shown, else the kept value.</summary>
         protected object GetControlValue(string name)
         {
             if (name == null)
@@ -249,6 +248,12 @@ namespace Welririx.UI.Web
                 if (control != null)
                     control.Value = value.Value;
             }
+        }
+
+        internal void AddChild(VisualApplet child)
+        {
+            child.Parent = this;
+            Children.Add(child);
         }
 
         /// <summary>Closes this applet and the ones it holds, and forgets their state.</summary>

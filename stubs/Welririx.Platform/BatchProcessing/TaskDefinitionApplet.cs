@@ -1,9 +1,7 @@
 // Stand-in for the platform's batch job-definition screen (web/Platform/TaskDefinition.aspx):
 // shows one batch task's settings applet in its container, has the task check them on Save and
 // then stores and shows the task's settings XML; Reopen opens the task again with that XML.
-using Welririx.Core;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Controls;
 
 namespace Welririx.Core.BatchProcessing
 {
