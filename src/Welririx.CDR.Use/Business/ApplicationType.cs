@@ -30,7 +30,7 @@ namespace Welririx.CDR.Use
 
         public IEnumerable<IInspectionType> InspectionTypes
         {
-            get { return SelectRelated<InspectionType>("ApplicationType"); }
+            get { return Related<ComponentCollection<InspectionType>>("ApplicationType"); }
         }
 
         /// <summary>Loads the type of the code set in ApplicationType.</summary>

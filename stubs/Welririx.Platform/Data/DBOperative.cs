@@ -1,37 +1,157 @@
-// Stand-in for the platform's query conditions: a condition compares the value at a property
-// path ("Table.Field" or "Table.Reference.Field") of a store row with a value.
+// Stand-in for the platform's query conditions: a condition compares the values at a property
+// path ("UseApplication.ApplicationType.ApplicationType") of a component with a value; the first
+// part of the path names the component class. A path through a collection holds when any of its
+// components meet the condition. Conditions are joined by And unless they say Or; a nest joins
+// its own conditions by its inner concatenator.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Welririx.Core.Data
 {
-    public enum ComparisonOperator { EqualTo }
+    public enum ComparisonOperator
+    {
+        EqualTo, Equal = EqualTo, EQ = EqualTo, Equals = EqualTo,
+        Like, StartsWith, Contains,
+        GreaterThan, GreaterThanOrEqualTo, GreaterThanOrEqual = GreaterThanOrEqualTo,
+        LessThanOrEqualTo, LessThanOrEqual = LessThanOrEqualTo, LessThanEqualTo = LessThanOrEqualTo,
+        IsNull, NotNull, NotIn, IsNotIn = NotIn
+    }
 
     public abstract class DBOperative
     {
-        public object Value { get; set; }
+        public Concatinator Concatinator { get; set; }
 
-        internal abstract bool Matches(Dictionary<string, object> row);
+        public abstract bool Matches(object component);
     }
 
     public class IDOperativeByCommonID : DBOperative
     {
         public IDOperativeByCommonID(string product, string qualifiedCommonID, ComparisonOperator comparison, object value)
+            : this(product, qualifiedCommonID, comparison, value, Concatinator.And)
+        {
+        }
+
+        public IDOperativeByCommonID(string product, string qualifiedCommonID, ComparisonOperator comparison, object value, Concatinator concatinator)
         {
             QualifiedCommonID = qualifiedCommonID;
+            Comparison = comparison;
             Value = value;
+            Concatinator = concatinator;
         }
 
         public string QualifiedCommonID { get; set; }
+        public ComparisonOperator Comparison { get; set; }
+        public object Value { get; set; }
 
-        internal override bool Matches(Dictionary<string, object> row)
+        public override bool Matches(object component)
         {
-            object own = DataStore.Eval(row, QualifiedCommonID.Substring(QualifiedCommonID.IndexOf('.') + 1));
-            return string.Equals(DataStore.Text(own), DataStore.Text(Value), StringComparison.OrdinalIgnoreCase);
+            List<object> values = PropertyPath.EvalAll(component, QualifiedCommonID.Substring(QualifiedCommonID.IndexOf('.') + 1)).ToList();
+            if (Comparison == ComparisonOperator.IsNull)
+                return values.All(Component.IsEmptyValue);
+            if (Comparison == ComparisonOperator.NotNull)
+                return values.Any(v => !Component.IsEmptyValue(v));
+            if (Comparison == ComparisonOperator.NotIn)
+                return !values.Any(v => Items(Value).Any(i => Compare(v, i) == 0));
+            return values.Any(Holds);
+        }
+
+        private bool Holds(object own)
+        {
+            string text = DataStore.Text(own), wanted = DataStore.Text(Value);
+            switch (Comparison)
+            {
+                case ComparisonOperator.Like:
+                    if (wanted.IndexOfAny(new[] { '%', '_', '*' }) < 0)
+                        return text.StartsWith(wanted, StringComparison.OrdinalIgnoreCase);
+                    return Regex.IsMatch(text, "^" + Regex.Escape(wanted).Replace("%", ".*").Replace("\\*", ".*").Replace("_", ".") + "$", RegexOptions.IgnoreCase);
+                case ComparisonOperator.StartsWith:
+                    return text.StartsWith(wanted, StringComparison.OrdinalIgnoreCase);
+                case ComparisonOperator.Contains:
+                    return text.IndexOf(wanted, StringComparison.OrdinalIgnoreCase) >= 0;
+                case ComparisonOperator.GreaterThan:
+                    return Compare(own, Value) > 0;
+                case ComparisonOperator.GreaterThanOrEqualTo:
+                    return Compare(own, Value) >= 0;
+                case ComparisonOperator.LessThanOrEqualTo:
+                    return Compare(own, Value) <= 0;
+                default:
+                    return Compare(own, Value) == 0;
+            }
+        }
+
+        private static IEnumerable<object> Items(object value)
+        {
+            IEnumerable items = value as IEnumerable;
+            return items == null || value is string ? new[] { value } : items.Cast<object>();
+        }
+
+        /// <summary>Compares as numbers, as dates or else as text (ignoring case).</summary>
+        internal static int Compare(object a, object b)
+        {
+            decimal x, y;
+            DateTime d, e;
+            string s = DataStore.Text(a), t = DataStore.Text(b);
+            if (decimal.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out x) && decimal.TryParse(t, NumberStyles.Any, CultureInfo.InvariantCulture, out y))
+                return x.CompareTo(y);
+            if ((a is DateTime || b is DateTime) && DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d) && DateTime.TryParse(t, CultureInfo.InvariantCulture, DateTimeStyles.None, out e))
+                return d.CompareTo(e);
+            return string.Compare(s, t, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+
+    /// <summary>A sort column of a query (the store keeps its order).</summary>
+    public class IDOperative : DBOperative
+    {
+        public IDOperative(string product, string column)
+        {
+            Column = column;
+        }
+
+        public string Column { get; private set; }
+
+        public override bool Matches(object component)
+        {
+            return true;
+        }
+    }
+
+    /// <summary>Conditions in brackets: joined among themselves by the inner concatenator.</summary>
+    public class IDOpNestCollection : DBOperative
+    {
+        private readonly DBOperativeCollection m_operatives;
+        private readonly Concatinator m_inner;
+
+        public IDOpNestCollection(DBOperativeCollection operatives, Concatinator inner, Concatinator outer)
+        {
+            m_operatives = operatives;
+            m_inner = inner;
+            Concatinator = outer;
+        }
+
+        public override bool Matches(object component)
+        {
+            if (m_operatives.Count == 0)
+                return true;
+            return m_inner == Concatinator.Or ? m_operatives.Any(o => o.Matches(component)) : m_operatives.All(o => o.Matches(component));
         }
     }
 
     public class DBOperativeCollection : List<DBOperative>
     {
+        /// <summary>Whether the component meets the conditions, joined in order by their concatenators.</summary>
+        public bool Matches(object component)
+        {
+            bool result = true;
+            for (int i = 0; i < Count; i++)
+            {
+                bool holds = this[i].Matches(component);
+                result = i == 0 ? holds : this[i].Concatinator == Concatinator.Or ? result || holds : result && holds;
+            }
+            return result;
+        }
     }
 }

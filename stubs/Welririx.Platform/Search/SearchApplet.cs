@@ -42,7 +42,7 @@ namespace Welririx.Search
             {
                 GridState.GridRow gridRow = new GridState.GridRow();
                 foreach (GridColumn column in grid.Columns)
-                    gridRow.Cells.Add(new GridState.GridCell { Column = column, Value = DataStore.Eval(row, column.Bind.Substring(column.Bind.IndexOf('.') + 1)) });
+                    gridRow.Cells.Add(new GridState.GridCell { Column = column, Value = PropertyPath.Eval(row, column.Bind.Substring(column.Bind.IndexOf('.') + 1)) });
                 state.Rows.Add(gridRow);
             }
             SetControlValue("gdSearch", state);

@@ -198,7 +198,7 @@ namespace Welririx.CDR.Use
 					IUseApplication oUseApplication = (IUseApplication)CompList.GetByID(m_APUSE);
 					if (oUseApplication != null)
 					{
-                        if (oUseApplication.UseApplicationKey > Common.NewKey)
+                        if (oUseApplication.UseApplicationKey > Core.Config.Common.NewKey)
                         {
                             result = oUseApplication.LoadByKey();
                         }
@@ -216,7 +216,7 @@ namespace Welririx.CDR.Use
 							"CDR/Use/Application Types/" + sType + "/Application/View Application/Action Menu/Change Applicants/Update",
 							"CDR/Use/Status Codes/Application/View Application/Action Menu/Change Applicants/Update/Status/" + oUseApplication.UseApplicationStatus.Code);
 
-                        if (oUseApplication.ProcessState.ProcessStateKey > Common.NewKey)
+                        if (oUseApplication.ProcessState.ProcessStateKey > Core.Config.Common.NewKey)
                         {
                             IConstraint oConstraint = (IConstraint)ServerApplication.NewComponent("Welririx.CDR.Use.Constraint", null, CurrentUser);
                             if (oConstraint != null)
@@ -793,7 +793,7 @@ namespace Welririx.CDR.Use
                         oApplicant.UseApplication = oUseApplication;
                         CompList.Add(oApplicant, "Applicant");
                     }
-                    if (oUseApplication.Address.AddressKey > Common.NewKey)
+                    if (oUseApplication.Address.AddressKey > Core.Config.Common.NewKey)
                     {
                         string sDisable = "0";
                         string sOwnerName = "";
@@ -1113,7 +1113,7 @@ namespace Welririx.CDR.Use
 			{
                 IApplicant oOldPrimary;
                 result = oUseApplication.Applicants.GetPrimaryApplicant(out oOldPrimary);
-                if (result.IsSuccess && oOldPrimary.ApplicantKey > Common.NewKey && oOldPrimary.ApplicantKey != oApplicant.ApplicantKey)
+                if (result.IsSuccess && oOldPrimary.ApplicantKey > Core.Config.Common.NewKey && oOldPrimary.ApplicantKey != oApplicant.ApplicantKey)
                 {
 					oOldPrimary.IsPrimaryApplicant = false;
 					result = oOldPrimary.UpdateApplicant();
@@ -1274,7 +1274,7 @@ namespace Welririx.CDR.Use
                                     result = OnFinalBillingAccountChangePrompt("Ok", true);
                                     if (result.IsSuccess)
                                     {
-                                        supervisorCmp.SupervisorApprovalKey = Common.NewKey;
+                                        supervisorCmp.SupervisorApprovalKey = Core.Config.Common.NewKey;
                                     }
                                 }
                             }
@@ -1326,7 +1326,7 @@ namespace Welririx.CDR.Use
 				{
 					oUseApplication.UseApplicationKey = Converter.CastToInt(oApplications[i]);
 					result = oUseApplication.LoadByKey();
-					if (result.IsSuccess && !result.IsNoDataFound && oUseApplication.ProcessState.ProcessStateKey > Common.NewKey)
+					if (result.IsSuccess && !result.IsNoDataFound && oUseApplication.ProcessState.ProcessStateKey > Core.Config.Common.NewKey)
 					{
 						IConstraint oConstraint = (IConstraint)ServerApplication.NewComponent("Welririx.CDR.Use.Constraint", null, CurrentUser);
 						if (oConstraint != null)

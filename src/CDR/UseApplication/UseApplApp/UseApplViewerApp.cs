@@ -1,3 +1,5 @@
+using Welririx.Core;
+using Welririx.UI.Web.Events;
 using Welririx.Core.Business;
 using Welririx.Core.DataAccess;
 using Welririx.Core.DataAccess.Navigation;

@@ -16,11 +16,9 @@ namespace Welririx.CDR.Use
   using Welririx.CDR.SDM;
   using System.Linq;
 
-  public class UseApplicationViewerApplet : ApplicationViewerBaseApplet
+  public partial class UseApplicationViewerApplet : ApplicationViewerBaseApplet
   {
-    private const string m_APPL = "UseApplication";   //constant component id for a Use Application
 
-    public const string m_COMPID_Application = "Application";
 
     #region Local Methods
     //////////////////////////////////////////////////////////////////////////////////////

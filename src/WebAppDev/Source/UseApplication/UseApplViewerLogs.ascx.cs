@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
-using System.Web.UI.Util;
+//using System.Web.UI.Util;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;

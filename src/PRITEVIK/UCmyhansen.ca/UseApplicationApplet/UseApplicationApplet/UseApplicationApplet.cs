@@ -237,13 +237,6 @@ namespace Welririx.CDR.Use
 		}
 		#endregion
 
-		//Possible validation erros that can occur based on CDR Constraints
-		private enum eValidationErrors
-		{
-			PrimarySiteError,
-			AssociatedSiteError,
-			ConstraintError,
-		}
 
 		private void AddToValidationList(Hashtable[] ValidationErrorList, int ndx, eValidationErrors error, string msg, string desc)
 		{

@@ -1,0 +1,7 @@
+// Stand-in for the platform's command that shows an agency's page extensions (none in the stand-in).
+namespace Welririx.Core
+{
+    public class CmdSwapAgencyView
+    {
+    }
+}
