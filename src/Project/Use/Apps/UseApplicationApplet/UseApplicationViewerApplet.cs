@@ -10,6 +10,7 @@ using Welririx.Core.Business;
 using Welririx.Core.Search;
 using Welririx.Core.Security;
 using Welririx.Core.Data;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Messages;
