@@ -1,6 +1,7 @@
 // Stand-in for the platform's applet host: keeps the applets of a browser session in the ASP.NET
-// session, knows which one owns the page shown now, starts applets by class name, and hands the
-// events of controls to the method of the applet that the markup names.
+// session, knows which one owns the page shown now, starts applets by class name, hands the
+// events of controls to the method of the applet that the markup names, and keeps the messages
+// and the open question (a message box with buttons) that the next page shows.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +10,7 @@ using System.Web;
 using System.Web.UI;
 using Welririx.Core;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.UI.Web
 {
@@ -28,18 +30,21 @@ namespace Welririx.UI.Web
         /// <summary>The applet that owns the page shown now.</summary>
         public static VisualApplet Current
         {
-            get
-            {
-                VisualApplet applet;
-                string id = HttpContext.Current.Session["wx.view"] as string;
-                return id != null && Applets.TryGetValue(id, out applet) ? applet : null;
-            }
+            get { return Find(HttpContext.Current.Session["wx.view"] as string); }
+        }
+
+        internal static VisualApplet Find(string instanceId)
+        {
+            VisualApplet applet;
+            return instanceId != null && Applets.TryGetValue(instanceId, out applet) ? applet : null;
         }
 
         /// <summary>A new applet of the named class, kept in the session.</summary>
         public static VisualApplet Create(string className)
         {
             Type type = ServerApplication.FindType(className);
+            if ((type == null || !typeof(VisualApplet).IsAssignableFrom(type)) && OtherProductApplet.Names.Contains(className))
+                type = typeof(OtherProductApplet);
             if (type == null || !typeof(VisualApplet).IsAssignableFrom(type))
                 return null;
             VisualApplet applet = (VisualApplet)Activator.CreateInstance(type);
@@ -47,6 +52,11 @@ namespace Welririx.UI.Web
             HttpContext.Current.Session["wx.count"] = count;
             applet.VContext.InstanceId = "A" + count;
             Applets[applet.VContext.InstanceId] = applet;
+            if (applet is OtherProductApplet)
+                ((OtherProductApplet)applet).Name = className;
+            Result defaults = applet.Defaults();
+            if (!defaults.IsSuccess)
+                AddMessage(defaults.Description);
             return applet;
         }
 
@@ -64,7 +74,9 @@ namespace Welririx.UI.Web
         /// <summary>Calls the applet's InitView whose parameters take the arguments.</summary>
         public static Result InitView(VisualApplet applet, object[] args)
         {
-            foreach (MethodInfo method in applet.GetType().GetMethods().Where(m => m.Name == "InitView"))
+            if (applet is OtherProductApplet)
+                return ((OtherProductApplet)applet).Open(args);
+            foreach (MethodInfo method in applet.GetType().GetMethods().Where(m => m.Name == "InitView").OrderBy(m => m.GetParameters().Length))
             {
                 ParameterInfo[] parameters = method.GetParameters();
                 object[] values = new object[parameters.Length];
@@ -82,7 +94,7 @@ namespace Welririx.UI.Web
             try
             {
                 value = Convert.ChangeType(arg, type);
-                return arg is string;
+                return arg is string || (arg is IConvertible && type.IsPrimitive && arg.GetType().IsPrimitive && type != typeof(bool) && arg.GetType() != typeof(bool));
             }
             catch (Exception)
             {
@@ -90,11 +102,44 @@ namespace Welririx.UI.Web
             }
         }
 
+        /// <summary>Opens an applet in the container of the owner's view, bound to the component path.</summary>
+        internal static VisualApplet OpenIn(VisualApplet owner, string className, string containerId, string bind)
+        {
+            return owner.OpenChild(className, containerId, bind);
+        }
+
+        /// <summary>Calls an applet's method with the values, fitted to its parameters.</summary>
+        internal static Result Invoke(VisualApplet applet, MethodInfo method, object[] values)
+        {
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] args;
+            if (parameters.Length == 1 && parameters[0].ParameterType == typeof(object[]))
+                args = new object[] { values };
+            else
+                args = parameters.Select((p, i) => i < values.Length ? PropertyPath.ConvertTo(values[i], p.ParameterType)
+                    : (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray();
+            try
+            {
+                return method.Invoke(applet, args) as Result;
+            }
+            catch (TargetInvocationException e)
+            {
+                throw new InvalidOperationException(applet.GetType().Name + "." + method.Name + ": " + e.InnerException.Message, e.InnerException);
+            }
+        }
+
         /// <summary>Makes the applet's page the one shown next.</summary>
         internal static void Show(VisualApplet applet)
         {
             HttpContext.Current.Session["wx.view"] = applet.VContext.InstanceId;
-            HttpContext.Current.Items["wx.next"] = applet.ViewPage;
+            HttpContext.Current.Items["wx.next"] = applet.CurrentPage;
+        }
+
+        /// <summary>After the last applet closed: the start page.</summary>
+        internal static void GoHome()
+        {
+            HttpContext.Current.Session.Remove("wx.view");
+            HttpContext.Current.Items["wx.next"] = "~/Default.aspx";
         }
 
         /// <summary>Sends the browser to the page chosen in this request, if any.</summary>
@@ -102,7 +147,7 @@ namespace Welririx.UI.Web
         {
             string url = HttpContext.Current.Items["wx.next"] as string;
             if (url != null)
-                HttpContext.Current.Response.Redirect(VirtualPathUtility.ToAbsolute(url));
+                HttpContext.Current.Response.Redirect(VirtualPathUtility.ToAbsolute(url.Split('?')[0]) + (url.Contains("?") ? url.Substring(url.IndexOf('?')) : ""));
         }
 
         /// <summary>The applet whose view holds the control.</summary>
@@ -115,32 +160,35 @@ namespace Welririx.UI.Web
                     return container.Applet;
                 Controls.Page page = parent as Controls.Page;
                 if (page != null)
-                    return page.Applet;
+                    return page.OwnerApplet;
             }
             return null;
         }
 
-        /// <summary>Calls the applet method the markup names for a control's event.</summary>
-        internal static void Raise(Control source, string methodName, string sourceId)
+        /// <summary>Calls the applet method the markup names for a control's event; a method with one
+        /// parameter gets the value given (e.g. the key of the grid row chosen).</summary>
+        internal static void Raise(Control source, string methodName, object value)
         {
             VisualApplet applet = OwnerOf(source);
-            MethodInfo method = applet == null ? null : applet.GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.Instance);
+            MethodInfo method = applet == null || methodName == null ? null : applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .Where(m => m.Name == methodName).OrderBy(m => m.GetParameters().Length).FirstOrDefault();
             if (method == null)
             {
                 AddMessage("No method " + methodName + " for " + source.ID + ".");
                 return;
             }
-            applet.VContext.SourceID = sourceId;
-            object[] args = method.GetParameters().Select(p => p.ParameterType == typeof(object[]) ? (object)new object[0] : null).ToArray();
-            Result result = method.Invoke(applet, args) as Result;
-            if (result != null && !result.IsSuccess)
+            applet.VContext.SourceID = source.ID;
+            object[] values = method.GetParameters().Length == 1 && method.GetParameters()[0].ParameterType != typeof(object[]) ? new[] { value } : new object[0];
+            Result result = Invoke(applet, method, values);
+            if (result != null && !result.IsSuccess && result.Description.Trim().Length > 0)
                 AddMessage(result.Description);
             GoNext();
         }
 
         public static void AddMessage(string text)
         {
-            Messages.Add(text);
+            if (!string.IsNullOrEmpty(text))
+                Messages.Add(text);
         }
 
         internal static List<string> Messages
@@ -152,6 +200,36 @@ namespace Welririx.UI.Web
                     HttpContext.Current.Session["wx.messages"] = messages = new List<string>();
                 return messages;
             }
+        }
+
+        /// <summary>A message with buttons; the next page shows it, and a click calls the callback with the button's name.</summary>
+        internal static void AskQuestion(VisualApplet applet, string text, EventDelegate callback, string[] buttons)
+        {
+            HttpContext.Current.Session["wx.question"] = new Question { Text = text, Callback = callback, Buttons = buttons };
+        }
+
+        internal static Question OpenQuestion
+        {
+            get { return HttpContext.Current.Session["wx.question"] as Question; }
+        }
+
+        internal static void Answer(string button)
+        {
+            Question question = OpenQuestion;
+            HttpContext.Current.Session.Remove("wx.question");
+            if (question == null || question.Callback == null)
+                return;
+            Result result = question.Callback(button);
+            if (result != null && !result.IsSuccess)
+                AddMessage(result.Description);
+            GoNext();
+        }
+
+        internal class Question
+        {
+            public string Text;
+            public EventDelegate Callback;
+            public string[] Buttons;
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the platform's ContainedVisualApplet: an applet whose view is shown inside a
-// UserControlContainer of another applet's view.
+// UserControlContainer of another applet's view (its default values are set when it is created).
+using System.Linq;
 using Welririx.Core;
 using Welririx.UI.Web.Controls;
 
@@ -10,19 +11,41 @@ namespace Welririx.UI.Web
         /// <summary>Opens the applet in the container: default values now, InitialLoad when it is first shown.</summary>
         public virtual Result InitViewEx(object key, UserControlContainer ucc)
         {
-            AppletHost.OwnerOf(ucc).AddChild(this);
-            ContainerId = ucc.ID;
-            Result result = SetDefaultValues();
+            VisualApplet owner = ucc == null ? null : ucc.Owner;
+            if (owner != null && !owner.Children.Contains(this))
+                owner.AddChild(this);
+            if (ucc != null)
+                ContainerId = ucc.ID;
             NeedsInitialLoad = true;
-            ucc.Show(this);
-            return result;
+            return LoadPrimaryComponent();
         }
 
         /// <summary>Opens the applet in the container of that id in the view of the applet that shows the page.</summary>
         public virtual Result InitViewEx(object key, string id)
         {
-            UserControlContainer ucc = AppletHost.Current.FindContainer(id);
-            return ucc == null ? new Result(1, ResultSeverity.Error, "No container " + id + ".") : InitViewEx(key, ucc);
+            UserControlContainer ucc = AppletHost.Current == null ? null : AppletHost.Current.FindContainer(id);
+            if (ucc != null)
+                return InitViewEx(key, ucc);
+            ContainerId = VisualApplet.PlainId(id);
+            NeedsInitialLoad = true;
+            return LoadPrimaryComponent();
+        }
+
+        public virtual Result InitView(object key)
+        {
+            return InitViewEx(key, (UserControlContainer)null);
+        }
+
+        /// <summary>Opened by a container (AddChildAppletEx, or its AppletMoniker): the bound component is its key.</summary>
+        internal override Result OpenInContainer(object component, object[] args)
+        {
+            NeedsInitialLoad = true;
+            return LoadPrimaryComponent();
+        }
+
+        protected virtual Result LoadPrimaryComponent()
+        {
+            return Result.Success;
         }
 
         /// <summary>Checks the values of the view before its owner saves them.</summary>

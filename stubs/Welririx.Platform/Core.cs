@@ -14,6 +14,9 @@ namespace Welririx.Core
 
     public enum UnionType { Union, Intersect }
 
+    /// <summary>How the balance of a billing account moves when the account changes hands.</summary>
+    public enum BillingAccountChangeTransferType { undefined, None, noTransfer = None, transfer, MoveBills = transfer, partialPaidTransfer, MoveUnpaidBalances = partialPaidTransfer }
+
     public enum FormAction { Add, Update }
 
     public enum DataType { String, Integer, Decimal, DateTime, Boolean }
@@ -81,6 +84,14 @@ namespace Welririx.Core
         }
     }
 
+    /// <summary>A tab page an information viewer filled: the page's id and the applet method that fills it.</summary>
+    [Serializable]
+    public class TabStruct
+    {
+        public string ClientId { get; set; }
+        public string Rule { get; set; }
+    }
+
     /// <summary>An agency's extension of a page (the stand-in has none).</summary>
     public class AgencyPageExtension
     {
@@ -104,5 +115,20 @@ namespace Welririx.Core
             command = new CmdSwapAgencyView();
             return Result.Success;
         }
+    }
+}
+
+namespace Welririx.Core
+{
+    /// <summary>Marks an applet method that the platform's client (the map drawer) may call.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Method)]
+    public class ServerMethodAttribute : System.Attribute
+    {
+    }
+
+    /// <summary>The kinds of the platform's address control.</summary>
+    public static class AddressControlBase
+    {
+        public enum ControlType { edit, view }
     }
 }

@@ -29,6 +29,12 @@ namespace Welririx.Core
             Exception = exception;
         }
 
+        /// <summary>An outcome reported by a source (the applet or component that reports it).</summary>
+        public Result(object source, int code, ResultSeverity severity, string description)
+            : this(code, severity, description)
+        {
+        }
+
         public Result(ResultCode code, ResultSeverity severity, string description)
             : this((int)code, severity, description)
         {

@@ -1,13 +1,19 @@
 // Stand-in for the platform's VisualApplet: the server-side part of a view. Applets live in the
 // ASP.NET session (see AppletHost); the life cycle the module overrides is SetDefaultValues when
-// a view is opened, InitialLoad when it is first shown and CleanUpStateSettings when it closes.
-// Control values are kept by control id so that a view keeps them while another view is shown.
+// a view is opened, InitialLoad when it is first shown (InitialLoad(id) when a view swapped into
+// its container id is first shown) and CleanUpStateSettings when it closes. Control values are
+// kept by control id so that a view keeps them while another view is shown; controls bound to a
+// component path show and take the component's values.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Web;
 using System.Web.UI;
 using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
 using Welririx.Security;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
@@ -16,28 +22,44 @@ namespace Welririx.UI.Web
 {
     public class VisualApplet
     {
-        private readonly Dictionary<string, object> m_controlValues = new Dictionary<string, object>();
-        private Control m_view;
+        private readonly Hashtable m_controlValues = new Hashtable(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, string> m_messages = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, Dictionary<string, object>> m_attributes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, string> m_swaps = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly HashSet<string> m_loadedSwaps = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, Dictionary<string, object>> m_delegateProperties = new Dictionary<string, Dictionary<string, object>>();
+        private readonly List<Control> m_views = new List<Control>();
         private HttpContext m_viewRequest;
-        private string m_prefix = "";
         private EventDelegate m_callback;
+        private Controls.Page m_detachedPage;
 
         public VisualApplet()
         {
-            VContext = new VisualContext();
+            VContext = new VisualContext { ControlValues = m_controlValues };
             Children = new List<VisualApplet>();
+            CompList = new ComponentList();
+            Commands = new List<Command>();
         }
 
         public VisualContext VContext { get; private set; }
+        public Context Context { get { return VContext; } }
+        public ComponentList CompList { get; private set; }
         internal VisualApplet Parent { get; private set; }
         internal List<VisualApplet> Children { get; private set; }
         /// <summary>The page this applet shows itself in, when it owns a page.</summary>
         internal string ViewPage { get; private set; }
+        /// <summary>A page this applet opened over its own (a modal window).</summary>
+        internal string ModalPage { get; private set; }
         /// <summary>The id of the container that shows this applet, when another applet's view holds it.</summary>
         internal string ContainerId { get; set; }
+        /// <summary>The component path the container binds this applet to.</summary>
+        internal string Bind { get; set; }
         internal bool NeedsInitialLoad { get; set; }
         /// <summary>Whether the last ValidatePageControls found every control valid.</summary>
         internal bool ControlsValid { get; private set; }
+        /// <summary>The commands added to the page since the view was last shown.</summary>
+        internal List<Command> Commands { get; private set; }
+        internal string Title { get; set; }
 
         internal string ViewUrl { get { return PageUrl; } }
 
@@ -51,6 +73,33 @@ namespace Welririx.UI.Web
 
         protected User CurrentUser { get { return User.Current; } }
 
+        /// <summary>Whether the view's values are stored (nothing to lose when it closes).</summary>
+        protected bool IsClean { get; set; }
+
+        /// <summary>The page that shows the view now; its AddCommand applies to this applet's view.</summary>
+        protected Controls.Page Page
+        {
+            get
+            {
+                Controls.Page page = (HttpContext.Current == null ? null : HttpContext.Current.Handler as Controls.Page)
+                    ?? (m_detachedPage ?? (m_detachedPage = new Controls.Page()));
+                page.CommandOwner = this;
+                return page;
+            }
+        }
+
+        #region Life cycle
+        public virtual Result InitView()
+        {
+            return PageUrl == null ? Result.Success : SetViewPage(PageUrl);
+        }
+
+        /// <summary>The platform sets an applet's default values when it creates it, before its InitView.</summary>
+        internal Result Defaults()
+        {
+            return SetDefaultValues();
+        }
+
         protected virtual Result SetDefaultValues()
         {
             return Result.Success;
@@ -61,9 +110,25 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
+        /// <summary>Called when the view swapped into the container of that id is first shown.</summary>
+        protected virtual Result InitialLoad(string id)
+        {
+            return Result.Success;
+        }
+
+        protected virtual Result RetrieveStateSettings()
+        {
+            return Result.Success;
+        }
+
+        protected virtual void SaveStateSettings(bool final)
+        {
+        }
+
         protected virtual void CleanUpStateSettings()
         {
         }
+        #endregion
 
         #region State values (in the session)
         protected object GetStateValue(string name)
@@ -71,9 +136,16 @@ namespace Welririx.UI.Web
             return VContext.Session[VContext.InstanceId + "." + name];
         }
 
-        protected void SaveStateValue(string name, object value)
+        protected T GetStateValue<T>(string name)
+        {
+            object value = GetStateValue(name);
+            return value == null ? default(T) : (T)PropertyPath.ConvertTo(value, typeof(T));
+        }
+
+        protected Result SaveStateValue(string name, object value)
         {
             VContext.Session[VContext.InstanceId + "." + name] = value;
+            return Result.Success;
         }
 
         protected void ClearStateValue(string name)
@@ -82,9 +154,20 @@ namespace Welririx.UI.Web
         }
         #endregion
 
+        #region Components and strings
         protected object NewComponent(string className)
         {
             return ServerApplication.NewComponent(className, null, CurrentUser);
+        }
+
+        protected object NewComponent(string className, object user)
+        {
+            return ServerApplication.NewComponent(className, null, user);
+        }
+
+        protected T NewComponent<T>()
+        {
+            return ServerApplication.NewComponent<T>();
         }
 
         /// <summary>Reads a string of the module from the LocalString rows of App_Data.</summary>
@@ -97,39 +180,230 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
+        /// <summary>The module's string of that id, or the id itself when there is none.</summary>
+        protected string LoadLocalString(string id)
+        {
+            string text = id;
+            LoadLocalString(ref text, id);
+            return text;
+        }
+
+        protected string LoadLocalString(string id, object source)
+        {
+            return LoadLocalString(id);
+        }
+
+        /// <summary>Sets a property (path "CompId.Property...") of a component of CompList.</summary>
+        protected Result SetComponentProperty(string bind, object value)
+        {
+            object component = BoundComponent(bind);
+            if (component == null)
+                return new Result(1, ResultSeverity.Error, "No component " + bind + ".");
+            PropertyPath.Set(component, bind.Substring(bind.IndexOf('.') + 1), value);
+            return Result.Success;
+        }
+
+        internal object BoundComponent(string bind)
+        {
+            return bind == null ? null : CompList.GetByID(bind.Split('.')[0]);
+        }
+        #endregion
+
+        #region Views
         /// <summary>Shows this applet's page next; the browser is sent there when the request ends.</summary>
         protected Result SetViewPage(string url)
         {
             ViewPage = url;
+            ModalPage = null;
             NeedsInitialLoad = true;
             AppletHost.Show(this);
             return Result.Success;
         }
 
-        /// <summary>Opens the named applet through its InitView with the arguments; when it closes, the callback gets its values.</summary>
-        protected Result CallChildApplet(string className, EventDelegate callback, params object[] args)
+        protected Result SetViewPage(string url, bool initialLoad)
         {
-            VisualApplet child = AppletHost.Create(className);
-            if (child == null)
-                return new Result(1, ResultSeverity.Error, "No applet " + className + ".");
-            AddChild(child);
-            child.m_callback = callback;
-            Result result = AppletHost.InitView(child, args);
-            if (!result.IsSuccess)
+            ViewPage = url;
+            ModalPage = null;
+            NeedsInitialLoad |= initialLoad;
+            AppletHost.Show(this);
+            return Result.Success;
+        }
+
+        /// <summary>A window: the stand-in shows it in the same browser window, as this applet's page.</summary>
+        protected Result OpenWindow(string url, int width, int height)
+        {
+            return SetViewPage(url);
+        }
+
+        protected Result OpenWindow(string url, int width, int height, string title)
+        {
+            Title = title;
+            return SetViewPage(url);
+        }
+
+        /// <summary>A modal window: over this applet's own page when it has one, else as its page.</summary>
+        protected Result OpenModalWindow(string url, int width, int height, string title)
+        {
+            Title = title;
+            if (ViewPage == null)
+                return SetViewPage(url);
+            ModalPage = url;
+            NeedsInitialLoad = true;
+            AppletHost.Show(this);
+            return Result.Success;
+        }
+
+        internal string CurrentPage { get { return ModalPage ?? ViewPage; } }
+
+        /// <summary>Loads the view (user control) into the container of this applet's view.</summary>
+        protected Result SwapView(string containerId, string url)
+        {
+            string id = PlainId(containerId);
+            m_swaps[id] = url;
+            m_loadedSwaps.Remove(id);
+            foreach (VisualApplet child in Children.Where(c => c.ContainerId == id).ToList())
                 child.Remove();
+            return Result.Success;
+        }
+
+        protected Result SwapView(string containerId, string url, out CmdSwapView view)
+        {
+            Result result = SwapView(containerId, url);
+            view = new CmdSwapView { Content = Preload(containerId).IsSuccess ? FindControl(containerId) : null };
             return result;
+        }
+
+        /// <summary>Loads what the container of the view is to show now, so that its controls can be found in this request.</summary>
+        internal Result Preload(string containerId)
+        {
+            UserControlContainer container = FindContainer(containerId);
+            if (container != null)
+                container.Fill();
+            return Result.Success;
+        }
+
+        /// <summary>Fills a tab page of a tab pane with a view, and makes it the current tab.</summary>
+        protected Result FillTab(string tabPaneId, string tabPageId, string url)
+        {
+            Result result = SwapView(tabPageId, url);
+            SetCurrentTab(tabPaneId, tabPageId);
+            return result;
+        }
+
+        protected Result FillTab(string tabPaneId, string tabPageId, string url, bool preload)
+        {
+            return FillTab(tabPaneId, tabPageId, url);
+        }
+
+        protected Result SetCurrentTab(string tabPaneId, string tabPageId)
+        {
+            return SetControlAttribute(tabPaneId, "CurrentTab", PlainId(tabPageId));
+        }
+
+        internal void SetTab(string tabPaneId, string tabPageId)
+        {
+            SetControlAttribute(tabPaneId, "CurrentTab", PlainId(tabPageId));
+        }
+
+        internal Result FillTabOf(string tabPaneId, string tabPageId, string url)
+        {
+            return FillTab(tabPaneId, tabPageId, url);
+        }
+
+        internal Result SetAttributeOf(string id, string attribute, object value)
+        {
+            return SetControlAttribute(id, attribute, value);
+        }
+
+        internal Result SetValueOf(string id, object value)
+        {
+            return SetControlValue(id, value);
+        }
+
+        internal Result SetMessageOf(string id, string message)
+        {
+            return SetValidationMessage(id, message);
+        }
+
+        internal Result AddScript(string script)
+        {
+            Scripts.Add(script);
+            return Result.Success;
+        }
+
+        /// <summary>Scripts the page runs when it is next shown.</summary>
+        internal List<string> Scripts { get { return m_scripts; } }
+
+        private readonly List<string> m_scripts = new List<string>();
+
+        internal string SwappedView(string containerId)
+        {
+            string url;
+            return m_swaps.TryGetValue(PlainId(containerId), out url) ? url : null;
         }
 
         /// <summary>Closes this applet: the page of the nearest applet above that owns one is shown again, and the callback gets the values.</summary>
         protected Result CloseView(params object[] values)
         {
             VisualApplet owner = Parent;
-            while (owner != null && owner.ViewPage == null)
+            while (owner != null && owner.CurrentPage == null)
                 owner = owner.Parent;
             Remove();
             if (owner != null)
                 AppletHost.Show(owner);
-            return m_callback == null ? Result.Success : m_callback(values);
+            else
+                AppletHost.GoHome();
+            return m_callback == null ? Result.Success : m_callback(values ?? new object[0]);
+        }
+
+        /// <summary>Closes the modal window: this applet's own one (back to its page), or this applet
+        /// when it was opened as a modal window. When the first value names a method of the applet below,
+        /// that method gets the other values; else the callback gets them all.</summary>
+        protected Result CloseModalView(params object[] values)
+        {
+            values = values ?? new object[0];
+            if (ModalPage != null && ViewPage != null)
+            {
+                ModalPage = null;
+                AppletHost.Show(this);
+                return CallNamed(this, values) ?? Result.Success;
+            }
+            VisualApplet parent = Parent;
+            EventDelegate callback = m_callback;
+            m_callback = null;
+            Result result = CloseView();
+            return (parent == null ? null : CallNamed(parent, values)) ?? (callback == null ? Result.Success : callback(values));
+        }
+
+        private static Result CallNamed(VisualApplet target, object[] values)
+        {
+            string name = values.Length > 0 ? values[0] as string : null;
+            MethodInfo method = name == null ? null : target.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object[]) }, null)
+                ?? target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault(m => m.Name == name);
+            if (method == null)
+                return null;
+            return AppletHost.Invoke(target, method, values.Skip(1).ToArray()) ?? Result.Success;
+        }
+
+        /// <summary>Closes the window this applet's page is in (the stand-in: back to the applet below).</summary>
+        protected Result CloseWindow()
+        {
+            return CloseView();
+        }
+
+        protected Result ReturnToHomePage()
+        {
+            foreach (VisualApplet applet in new[] { this }.Concat(Ancestors()).ToList())
+                if (applet.Parent == null)
+                    applet.Remove();
+            AppletHost.GoHome();
+            return Result.Success;
+        }
+
+        private IEnumerable<VisualApplet> Ancestors()
+        {
+            for (VisualApplet parent = Parent; parent != null; parent = parent.Parent)
+                yield return parent;
         }
 
         protected Result OpenMessageBox(string text)
@@ -138,21 +412,261 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
-        #region Controls of the view
-        /// <summary>The control's id as this applet's view names it, or null when the view has no such control.</summary>
-        protected string GetDecoratedName(string id)
+        protected Result OpenMessageBox(string text, CmdShowMessageBox.MessageBoxType type)
         {
-            return FindControl(id) == null ? null : DecoratedName(id);
+            AppletHost.AddMessage(text);
+            return Result.Success;
         }
 
-        internal string DecoratedName(string id)
+        /// <summary>A message with buttons: the callback gets the name of the button clicked.</summary>
+        protected Result OpenMessageBox(string text, CmdShowMessageBox.MessageBoxType type, EventDelegate callback, params CmdShowMessageBox.MessageBoxButton[] buttons)
         {
-            return m_prefix + id;
+            if (buttons == null || buttons.Length == 0)
+                buttons = CmdShowMessageBox.ButtonsOf(type);
+            AppletHost.AskQuestion(this, text, callback, buttons.SelectMany(CmdShowMessageBox.Split).Distinct().ToArray());
+            return Result.Success;
+        }
+
+        protected Result OpenMessageBox(string text, CmdShowMessageBox.MessageBoxType type, EventDelegate callback, CmdShowMessageBox.MessageBoxButton buttons)
+        {
+            return OpenMessageBox(text, type, callback, new[] { buttons });
+        }
+
+        protected Result OpenErrorBox(Exception exception)
+        {
+            AppletHost.AddMessage("Error: " + exception.Message);
+            return new Result(1, ResultSeverity.Error, exception.Message);
+        }
+
+        protected Result OpenErrorBox(Result result)
+        {
+            AppletHost.AddMessage("Error: " + result.Description);
+            return Result.Success;
+        }
+
+        protected Result OpenErrorBox(string text)
+        {
+            AppletHost.AddMessage("Error: " + text);
+            return Result.Success;
+        }
+        #endregion
+
+        #region Child applets
+        /// <summary>Opens the named applet through its InitView with the arguments; when it closes, the callback gets its values.</summary>
+        protected Result CallChildApplet(string className, EventDelegate callback, params object[] args)
+        {
+            VisualApplet child = AppletHost.Create(className);
+            if (child == null)
+                return new Result(1, ResultSeverity.Error, "No applet " + className + ".");
+            AddChild(child);
+            child.m_callback = callback;
+            Result result = AppletHost.InitView(child, args ?? new object[] { null });
+            if (!result.IsSuccess)
+                child.Remove();
+            return result;
+        }
+
+        /// <summary>A lookup of the stored components of a class, listing the values at the path; the callback gets the lookup's grid state.</summary>
+        protected Result SystemPopupSearch(string className, string bind, EventDelegate callback)
+        {
+            return CallChildApplet(typeof(Welririx.Search.SystemSearchApplet).FullName, callback, className, bind);
+        }
+
+        /// <summary>After a lookup closed: the value chosen is in the grid state the callback got.</summary>
+        protected Result SystemPopupClosed(params object[] values)
+        {
+            return Result.Success;
+        }
+
+        /// <summary>Calls a public method of an applet this one holds.</summary>
+        protected Result CallChildApplet(VisualDelegate child, string method, params object[] args)
+        {
+            return child == null ? new Result(1, ResultSeverity.Error, "No applet.") : CallEventProc(child.Applet.VContext, method, null, args ?? new object[0]);
+        }
+
+        /// <summary>Opens the named applet in the container of this applet's view, bound to a component of CompList.</summary>
+        protected Result AddChildAppletEx(object parent, string className, string containerId, string bind, params object[] args)
+        {
+            string id = PlainId(containerId);
+            foreach (VisualApplet old in Children.Where(c => c.ContainerId == id).ToList())
+                old.Remove();
+            m_swaps.Remove(id);
+            VisualApplet child = AppletHost.Create(className);
+            if (child == null)
+                return new Result(1, ResultSeverity.Error, "No applet " + className + ".");
+            AddChild(child);
+            child.ContainerId = id;
+            child.Bind = bind;
+            return child.OpenInContainer(BoundComponent(bind), args);
+        }
+
+        internal VisualApplet OpenChild(string className, string containerId, string bind)
+        {
+            Result result = AddChildAppletEx(null, className, containerId, bind);
+            if (!result.IsSuccess)
+                AppletHost.AddMessage(result.Description);
+            return Children.FirstOrDefault(c => c.ContainerId == PlainId(containerId));
+        }
+
+        /// <summary>Opens this applet in a container: its values first, InitialLoad when it is first shown.</summary>
+        internal virtual Result OpenInContainer(object component, object[] args)
+        {
+            NeedsInitialLoad = true;
+            return Result.Success;
+        }
+
+        internal void AddChild(VisualApplet child)
+        {
+            child.Parent = this;
+            Children.Add(child);
+        }
+
+        /// <summary>The applets this one holds in its view.</summary>
+        protected ArrayList ChildDelegates
+        {
+            get { return new ArrayList(Children.Select(c => new VisualDelegate(c)).ToList()); }
+        }
+
+        protected VisualDelegate ParentDelegate
+        {
+            get { return Parent == null ? null : new VisualDelegate(Parent); }
+        }
+
+        protected VisualDelegate FindChild(string monikerOrId)
+        {
+            VisualApplet child = Children.FirstOrDefault(c => c.GetType().FullName == monikerOrId || c.VContext.InstanceId == monikerOrId);
+            return child == null ? null : new VisualDelegate(child);
+        }
+
+        protected VisualDelegate FindChildContaining(string part)
+        {
+            VisualApplet child = Children.FirstOrDefault(c => c.GetType().FullName.Contains(part));
+            return child == null ? null : new VisualDelegate(child);
+        }
+
+        protected Result RemoveChild(string appletId)
+        {
+            VisualApplet child = Children.FirstOrDefault(c => c.VContext.InstanceId == appletId || c.GetType().FullName == appletId);
+            if (child != null)
+                child.Remove();
+            return Result.Success;
+        }
+
+        /// <summary>A property of another applet (a public one of its class, else one set with SetDelegateProperty).</summary>
+        protected object GetDelegateProperty(VisualDelegate applet, string name)
+        {
+            VisualApplet target = applet == null ? null : applet.Applet;
+            if (target == null)
+                return null;
+            PropertyInfo property = target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (property != null)
+                return property.GetValue(target);
+            Dictionary<string, object> values;
+            object value;
+            return target.m_delegateProperties.TryGetValue(target.VContext.InstanceId, out values) && values.TryGetValue(name, out value) ? value : null;
+        }
+
+        protected Result SetDelegateProperty(VisualDelegate applet, string name, object value)
+        {
+            VisualApplet target = applet == null ? null : applet.Applet;
+            if (target == null)
+                return new Result(1, ResultSeverity.Error, "No applet.");
+            PropertyInfo property = target.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            if (property != null && property.CanWrite)
+                property.SetValue(target, PropertyPath.ConvertTo(value, property.PropertyType));
+            else
+            {
+                if (!target.m_delegateProperties.ContainsKey(target.VContext.InstanceId))
+                    target.m_delegateProperties[target.VContext.InstanceId] = new Dictionary<string, object>();
+                target.m_delegateProperties[target.VContext.InstanceId][name] = value;
+            }
+            return Result.Success;
+        }
+
+        /// <summary>Calls a public method of the applet that holds this one.</summary>
+        protected Result CallParentDelegate(string method, params object[] args)
+        {
+            return Parent == null ? Result.Success : CallEventProc(Parent.VContext, method, null, args ?? new object[0]);
+        }
+
+        /// <summary>Checks the applets this one holds in its view (each one's OnValidate, and its controls).</summary>
+        protected virtual Result ValidateChildApplets()
+        {
+            Result result = Result.Success;
+            foreach (VisualApplet child in Children.Where(c => c.ContainerId != null).ToList())
+            {
+                ContainedVisualApplet contained = child as ContainedVisualApplet;
+                result += contained != null ? contained.OnValidate() : Result.Success;
+                if (!child.ValidatePageControls())
+                    result += new Result(1, ResultSeverity.Error, "");
+            }
+            return result;
+        }
+
+        /// <summary>The conditions of a search that this applet's fields give (the stand-in's address
+        /// and property applets add theirs).</summary>
+        public virtual Result GetSearchParams(IDictionaryEnumerator values, string product, string path, object tables, DBOperativeCollection where, object builder, bool isPrimary)
+        {
+            return Result.Success;
+        }
+
+        public Result GetSearchParams(string product, string path, object tables, DBOperativeCollection where, object builder, bool isPrimary)
+        {
+            return GetSearchParams(VContext.ControlValues.GetEnumerator(), product, path, tables, where, builder, isPrimary);
+        }
+
+        /// <summary>Calls a public method of the applet of the context.</summary>
+        public static Result CallEventProc(VisualContext context, string method, object source, params object[] args)
+        {
+            VisualApplet applet = AppletHost.Find(context.InstanceId);
+            MethodInfo info = applet == null ? null : applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault(m => m.Name == method);
+            if (info == null)
+                return new Result(1, ResultSeverity.Error, "No method " + method + ".");
+            return AppletHost.Invoke(applet, info, args ?? new object[0]) ?? Result.Success;
+        }
+
+        public static Result GetAppletInstance(out VisualApplet applet, VisualContext context)
+        {
+            applet = AppletHost.Find(context.InstanceId);
+            return applet == null ? new Result(1, ResultSeverity.Error, "No applet " + context.InstanceId + ".") : Result.Success;
+        }
+
+        public static Control FindControlChild(Control parent, string id)
+        {
+            if (parent == null)
+                return null;
+            string plain = PlainId(id);
+            foreach (Control child in parent.Controls)
+            {
+                if (child.ID == plain)
+                    return child;
+                Control found = FindControlChild(child, id);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+        #endregion
+
+        #region Controls of the view
+        /// <summary>The control's id as the page names it (its ClientID), or null when the view has no such control.</summary>
+        protected string GetDecoratedName(string id)
+        {
+            Control control = FindControl(id);
+            return control == null ? null : control.ClientID;
         }
 
         protected Control FindControl(string name)
         {
-            return ViewControls().FirstOrDefault(c => c.ID == PlainId(name));
+            if (name == null)
+                return null;
+            string plain = PlainId(name);
+            return ViewControls().FirstOrDefault(c => c.ID == plain);
+        }
+
+        protected T FindControl<T>(string name) where T : class
+        {
+            return FindControl(name) as T;
         }
 
         internal UserControlContainer FindContainer(string id)
@@ -160,100 +674,256 @@ namespace Welririx.UI.Web
             return FindControl(id) as UserControlContainer;
         }
 
-        /// <summary>The value of a control: the typed value of the control while the view is shown, else the kept value.</summary>
+        /// <summary>The value of a control: the value of the control while the view is shown, else the kept value.</summary>
         protected object GetControlValue(string name)
         {
             if (name == null)
                 return null;
             IValueControl control = FindControl(name) as IValueControl;
-            object value;
-            if (control != null)
-                return control.Value;
-            return m_controlValues.TryGetValue(PlainId(name), out value) ? value : null;
+            return control != null ? control.Value : m_controlValues[PlainId(name)];
+        }
+
+        protected T GetControlValue<T>(string name)
+        {
+            object value = GetControlValue(name);
+            return value is T ? (T)value : (T)PropertyPath.ConvertTo(value, typeof(T));
+        }
+
+        /// <summary>The value of the control whose id contains the name.</summary>
+        protected object GetControlValueContaining(string name)
+        {
+            return GetControlValue(ContainingId(name));
+        }
+
+        protected object GetControlValContaining(string name)
+        {
+            return GetControlValueContaining(name);
+        }
+
+        protected T GetControlValContaining<T>(string name)
+        {
+            return GetControlValue<T>(ContainingId(name));
         }
 
         protected Result SetControlValue(string name, object value)
         {
-            m_controlValues[PlainId(name)] = value;
-            IValueControl control = FindControl(name) as IValueControl;
+            if (name == null)
+                return Result.Success;
+            string plain = PlainId(name);
+            m_controlValues[plain] = value;
+            Control found = FindControl(name);
+            IValueControl control = found as IValueControl;
             if (control != null)
                 control.Value = value;
+            IBound bound = found as IBound;
+            if (bound != null && bound.Bind != null && BoundComponent(bound.Bind) != null && !(value is GridState))
+                SetComponentProperty(bound.Bind, value);
             return Result.Success;
         }
 
-        /// <summary>Checks the edit boxes of the view (required, of their data type) and marks the ones that fail.</summary>
+        protected Result SetControlValueContaining(string name, object value)
+        {
+            return SetControlValue(ContainingId(name), value);
+        }
+
+        private string ContainingId(string name)
+        {
+            string plain = PlainId(name);
+            Control control = ViewControls().FirstOrDefault(c => c.ID != null && c.ID.Contains(plain));
+            if (control != null)
+                return control.ID;
+            return m_controlValues.Keys.Cast<string>().FirstOrDefault(k => k.Contains(plain)) ?? plain;
+        }
+
+        /// <summary>Sets a property of a control (kept, and applied whenever the view is shown).</summary>
+        protected Result SetControlAttribute(string name, string attribute, object value)
+        {
+            string plain = PlainId(name);
+            if (!m_attributes.ContainsKey(plain))
+                m_attributes[plain] = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            m_attributes[plain][attribute] = value;
+            Control control = FindControl(name);
+            if (control != null)
+                ApplyAttribute(control, attribute, value);
+            return Result.Success;
+        }
+
+        protected Result SetControlAttribute(string name, string attribute, string clientAttribute, object value)
+        {
+            return SetControlAttribute(name, attribute, value);
+        }
+
+        protected Result ShowControl(string name, bool visible)
+        {
+            return SetControlAttribute(name.EndsWith("_Outer") ? name.Substring(0, name.Length - 6) : name, "Visible", visible);
+        }
+
+        protected Result EnableControl(string name, bool enabled)
+        {
+            return SetControlAttribute(name, "Enabled", enabled);
+        }
+
+        /// <summary>Shows a message beside the control (until the next post-back).</summary>
+        protected Result SetValidationMessage(string name, string message)
+        {
+            m_messages[PlainId(name)] = message;
+            ControlsValid = false;
+            IValidated control = FindControl(name) as IValidated;
+            if (control != null)
+                control.ValidationMessage = message;
+            return Result.Success;
+        }
+
+        internal string ValidationMessageOf(string id)
+        {
+            string message;
+            return m_messages.TryGetValue(id, out message) ? message : null;
+        }
+
+        /// <summary>Checks the view's controls (required, of their data type) and marks the ones that fail.</summary>
         protected bool ValidatePageControls()
         {
             ControlsValid = true;
-            foreach (EditBox box in ViewControls().OfType<EditBox>())
+            foreach (IValidated control in ViewControls().OfType<IValidated>())
             {
-                box.ValidationMessage = box.Validate();
-                ControlsValid &= box.ValidationMessage == null;
+                Control asControl = (Control)control;
+                if (!asControl.Visible)
+                    continue;
+                string message = control.Validate();
+                if (message != null)
+                {
+                    m_messages[asControl.ID] = message;
+                    control.ValidationMessage = message;
+                    ControlsValid = false;
+                }
             }
             return ControlsValid;
         }
 
-        private static string PlainId(string name)
+        internal static string PlainId(string name)
         {
-            return name.Substring(name.LastIndexOf('_') + 1);
+            if (name == null)
+                return null;
+            if (name.EndsWith("_Outer"))
+                name = name.Substring(0, name.Length - 6);
+            return name.Substring(Math.Max(name.LastIndexOf('_'), name.LastIndexOf('$')) + 1);
         }
 
         /// <summary>The controls of this applet's view in the current request, without those of contained applets.</summary>
-        private IEnumerable<Control> ViewControls()
+        protected internal IEnumerable<Control> ViewControls()
         {
-            if (m_view == null || m_viewRequest != HttpContext.Current)
+            if (m_viewRequest != HttpContext.Current)
                 return Enumerable.Empty<Control>();
-            return Descendants(m_view);
+            return m_views.SelectMany(Descendants).ToList();
         }
 
-        private static IEnumerable<Control> Descendants(Control parent)
+        private IEnumerable<Control> Descendants(Control parent)
         {
             foreach (Control child in parent.Controls)
             {
                 yield return child;
-                if (!(child is UserControlContainer))
+                UserControlContainer container = child as UserControlContainer;
+                if (container == null || container.Applet == null || container.Applet == this)
                     foreach (Control grandChild in Descendants(child))
                         yield return grandChild;
             }
         }
 
-        /// <summary>Called by the page or container that shows this applet's view in the current request.</summary>
-        internal void AttachView(Control view, string prefix)
+        /// <summary>Called by the page or container that shows (a part of) this applet's view in the current request.</summary>
+        internal void AttachView(Control view)
         {
-            m_view = view;
-            m_viewRequest = HttpContext.Current;
-            m_prefix = prefix;
+            if (m_viewRequest != HttpContext.Current)
+            {
+                m_views.Clear();
+                m_viewRequest = HttpContext.Current;
+            }
+            if (!m_views.Contains(view))
+                m_views.Add(view);
         }
 
-        /// <summary>Keeps the values the browser posted.</summary>
-        internal void CaptureValues()
+        /// <summary>Keeps the values the browser posted (into the bound components too).</summary>
+        internal void CaptureValues(Control root)
         {
-            foreach (Control control in ViewControls().Where(c => c is IValueControl))
-                m_controlValues[control.ID] = ((IValueControl)control).Value;
+            m_messages.Clear();
+            foreach (Control control in new[] { root }.Concat(Descendants(root)).Where(c => c is IValueControl && c.ID != null))
+            {
+                object value = ((IValueControl)control).Value;
+                m_controlValues[control.ID] = value;
+                IBound bound = control as IBound;
+                if (bound != null && bound.Bind != null && !(value is GridState) && BoundComponent(bound.Bind) != null && (!(control is System.Web.UI.WebControls.WebControl) || ((System.Web.UI.WebControls.WebControl)control).Enabled))
+                    SetComponentProperty(bound.Bind, value);
+            }
         }
 
-        /// <summary>Before the view renders: the first load, then the kept values into the controls.</summary>
-        internal void ShowView()
+        /// <summary>Before a view part renders: the first load, then kept and bound values, attributes and messages into its controls.</summary>
+        internal void ShowView(Control root, string containerId)
         {
             if (NeedsInitialLoad)
             {
                 NeedsInitialLoad = false;
-                Result result = InitialLoad();
-                if (!result.IsSuccess)
-                    AppletHost.AddMessage(result.Description);
+                Report(InitialLoad());
             }
-            foreach (KeyValuePair<string, object> value in m_controlValues)
+            if (containerId != null && !m_loadedSwaps.Contains(containerId) && m_swaps.ContainsKey(containerId))
             {
-                IValueControl control = FindControl(value.Key) as IValueControl;
-                if (control != null)
-                    control.Value = value.Value;
+                m_loadedSwaps.Add(containerId);
+                Report(InitialLoad(containerId));
+            }
+            foreach (Control control in new[] { root }.Concat(Descendants(root)).Where(c => c.ID != null).ToList())
+                ShowControlState(control);
+        }
+
+        private void ShowControlState(Control control)
+        {
+            IBound bound = control as IBound;
+            object component = bound == null ? null : BoundComponent(bound.Bind);
+            IValueControl valueControl = control as IValueControl;
+            if (component != null && valueControl != null)
+            {
+                object value = PropertyPath.Eval(component, bound.Bind.Substring(bound.Bind.IndexOf('.') + 1));
+                Grid grid = control as Grid;
+                if (grid != null)
+                    value = grid.StateOf(value, m_controlValues[control.ID] as GridState);
+                m_controlValues[control.ID] = value;
+                valueControl.Value = value;
+            }
+            else if (valueControl != null && m_controlValues.ContainsKey(control.ID))
+                valueControl.Value = m_controlValues[control.ID];
+            else if (control is Grid && valueControl != null)
+                m_controlValues[control.ID] = valueControl.Value;
+            Dictionary<string, object> attributes;
+            if (m_attributes.TryGetValue(control.ID, out attributes))
+                foreach (KeyValuePair<string, object> attribute in attributes)
+                    ApplyAttribute(control, attribute.Key, attribute.Value);
+            IValidated validated = control as IValidated;
+            if (validated != null)
+                validated.ValidationMessage = ValidationMessageOf(control.ID);
+        }
+
+        private static void ApplyAttribute(Control control, string attribute, object value)
+        {
+            IAttributeTarget target = control as IAttributeTarget;
+            if (target != null && target.SetAttribute(attribute, value))
+                return;
+            if (attribute.Equals("Focus", StringComparison.OrdinalIgnoreCase))
+            {
+                control.Focus();
+                return;
+            }
+            PropertyInfo property = control.GetType().GetProperty(attribute, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+            if (property != null && property.CanWrite)
+                property.SetValue(control, PropertyPath.ConvertTo(value, property.PropertyType));
+            else
+            {
+                System.Web.UI.WebControls.WebControl web = control as System.Web.UI.WebControls.WebControl;
+                if (web != null)
+                    web.Attributes[attribute] = DataStore.Text(value);
             }
         }
 
-        internal void AddChild(VisualApplet child)
+        private static void Report(Result result)
         {
-            child.Parent = this;
-            Children.Add(child);
+            if (result != null && !result.IsSuccess && result.Description.Length > 0)
+                AppletHost.AddMessage(result.Description);
         }
 
         /// <summary>Closes this applet and the ones it holds, and forgets their state.</summary>

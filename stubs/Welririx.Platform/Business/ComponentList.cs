@@ -18,6 +18,7 @@ namespace Welririx.Core.Business
     {
         int Count { get; }
         Result Add(object item);
+        Result RemoveByKey(int key);
     }
 
     public class ComponentList : IEnumerable<object>
@@ -37,6 +38,12 @@ namespace Welririx.Core.Business
         public void Add(object component, string id)
         {
             Add(id, component);
+        }
+
+        /// <summary>Adds a new component of the named class under the id.</summary>
+        public void Add(string className, string id)
+        {
+            Add(id, ServerApplication.NewComponent(className, null, null));
         }
 
         /// <summary>Adds a component under an id of its own.</summary>

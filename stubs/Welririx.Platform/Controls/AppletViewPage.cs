@@ -9,7 +9,7 @@ namespace Welririx.UI.Web.Controls
     {
         protected override void OnInit(EventArgs e)
         {
-            Control view = LoadControl(Applet.ViewUrl);
+            Control view = LoadControl(OwnerApplet.ViewUrl);
             view.ID = "view";
             Form.Controls.Add(view);
             base.OnInit(e);

@@ -1,4 +1,6 @@
-// Stand-in for the platform's Button: a click calls the applet method that Method names.
+// Stand-in for the platform's buttons: a click calls the applet method that Method names. A
+// TextButton is the same as a link; a MenuCommand is an entry of an action menu (a group of
+// buttons); Enabled=false disables it.
 using System;
 
 namespace Welririx.UI.Web.Controls
@@ -10,7 +12,24 @@ namespace Welririx.UI.Web.Controls
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
-            AppletHost.Raise(this, Method, ID);
+            if (Method != null)
+                AppletHost.Raise(this, Method, null);
+        }
+    }
+
+    public class MenuCommand : Button
+    {
+    }
+
+    public class TextButton : System.Web.UI.WebControls.LinkButton
+    {
+        public string Method { get; set; }
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            if (Method != null)
+                AppletHost.Raise(this, Method, null);
         }
     }
 }

@@ -1,41 +1,60 @@
-// Stand-in for the platform's EditBox: a text box with a data type ("Integer" or text), a
-// required flag, a validation message, and an optional lookup button that calls the applet
-// method PopupMethod names (with the box as the event's source).
+// Stand-in for the platform's EditBox: a text box bound to a component path or not, with a data
+// type ("Integer", "Decimal", "DateTime" or text), a required flag, a validation message, an
+// optional lookup button that calls the applet method PopupMethod names, and ChangeMethod called
+// when the text was changed on a post-back.
+using System;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Web;
 using System.Web.UI;
 
 namespace Welririx.UI.Web.Controls
 {
-    public class EditBox : System.Web.UI.WebControls.TextBox, IValueControl, IPostBackEventHandler
+    public class EditBox : System.Web.UI.WebControls.TextBox, IValueControl, IBound, IValidated, IPostBackEventHandler
     {
+        public string Bind { get; set; }
         public string DataType { get; set; }
         public bool Required { get; set; }
         public string PopupMethod { get; set; }
+        public string ChangeMethod { get; set; }
         public string ValidationMessage { get; set; }
 
-        /// <summary>The text, or the number for an Integer box (null when empty, the text when it is no number).</summary>
-        public object Value
+        /// <summary>The text, or the number or date for a box of that type (null when empty, the text when it is none).</summary>
+        public virtual object Value
         {
             get
             {
+                string text = Text.Trim();
                 int number;
-                if (DataType != "Integer")
+                decimal amount;
+                DateTime date;
+                if (DataType == null || DataType == "String")
                     return Text;
-                if (Text.Trim().Length == 0)
+                if (text.Length == 0)
                     return null;
-                return int.TryParse(Text, out number) ? (object)number : Text;
+                if (DataType == "Integer")
+                    return int.TryParse(text, out number) ? (object)number : Text;
+                if (DataType == "Decimal")
+                    return decimal.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out amount) ? (object)amount : Text;
+                if (DataType == "DateTime")
+                    return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? (object)date : Text;
+                return Text;
             }
-            set { Text = value == null ? "" : value.ToString(); }
+            set
+            {
+                if (value is DateTime)
+                    Text = (DateTime)value == DateTime.MinValue ? "" : ((DateTime)value).ToString(((DateTime)value).TimeOfDay == TimeSpan.Zero ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+                else
+                    Text = value == null ? "" : Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
         }
 
-        /// <summary>The message for a missing or mistyped value, or null.</summary>
-        internal string Validate()
+        public string Validate()
         {
             if (Required && Text.Trim().Length == 0)
                 return "Required Field";
-            if (DataType == "Integer" && Value is string)
-                return "Enter a whole number";
+            if (DataType != null && DataType != "String" && Value is string)
+                return DataType == "Integer" ? "Enter a whole number" : DataType == "DateTime" ? "Enter a date (yyyy-mm-dd)" : "Enter a number";
             return null;
         }
 
@@ -46,19 +65,43 @@ namespace Welririx.UI.Web.Controls
             return base.LoadPostData(postDataKey, postCollection);
         }
 
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (ChangeMethod != null)
+                AppletHost.Raise(this, ChangeMethod, Value);
+        }
+
         public void RaisePostBackEvent(string eventArgument)
         {
-            VisualApplet owner = AppletHost.OwnerOf(this);
-            AppletHost.Raise(this, PopupMethod, owner == null ? ID : owner.DecoratedName(ID));
+            AppletHost.Raise(this, PopupMethod, Value);
         }
 
         protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
-            if (PopupMethod != null)
+            if (PopupMethod != null && Enabled)
                 writer.Write("<input type=\"submit\" name=\"" + UniqueID + "$popup\" value=\"...\" />");
+            if (Required)
+                writer.Write("<span class=\"wx-required\">*</span>");
             if (ValidationMessage != null)
                 writer.Write(" <span class=\"wx-validation\">" + HttpUtility.HtmlEncode(ValidationMessage) + "</span>");
         }
+    }
+
+    /// <summary>Stand-in for the platform's HTMLComments: a multi-line edit box.</summary>
+    public class HTMLComments : EditBox
+    {
+        public HTMLComments()
+        {
+            TextMode = System.Web.UI.WebControls.TextBoxMode.MultiLine;
+            Rows = 4;
+            Columns = 60;
+        }
+    }
+
+    /// <summary>Stand-in for the platform's TextBox: a System.Web text box.</summary>
+    public class TextBox : System.Web.UI.WebControls.TextBox
+    {
     }
 }

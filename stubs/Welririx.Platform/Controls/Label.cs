@@ -1,7 +1,63 @@
-// Stand-in for the platform's Label: a System.Web label.
+// Stand-in for the platform's Label: a label whose text an applet reads and sets (bound to a
+// component path or not); with InfoViewer it is a link that calls that applet method (a zoom),
+// unless InfoViewerEnabled is false.
+using System;
+using System.Web;
+using System.Web.UI;
+
 namespace Welririx.UI.Web.Controls
 {
-    public class Label : System.Web.UI.WebControls.Label
+    public class Label : System.Web.UI.WebControls.Label, IValueControl, IBound, IPostBackDataHandler, IPostBackEventHandler
     {
+        public Label()
+        {
+            InfoViewerEnabled = true;
+        }
+
+        public string Bind { get; set; }
+        public string InfoViewer { get; set; }
+        public bool InfoViewerEnabled { get; set; }
+        public int ZoomAccessId { get; set; }
+
+        public object Value
+        {
+            get { return Text; }
+            set { Text = value == null ? "" : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture); }
+        }
+
+        private bool IsLink { get { return !string.IsNullOrEmpty(InfoViewer) && InfoViewerEnabled && Enabled; } }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (IsLink)
+                Page.RegisterRequiresPostBack(this);
+        }
+
+        public bool LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
+        {
+            if (postCollection[UniqueID] != null)
+                Page.RegisterRequiresRaiseEvent(this);
+            return false;
+        }
+
+        public void RaisePostDataChangedEvent()
+        {
+        }
+
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            AppletHost.Raise(this, InfoViewer, Text);
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            if (!IsLink)
+            {
+                base.Render(writer);
+                return;
+            }
+            writer.Write("<input type=\"submit\" class=\"wx-link\" name=\"" + UniqueID + "\" id=\"" + ClientID + "\" value=\"" + HttpUtility.HtmlAttributeEncode(Text) + "\" />");
+        }
     }
 }

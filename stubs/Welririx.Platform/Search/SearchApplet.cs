@@ -1,62 +1,201 @@
-// Stand-in for the platform's SearchApplet: a lookup view (shown in web/Platform/AppletView.aspx)
-// whose grid "gdSearch" lists the store rows that match the conditions the subclass gives; Select
-// hands the grid's state, with the chosen row, back to the applet that opened the lookup.
+// Stand-in for the platform's SearchApplet: a search or lookup view (a user control, shown in
+// web/Platform/AppletView.aspx) whose grid "gdSearch" lists the stored components that match: the
+// grid's Bind names the component class (or the first part of its columns' Bind does), and the
+// conditions come from the subclass or, for PerformSearch(), from the view's bound search fields.
+// Select hands the grid's state, with the chosen rows, back to the applet that opened the lookup.
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
+using System.Web.UI;
 using Welririx.Core;
 using Welririx.Core.Data;
+using Welririx.Core.Data.Paging;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 namespace Welririx.Search
 {
     public class SearchApplet : VisualApplet
     {
+        protected const string SearchGridId = "gdSearch";
+
         protected override string PageUrl
         {
             get { return (string)GetStateValue("PageUrl"); }
             set { SaveStateValue("PageUrl", value); }
         }
 
-        /// <summary>Opens the lookup's view; with searchAtOnce its grid is filled when first shown.</summary>
+        public string DefaultTitle { get; set; }
+        public bool SearchPerformToWindow { get; set; }
+        public bool UseDistinctSelect { get; set; }
+
+        public Result InitView(bool modal, string pageUrl)
+        {
+            return InitView(modal, false, pageUrl, null);
+        }
+
+        public Result InitView(bool modal, string pageUrl, DBOperativeCollection where)
+        {
+            return InitView(modal, true, pageUrl, where);
+        }
+
         public Result InitView(bool modal, bool searchAtOnce, string pageUrl)
+        {
+            return InitView(modal, searchAtOnce, pageUrl, null);
+        }
+
+        /// <summary>Opens the view; with searchAtOnce its grid is filled (by the conditions given) when first shown.</summary>
+        public Result InitView(bool modal, bool searchAtOnce, string pageUrl, DBOperativeCollection where)
         {
             PageUrl = pageUrl;
             SaveStateValue("SearchAtOnce", searchAtOnce);
-            Result result = SetDefaultValues();
-            return result + SetViewPage("~/Platform/AppletView.aspx");
+            SaveStateValue("SearchWhere", where);
+            Title = DefaultTitle;
+            return SetViewPage("~/Platform/AppletView.aspx");
         }
 
         protected override Result InitialLoad()
         {
-            return (bool)GetStateValue("SearchAtOnce") ? PerformSearch(new DBOperativeCollection(), false) : Result.Success;
+            if (!GetStateValue<bool>("SearchAtOnce"))
+                return Result.Success;
+            return PerformSearch((DBOperativeCollection)GetStateValue("SearchWhere") ?? new DBOperativeCollection(), false);
         }
 
-        /// <summary>Fills the grid with the rows of its table (the first part of its columns' Bind) that meet every condition.</summary>
-        protected virtual Result PerformSearch(DBOperativeCollection wheres, bool substitute)
+        /// <summary>The Search button: conditions from the view's bound fields that hold a value.</summary>
+        public virtual Result PerformSearch()
         {
-            Grid grid = (Grid)FindControl("gdSearch");
-            List<Dictionary<string, object>> rows = DataStore.Select(grid.Columns[0].Bind.Split('.')[0], r => wheres.All(w => w.Matches(r)));
-            GridState state = new GridState();
-            foreach (Dictionary<string, object> row in rows)
+            DBOperativeCollection where = new DBOperativeCollection();
+            foreach (Control control in ViewControls().Where(c => c is IBound && c is IValueControl && !(c is Grid)))
             {
-                GridState.GridRow gridRow = new GridState.GridRow();
-                foreach (GridColumn column in grid.Columns)
-                    gridRow.Cells.Add(new GridState.GridCell { Column = column, Value = PropertyPath.Eval(row, column.Bind.Substring(column.Bind.IndexOf('.') + 1)) });
-                state.Rows.Add(gridRow);
+                string bind = ((IBound)control).Bind;
+                object value = ((IValueControl)control).Value;
+                if (bind != null && !Component.IsEmptyValue(value) && !(value is bool && !(bool)value))
+                    where.Add(new IDOperativeByCommonID("", bind, value is string ? ComparisonOperator.Like : ComparisonOperator.EqualTo, value));
             }
-            SetControlValue("gdSearch", state);
-            return rows.Count == 0 ? Result.NoDataFound : Result.Success;
+            return PerformSearch(where, false);
         }
 
-        public Result OnSelect()
+        protected virtual Result PerformSearch(DBOperativeCollection where, bool substitute)
         {
-            return CloseView(GetControlValue("gdSearch"));
+            return Search(c => where == null || where.Matches(c));
         }
 
-        public Result OnCancel()
+        protected Result PerformSearch(DBOperativeCollection where, bool substitute, SqlBuilder builder)
+        {
+            return PerformSearch(where, substitute);
+        }
+
+        /// <summary>The components that meet any (Union) or all (Intersect) of the condition sets.</summary>
+        protected Result PerformSearch(ArrayList wheres, SqlBuilder builder, UnionType union)
+        {
+            List<DBOperativeCollection> sets = wheres.OfType<DBOperativeCollection>().ToList();
+            return Search(c => union == UnionType.Union ? sets.Any(s => s.Matches(c)) : sets.All(s => s.Matches(c)));
+        }
+
+        private Result Search(Func<Component, bool> match)
+        {
+            Grid grid = FindControl(SearchGridId) as Grid;
+            if (grid == null)
+                return new Result(1, ResultSeverity.Error, "The view has no grid " + SearchGridId + ".");
+            string className = grid.Bind ?? grid.Columns[0].Bind.Split('.')[0];
+            Type type = ServerApplication.FindComponentType(className);
+            if (type == null)
+                return new Result(1, ResultSeverity.Error, "No component " + className + ".");
+            DataTable table = new DataTable();
+            table.Columns.Add("Key", typeof(object));
+            foreach (GridColumn column in grid.Columns)
+                table.Columns.Add(column.ID, typeof(object));
+            foreach (Component component in Component.All(type).Where(match))
+            {
+                DataRow row = table.NewRow();
+                row["Key"] = grid.KeyBind == null ? component.PrimaryKey : PropertyPath.Eval(component, grid.KeyBind);
+                foreach (GridColumn column in grid.Columns)
+                    row[column.ID] = PropertyPath.Eval(component, grid.Bind == null ? column.Bind.Substring(column.Bind.IndexOf('.') + 1) : column.Bind) ?? DBNull.Value;
+                table.Rows.Add(row);
+            }
+            GridState state = new GridState { ID = grid.ID, Columns = new ArrayList(grid.Columns), PrimaryColumn = "Key" };
+            Result result = LoadGridData(new DataTablePager(table), state);
+            SetControlValue(SearchGridId, state);
+            return result.IsSuccess && state.Rows.Count == 0 ? Result.NoDataFound : result;
+        }
+
+        /// <summary>Puts the result rows into the grid's state.</summary>
+        protected virtual Result LoadGridData(DataTablePager table, GridState gridState)
+        {
+            gridState.ClearData();
+            return gridState.AddData(table.Table);
+        }
+
+        /// <summary>Empties the view's search fields and the grid.</summary>
+        public virtual Result ClearForm()
+        {
+            foreach (Control control in ViewControls().Where(c => c is IValueControl && c.ID != null))
+                if (OnClearingControlValue(control.ID, ((IValueControl)control).Value))
+                    SetControlValue(control.ID, control is Grid ? (object)new GridState() : control is Welririx.UI.Web.Controls.CheckBox ? (object)false : null);
+            return Result.Success;
+        }
+
+        protected Result ForcedClearForm()
+        {
+            return ClearForm();
+        }
+
+        /// <summary>Whether the control is emptied by ClearForm.</summary>
+        protected virtual bool OnClearingControlValue(string controlId, object currentValue)
+        {
+            return true;
+        }
+
+        public virtual Result CleanUp()
+        {
+            return Result.Success;
+        }
+
+        public Result OnSearch()
+        {
+            Result result = PerformSearch();
+            return result.IsNoDataFound ? OpenMessageBox("No records found.") : result;
+        }
+
+        public Result OnClear()
+        {
+            return ClearForm();
+        }
+
+        public virtual Result OnSelect()
+        {
+            return CloseView(GetControlValue(SearchGridId));
+        }
+
+        public virtual Result OnCancel()
         {
             return CloseView();
+        }
+    }
+
+    /// <summary>The platform's lookup of any component class: its grid lists the values at the path,
+    /// each row keyed by its value (web/Platform/SystemSearch.ascx).</summary>
+    public class SystemSearchApplet : SearchApplet
+    {
+        public Result InitView(string className, string bind)
+        {
+            SaveStateValue("ClassName", className.Substring(className.LastIndexOf('.') + 1));
+            SaveStateValue("Bind", bind);
+            return InitView(true, true, "~/Platform/SystemSearch.ascx", null);
+        }
+
+        protected override Result InitialLoad()
+        {
+            Grid grid = (Grid)FindControl(SearchGridId);
+            string bind = (string)GetStateValue("Bind");
+            grid.Bind = (string)GetStateValue("ClassName");
+            grid.KeyBind = bind.Substring(bind.IndexOf('.') + 1);
+            grid.Columns.Clear();
+            grid.Columns.Add(new GridColumn("gcValue", bind.Substring(bind.LastIndexOf('.') + 1), grid.KeyBind));
+            return base.InitialLoad();
         }
     }
 }

@@ -1,0 +1,326 @@
+using System.Collections;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+
+namespace Welririx.CDR
+{
+    /// <summary>
+    /// Adds, replaces or removes an applicant of an application (or of several): the applicant
+    /// (CompList id ApplicantComponentId) is edited in a contact applet, checked against the
+    /// application's applicants (another primary applicant, the responsible account holder), the
+    /// user confirms a change of the primary applicant on a check page, and the application
+    /// (CompList id ApplicationComponentId) is stored with it.
+    /// </summary>
+    public class CDRChangeApplicantsAppletBase : ChildVisualApplet
+    {
+        /// <summary>The result code of a step that waits for the user's confirmation.</summary>
+        protected const long WaitingForConfirmation = 2290971L;
+
+        /// <summary>The confirmation page opened last (empty when none).</summary>
+        protected string _ChangeApplicantURL
+        {
+            get { return GetStateValue<string>("ChangeApplicantURL") ?? ""; }
+            set { SaveStateValue("ChangeApplicantURL", value); }
+        }
+
+        protected string ApplicationComponentId
+        {
+            get { return GetStateValue<string>("ApplicationComponentId"); }
+            set { SaveStateValue("ApplicationComponentId", value); }
+        }
+
+        protected string ApplicantComponentId
+        {
+            get { return GetStateValue<string>("ApplicantComponentId"); }
+            set { SaveStateValue("ApplicantComponentId", value); }
+        }
+
+        protected CDRApplicantChangeAction ApplicantChangeAction
+        {
+            get { return GetStateValue<CDRApplicantChangeAction>("ApplicantChangeAction"); }
+            set { SaveStateValue("ApplicantChangeAction", value); }
+        }
+
+        /// <summary>How the billing account's balance moves to a new account holder.</summary>
+        protected BillingAccountChangeTransferType ChangeAccountTransferType
+        {
+            get { return GetStateValue<BillingAccountChangeTransferType>("ChangeAccountTransferType"); }
+            set { SaveStateValue("ChangeAccountTransferType", value); }
+        }
+
+        /// <summary>Called with the applicants before the applicant is saved (the parent keeps a copy).</summary>
+        protected EventDelegate SetParentValues { get; set; }
+
+        protected bool HasCDRBillingLicense
+        {
+            get { return CurrentUser.HasPurchasedServerLicense("CDR Billing"); }
+        }
+
+        protected ICommonApplication ChangedApplication
+        {
+            get { return CompList.GetByID(ApplicationComponentId) as ICommonApplication; }
+        }
+
+        protected ICommonApplicant ChangedApplicant
+        {
+            get { return CompList.GetByID(ApplicantComponentId) as ICommonApplicant; }
+        }
+
+        #region Hooks of the applets
+        /// <summary>The user chose the change's action (add, replace, remove).</summary>
+        public virtual void OnChangeAction()
+        {
+        }
+
+        public virtual Result OnCheckApplicantOk()
+        {
+            return CheckApplicantOkHandler();
+        }
+
+        public virtual Result OnCheckApplicantCancel()
+        {
+            return OnCheckApplicantCancel(ChangedApplicant);
+        }
+
+        /// <summary>Checks the applicant against the application's applicants; opens the confirmation page where one is needed.</summary>
+        protected virtual Result CheckBeforeAddOrUpdate()
+        {
+            return ValidateApplicant(ChangedApplication, ChangedApplicant);
+        }
+
+        /// <summary>The billing account of the application changes with its account holder: the stand-in has no billing.</summary>
+        public virtual Result ChangeAccount()
+        {
+            return Result.Success;
+        }
+        #endregion
+
+        #region Confirmation pages
+        protected string GetConfirmApplicantChangeWindowTitle(long code)
+        {
+            switch (code)
+            {
+                case 2290983L:
+                    return "Change Primary Applicant";
+                case 2290982L:
+                    return "Change Responsible Account Holder";
+                default:
+                    return "Change Applicant";
+            }
+        }
+
+        /// <summary>OK on the confirmation page: the applicant is saved.</summary>
+        protected Result CheckApplicantOkHandler()
+        {
+            return OnCheckApplicantOk(ChangedApplication, ChangedApplicant, ChangedApplication.CommonApplicationType.AccountType);
+        }
+
+        protected Result OnCheckApplicantOk(ICommonApplication application, ICommonApplicant applicant, CDRAccountTypeConfiguration accountType)
+        {
+            return AddOrUpdateContactLinkInformation();
+        }
+
+        protected Result OnCheckApplicantCancel(ICommonApplicant applicant)
+        {
+            return CloseAndCancel();
+        }
+
+        /// <summary>Yes: the applicant becomes the primary one, the others are not primary any more.</summary>
+        protected Result PrimaryCheckYesClickHandler()
+        {
+            return OnPrimaryCheckYesClick(ChangedApplication, ChangedApplicant);
+        }
+
+        protected Result OnPrimaryCheckYesClick(ICommonApplication application, ICommonApplicant applicant)
+        {
+            foreach (ICommonApplicant other in application.ContactLinks.Cast<ICommonApplicant>().Where(a => !a.CompareApplicant(applicant)))
+                other.IsPrimary = false;
+            applicant.IsPrimary = true;
+            return AddOrUpdateContactLinkInformation();
+        }
+
+        protected Result OnPrimaryCheckNoClick(ICommonApplicant applicant)
+        {
+            applicant.IsPrimary = false;
+            return Result.Success;
+        }
+
+        /// <summary>Yes: the applicant becomes the responsible account holder, the others are not any more.</summary>
+        protected Result RespAccountCheckYesClickHandler()
+        {
+            return OnRespAccountCheckYesClick(ChangedApplication, ChangedApplicant, ChangedApplication.CommonApplicationType.AccountType);
+        }
+
+        protected Result OnRespAccountCheckYesClick(ICommonApplication application, ICommonApplicant applicant, CDRAccountTypeConfiguration accountType)
+        {
+            foreach (ICommonApplicant other in application.ContactLinks.Cast<ICommonApplicant>().Where(a => !a.CompareApplicant(applicant)))
+                other.IsRespAccountHolder = false;
+            applicant.IsRespAccountHolder = true;
+            return AddOrUpdateContactLinkInformation();
+        }
+
+        protected Result OnRespAccountCheckNoClick(ICommonApplicant applicant)
+        {
+            applicant.IsRespAccountHolder = false;
+            return Result.Success;
+        }
+
+        /// <summary>Drops the change and closes.</summary>
+        protected Result CloseAndCancel()
+        {
+            return CloseModalView("ApplicantEditSave", false);
+        }
+        #endregion
+
+        #region Saving
+        /// <summary>Checks the applicant against the rules of the application type (CDRUtils.ValidateApplicants).</summary>
+        protected Result ValidateApplicant(ICommonApplication application, ICommonApplicant applicant)
+        {
+            return CDRUtils.ValidateApplicants(application, application.CommonApplicationType, applicant, ApplicantChangeAction);
+        }
+
+        /// <summary>Checks the contact entered in the contact applet.</summary>
+        protected Result ValidateContact()
+        {
+            return ValidateChildApplets();
+        }
+
+        protected string GetValidationMessage(ICommonApplication application, Result result)
+        {
+            return result.Description;
+        }
+
+        /// <summary>Puts the applicant among the application's applicants (a new one added, a known one
+        /// replaced), lets the parent keep the applicants, and closes with the values the parent reads.</summary>
+        protected Result ApplicantEditSave(bool edit)
+        {
+            Result result = AddOrUpdateContactLinkInformation();
+            if (result.IsSuccess && SetParentValues != null)
+                result += SetParentValues();
+            return result.IsSuccess ? CloseModalView("ApplicantEditSave", true) : result;
+        }
+
+        /// <summary>Adds the applicant to the application's applicants, or replaces the one of its key.</summary>
+        protected Result AddOrUpdateContactLinkInformation()
+        {
+            ICommonApplication application = ChangedApplication;
+            ICommonApplicant applicant = ChangedApplicant;
+            if (application == null || applicant == null)
+                return new Result(1, ResultSeverity.Error, "No application or applicant.");
+            ICommonApplicant known = application.ContactLinks.Cast<ICommonApplicant>()
+                .FirstOrDefault(a => Converter.CastToInt(a.PrimaryKey) > 1 && Converter.CastToInt(a.PrimaryKey) == Converter.CastToInt(applicant.PrimaryKey));
+            if (known == null)
+            {
+                applicant.CommonApplication = application;
+                return application.ContactLinks.Add(applicant);
+            }
+            return ((Component)known).CopyFrom(applicant);
+        }
+
+        /// <summary>Stores the application with the applicant (its billing account follows only with billing, which the stand-in has not).</summary>
+        protected Result ChangeAccountAndUpdate(ICommonApplication application, ICommonApplicant applicant)
+        {
+            CompList.Add(applicant, ApplicantComponentId);
+            CompList.Add(application, ApplicationComponentId);
+            Result result = AddOrUpdateContactLinkInformation();
+            return result.IsSuccess ? result + ((Component)application).Update() : result;
+        }
+
+        protected Result UpdateAccountKey(ICommonApplication application)
+        {
+            return ((Component)application).Update();
+        }
+
+        /// <summary>Whether moving the billing account needs a supervisor's approval (only with billing).</summary>
+        protected bool TransferRequiresApproval()
+        {
+            return HasCDRBillingLicense && ChangeAccountTransferType != BillingAccountChangeTransferType.None;
+        }
+
+        /// <summary>Whether any of the applications needs an approval for the change (only with billing: code WaitingForConfirmation).</summary>
+        protected Result IsApprovalNeeded<T>(ICommonApplicant applicant, ArrayList applicationKeys, CDRApplicantChangeAction action) where T : ICommonApplication
+        {
+            if (!HasCDRBillingLicense || !applicant.IsRespAccountHolder)
+                return Result.Success;
+            return new Result((int)WaitingForConfirmation, ResultSeverity.Success, "The billing account changes.");
+        }
+
+        /// <summary>Removes the applicant (its contact) from each application; the ones that refuse go to the failed list.</summary>
+        protected Result RemoveApplicants<T>(ICommonApplicant applicant, ArrayList applicationKeys, IComponentCollection failed) where T : ICommonApplication
+        {
+            Result result = Result.Success;
+            foreach (object key in applicationKeys)
+            {
+                ICommonApplication application = NewComponent<T>();
+                application.PrimaryKey = key;
+                Result loaded = application.LoadByKey();
+                ICommonApplicant link = loaded.IsSuccess ? application.ContactLinks.Cast<ICommonApplicant>().FirstOrDefault(a => a.CompareApplicant(applicant)) : null;
+                Result removed = link == null ? new Result(1, ResultSeverity.Error, "Not an applicant.") : application.ContactLinks.RemoveByKey(Converter.CastToInt(link.PrimaryKey));
+                if (removed.IsSuccess)
+                    removed += ((Component)application).Update();
+                if (!removed.IsSuccess)
+                    failed.Add(application);
+                result += removed.IsSuccess ? removed : Result.Success;
+            }
+            return result;
+        }
+
+        /// <summary>Removes the applicants of the rows selected in the grid from the collection.</summary>
+        protected Result DeleteApplicants<T>(T applicants, string gridId) where T : IComponentCollection
+        {
+            GridState state = GetControlValue(gridId) as GridState;
+            if (state == null || state.SelectedRows.Count == 0)
+                return new Result(1, ResultSeverity.Fatal, "Select a row from the grid.");
+            foreach (GridState.GridRow row in state.SelectedRows)
+                applicants.RemoveByKey(Converter.CastToInt(row.Key));
+            return state.Refresh(false);
+        }
+
+        /// <summary>Shows or hides the check boxes of the responsible account holder by the application type.</summary>
+        protected Result SetRespAccountHolderCheckBoxProperties(ICommonApplicationType type, string checkBoxId)
+        {
+            return SetControlAttribute(checkBoxId, "Visible", HasCDRBillingLicense && type.RespAccountHolder == CDRRespAccountHolder.Applicant);
+        }
+
+        protected Result SetRespAccountHolderCheckBoxProperties(ICommonApplicationType type, ICommonApplicant applicant, string checkBoxId, bool hasTypeChanged)
+        {
+            Result result = SetRespAccountHolderCheckBoxProperties(type, checkBoxId);
+            return result + SetControlValue(checkBoxId, applicant.IsRespAccountHolder);
+        }
+
+        protected Result ShowHideRespAccountHolderGridColumn(object grid, ICommonApplicationType type, string primaryColumnId, string respAccountHolderColumnId)
+        {
+            return ApplicantGridColumns.Show(grid, type, primaryColumnId, respAccountHolderColumnId, Page.AddCommand);
+        }
+        #endregion
+
+        #region Page history
+        protected void AddCurrentPage(string stateName, string page)
+        {
+            Stack pages = GetStateValue(stateName) as Stack ?? new Stack();
+            pages.Push(page);
+            SaveStateValue(stateName, pages);
+        }
+
+        protected string GetCurrentPage(string stateName)
+        {
+            Stack pages = GetStateValue(stateName) as Stack;
+            return pages == null || pages.Count == 0 ? "" : (string)pages.Peek();
+        }
+
+        /// <summary>Leaves the current page: the one before it.</summary>
+        protected string GetPreviousPage(string stateName)
+        {
+            Stack pages = GetStateValue(stateName) as Stack;
+            if (pages == null || pages.Count == 0)
+                return "";
+            pages.Pop();
+            return pages.Count == 0 ? "" : (string)pages.Peek();
+        }
+        #endregion
+    }
+}

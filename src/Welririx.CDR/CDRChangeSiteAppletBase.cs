@@ -1,0 +1,48 @@
+using Welririx.Core;
+using Welririx.UI.Web;
+
+namespace Welririx.CDR
+{
+    /// <summary>
+    /// Changes the type and the sites of an application (CompList id MainComponent); where the
+    /// billing account goes with the site, the account changes too (only with billing).
+    /// </summary>
+    public class CDRChangeSiteAppletBase : ChildVisualApplet
+    {
+        /// <summary>The result code of a change of the billing account that waits for the user.</summary>
+        protected const int AccountChangePending = 2290988;
+
+        protected string MainComponent
+        {
+            get { return GetStateValue<string>("MainComponent"); }
+            set { SaveStateValue("MainComponent", value); }
+        }
+
+        protected BillingAccountChangeTransferType ChangeAccountTransferType
+        {
+            get { return GetStateValue<BillingAccountChangeTransferType>("ChangeAccountTransferType"); }
+            set { SaveStateValue("ChangeAccountTransferType", value); }
+        }
+
+        /// <summary>The billing account changes with the site: the stand-in has no billing.</summary>
+        protected virtual void ChangeAccount()
+        {
+        }
+
+        /// <summary>Whether the application's billing account changes with its new site (only with billing).</summary>
+        protected Result HasAccountChanged(ICommonApplication application, short accountTypeConfiguration)
+        {
+            return Result.Success;
+        }
+
+        protected Result UpdateAccountKey(ICommonApplication application)
+        {
+            return ((Component)application).Update();
+        }
+
+        protected bool TransferRequiresApproval()
+        {
+            return CurrentUser.HasPurchasedServerLicense("CDR Billing") && ChangeAccountTransferType != BillingAccountChangeTransferType.None;
+        }
+    }
+}

@@ -1,0 +1,250 @@
+// Stand-in for the platform's containers of a view: a UserControlContainer shows either the view
+// of an applet opened in it (a child applet of the view's applet; with AppletMoniker the container
+// opens that applet itself, bound to the component path Bind), or a view (user control) that the
+// view's applet swapped into it (SwapView). A TabPane shows the tab pages' titles as buttons and
+// the current page's content; a click on a tab calls the applet method the page's Rule names
+// (with the page's id), which fills the tab (FillTab) as a swap does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Welririx.Core;
+
+namespace Welririx.UI.Web.Controls
+{
+    public class UserControlContainer : PlaceHolder, INamingContainer
+    {
+        private string m_shownUrl;
+        private VisualApplet m_shownApplet;
+
+        /// <summary>The class of the applet the container opens in itself.</summary>
+        public string AppletMoniker { get; set; }
+        /// <summary>The component path the applet in the container is bound to.</summary>
+        public string Bind { get; set; }
+        public string AppletId { get; set; }
+        /// <summary>Whether the applet in the container must be given a value.</summary>
+        public bool Required { get; set; }
+
+        /// <summary>The applet whose view the container shows in the current request (null for a view of the owner's).</summary>
+        internal VisualApplet Applet { get; private set; }
+
+        internal VisualApplet Owner { get { return AppletHost.OwnerOf(this); } }
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            Fill();
+        }
+
+        /// <summary>Shows what the owner applet put in this container.</summary>
+        internal void Fill()
+        {
+            VisualApplet owner = Owner;
+            if (owner == null)
+                return;
+            VisualApplet child = owner.Children.FirstOrDefault(c => c.ContainerId == ID);
+            if (child == null && AppletMoniker != null && owner.SwappedView(ID) == null)
+                child = AppletHost.OpenIn(owner, AppletMoniker, ID, Bind);
+            string url = child != null ? child.ViewUrl : owner.SwappedView(ID);
+            if (url == m_shownUrl && child == m_shownApplet)
+                return;
+            Controls.Clear();
+            Applet = child;
+            m_shownUrl = url;
+            m_shownApplet = child;
+            if (url == null)
+                return;
+            Control view = Page.LoadControl(url);
+            view.ID = "view";
+            Controls.Add(view);
+            (child ?? owner).AttachView(view);
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (Applet != null && Page.IsPostBack && Controls.Count > 0)
+                Applet.CaptureValues(Controls[0]);
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            Fill();
+            if (Controls.Count > 0)
+                (Applet ?? Owner).ShowView(Controls[0], Applet == null ? ID : null);
+            base.OnPreRender(e);
+        }
+    }
+
+    public class TabPage : UserControlContainer
+    {
+        public string Title { get; set; }
+        /// <summary>The applet method a click on the tab calls.</summary>
+        public string Rule { get; set; }
+        public string Method { get { return Rule; } set { Rule = value; } }
+        public string Icon { get; set; }
+        public string Moniker { get; set; }
+        public string TabId { get; set; }
+    }
+
+    [ParseChildren(false), PersistChildren(true)]
+    public class TabPane : WebControl, INamingContainer, IPostBackDataHandler, IPostBackEventHandler, IAttributeTarget
+    {
+        private string m_clicked;
+
+        public TabPane() : base(HtmlTextWriterTag.Div)
+        {
+        }
+
+        public List<TabPage> Pages
+        {
+            get { return Controls.OfType<TabPage>().ToList(); }
+        }
+
+        /// <summary>The id of the current tab page (the first one until another is chosen).</summary>
+        public string CurrentTab { get; set; }
+
+        public TabPage Current
+        {
+            get { return Pages.FirstOrDefault(p => p.ID == CurrentTab && p.Visible) ?? Pages.FirstOrDefault(p => p.Visible); }
+            set { CurrentTab = value == null ? null : value.ID; }
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            Page.RegisterRequiresPostBack(this);
+        }
+
+        /// <summary>"ShowTab:&lt;id or title&gt;" shows or hides a tab page.</summary>
+        public bool SetAttribute(string attribute, object value)
+        {
+            if (!attribute.StartsWith("ShowTab:"))
+                return false;
+            string tab = attribute.Substring(8);
+            foreach (TabPage page in Pages.Where(p => p.ID == tab || p.Title == tab))
+                page.Visible = (bool)PropertyPath.ConvertTo(value, typeof(bool));
+            return true;
+        }
+
+        public bool LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
+        {
+            m_clicked = postCollection.AllKeys.Where(k => k != null && k.StartsWith(UniqueID + "$tab_")).Select(k => k.Substring(UniqueID.Length + 5)).FirstOrDefault();
+            if (m_clicked != null)
+                Page.RegisterRequiresRaiseEvent(this);
+            return false;
+        }
+
+        public void RaisePostDataChangedEvent()
+        {
+        }
+
+        /// <summary>A click on a tab: it becomes the current one, and its Rule is called with its id.</summary>
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            TabPage page = Pages.FirstOrDefault(p => p.ID == m_clicked);
+            if (page == null)
+                return;
+            VisualApplet owner = AppletHost.OwnerOf(this);
+            if (owner != null)
+                owner.SetTab(ID, page.ID);
+            CurrentTab = page.ID;
+            if (page.Rule != null)
+                AppletHost.Raise(this, page.Rule, page.ID);
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            TabPage current = Current;
+            writer.Write("<div class=\"wx-tabs\">");
+            foreach (TabPage page in Pages.Where(p => p.Visible))
+                writer.Write("<input type=\"submit\" name=\"" + UniqueID + "$tab_" + page.ID + "\" value=\"" + HttpUtility.HtmlAttributeEncode(page.Title ?? page.ID) + "\""
+                    + (page == current ? " class=\"wx-current\" disabled=\"disabled\"" : "") + " /> ");
+            writer.Write("</div>");
+            if (current != null)
+                current.RenderControl(writer);
+        }
+    }
+
+    /// <summary>Stand-in for the platform's GroupBox: a titled frame around controls.</summary>
+    public class GroupBox : Panel
+    {
+        public string GroupBoxTitle { get; set; }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            if (!string.IsNullOrEmpty(GroupBoxTitle))
+                writer.Write("<h3>" + HttpUtility.HtmlEncode(GroupBoxTitle) + "</h3>");
+            base.RenderContents(writer);
+        }
+    }
+
+    /// <summary>Stand-in for the platform's GroupArea: an area of controls.</summary>
+    public class GroupArea : Panel
+    {
+    }
+
+    /// <summary>Stand-in for the platform's NavigationBar: a bar of buttons (and links).</summary>
+    public class NavigationBar : Panel
+    {
+    }
+
+    /// <summary>Stand-in for the platform's TextTemplate: a line of text with labels in it.</summary>
+    public class TextTemplate : Panel
+    {
+        public List<Label> Labels
+        {
+            get { return Controls.OfType<Label>().ToList(); }
+        }
+    }
+
+    /// <summary>Stand-in for the platform's layout of a search grid: a plain area.</summary>
+    public class SearchGridLayout : Panel
+    {
+    }
+
+    /// <summary>Stand-in for the platform's SearchRange: two edit boxes, from and to.</summary>
+    public class SearchRange : Panel
+    {
+        public List<EditBox> Items
+        {
+            get { return Controls.OfType<EditBox>().ToList(); }
+        }
+    }
+
+    /// <summary>Stand-in for the platform's map drawer: the map is not rebuilt; it shows a note.</summary>
+    public class MapDrawer : Panel
+    {
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            writer.Write("<em>(map not available)</em>");
+        }
+    }
+
+    /// <summary>Stand-in for the platform's attachments control: the access ids it checks; no files are kept.</summary>
+    public class AttachmentsCtl : Panel
+    {
+        public int AddAccessId { get; set; }
+        public int DeleteAccessId { get; set; }
+        public int ViewAccessId { get; set; }
+    }
+
+    /// <summary>Stand-in for the platform's List: a list box.</summary>
+    public class List : ListBox
+    {
+    }
+
+    /// <summary>Stand-in for the platform's DateTimeRadioButtonList: a radio button list.</summary>
+    public class DateTimeRadioButtonList : RadioButtonList
+    {
+    }
+
+    /// <summary>Stand-in for the platform's binding override of a container: which component path it binds.</summary>
+    public class UCCBindOverride
+    {
+        public string Bind { get; set; }
+        public string ControlId { get; set; }
+    }
+}
