@@ -1,42 +1,131 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Welririx.Core;
 
 namespace Welririx.CDR.Use
 {
     /// <summary>
-    /// A type of Use application (e.g. "RES"), identified by its code and holding the
-    /// inspection types that belong to it.
+    /// A type of Use application (e.g. "RES"), identified by its code: its milestones, the
+    /// inspection types, detail types and periodic inspection setups that belong to it, its
+    /// constraints and its rule of the account-responsible applicant.
     /// </summary>
-    public interface IApplicationType
+    public interface IApplicationType : ICommonApplicationType
     {
-        string ApplicationType { get; set; }
-        int ApplicationTypeKey { get; }
+        int ApplicationTypeKey { get; set; }
+        string Description { get; }
+        DateTime ExpireDate { get; }
+        bool IsLoaded { get; }
+        CDRAccountTypeConfiguration AccountTypeConfiguration { get; }
+        string StandardOperatingProcedure { get; }
+        bool UseEstimation { get; }
+        bool HasSupervisorOverride { get; }
         IEnumerable<IInspectionType> InspectionTypes { get; }
-        Result LoadByID();
+        IEnumerable<IApplicationDetailType> ApplicationDetailTypes { get; }
+        IEnumerable<IPeriodicInspectionScheduleSetup> PeriodicInspectionScheduleSetups { get; }
+        /// <summary>The type's milestones in their order.</summary>
+        IEnumerable<IApplicationProcessState> ProcessStates { get; }
+        /// <summary>Loads the type of the code set in ApplicationType.</summary>
+        Result Load();
+        /// <summary>The setting of the type's constraint on the control (None when it has none).</summary>
+        CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control);
     }
 
-    public class ApplicationType : Component, IApplicationType
+    public class ApplicationType : CodeLookup, IApplicationType
     {
-        string IApplicationType.ApplicationType
+        protected override string CodeField
         {
-            get { return GetValue<string>("ApplicationType"); }
-            set { SetValue("ApplicationType", value); }
+            get { return "ApplicationType"; }
+        }
+
+        string IApplicationTypeBase.ApplicationType
+        {
+            get { return Code; }
+            set { Code = value; }
+        }
+
+        object ICommonApplicationType.PrimaryKey
+        {
+            get { return PrimaryKey; }
+            set { PrimaryKey = Convert.ToInt32(value); }
         }
 
         public int ApplicationTypeKey
         {
-            get { return GetValue<int>("ApplicationTypeKey"); }
+            get { return PrimaryKey; }
+            set { PrimaryKey = value; }
+        }
+
+        public DateTime ExpireDate
+        {
+            get { return GetValue<DateTime>("ExpireDate"); }
+        }
+
+        public CDRRespAccountHolder RespAccountHolder
+        {
+            get { return GetValue<CDRRespAccountHolder>("RespAccountHolder"); }
+            set { SetValue("RespAccountHolder", value); }
+        }
+
+        public short AccountType
+        {
+            get { return (short)RespAccountHolder; }
+        }
+
+        public CDRAccountTypeConfiguration AccountTypeConfiguration
+        {
+            get { return GetValue<CDRAccountTypeConfiguration>("AccountTypeConfiguration"); }
+        }
+
+        /// <summary>What staff do with the type's applications, shown to them.</summary>
+        public string StandardOperatingProcedure
+        {
+            get { return GetValue<string>("StandardOperatingProcedure"); }
+        }
+
+        /// <summary>Whether the type's applications may take their valuations from job estimations.</summary>
+        public bool UseEstimation
+        {
+            get { return GetValue<bool>("UseEstimation"); }
+        }
+
+        /// <summary>Whether a supervisor may move the type's applications on from a milestone they have not passed.</summary>
+        public bool HasSupervisorOverride
+        {
+            get { return GetValue<bool>("HasSupervisorOverride"); }
         }
 
         public IEnumerable<IInspectionType> InspectionTypes
         {
-            get { return Related<ComponentCollection<InspectionType>>("ApplicationType"); }
+            get { return Owned<ComponentCollection<InspectionType>>("ApplicationType"); }
+        }
+
+        public IEnumerable<IApplicationDetailType> ApplicationDetailTypes
+        {
+            get { return Owned<ComponentCollection<ApplicationDetailType>>("ApplicationType"); }
+        }
+
+        public IEnumerable<IPeriodicInspectionScheduleSetup> PeriodicInspectionScheduleSetups
+        {
+            get { return Owned<ComponentCollection<PeriodicInspectionScheduleSetup>>("ApplicationType"); }
+        }
+
+        public IEnumerable<IApplicationProcessState> ProcessStates
+        {
+            get { return Owned<ComponentCollection<ApplicationProcessState>>("ApplicationType").OrderBy(s => s.Sequence); }
         }
 
         /// <summary>Loads the type of the code set in ApplicationType.</summary>
         public Result LoadByID()
         {
-            return LoadBy("ApplicationType");
+            return Load();
+        }
+
+        public CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control)
+        {
+            Constraint constraint = Component.Select<Constraint>(null)
+                .FirstOrDefault(c => c.ConstraintControlType == control && c.ApplicationTypeKey.ApplicationTypeKey == PrimaryKey);
+            return constraint == null ? CDRConstraintsEnum.None : constraint.Setting;
         }
     }
 }

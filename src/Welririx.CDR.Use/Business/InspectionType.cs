@@ -7,14 +7,32 @@ namespace Welririx.CDR.Use
     /// </summary>
     public interface IInspectionType
     {
-        string Code { get; }
+        int InspectionTypeKey { get; set; }
+        string Code { get; set; }
+        string Description { get; }
+        IApplicationType ApplicationType { get; set; }
+        /// <summary>Loads the inspection type of the code set within the application type set.</summary>
+        Result LoadByID();
     }
 
-    public class InspectionType : Component, IInspectionType
+    public class InspectionType : CodeLookup, IInspectionType
     {
-        public string Code
+        public int InspectionTypeKey
         {
-            get { return GetValue<string>("Code"); }
+            get { return PrimaryKey; }
+            set { PrimaryKey = value; }
+        }
+
+        public IApplicationType ApplicationType
+        {
+            get { return Ref<ApplicationType>("ApplicationType"); }
+            set { SetRef("ApplicationType", value); }
+        }
+
+        public Result LoadByID()
+        {
+            SetRef("ApplicationType", Ref<ApplicationType>("ApplicationType"));
+            return LoadBy("ApplicationType", "Code");
         }
     }
 }

@@ -11,18 +11,7 @@ namespace Welririx.CDR.Use
         Result Load();
     }
 
-    public class WorkType : Component, IWorkType
+    public class WorkType : CodeLookup, IWorkType
     {
-        public string Code
-        {
-            get { return GetValue<string>("Code"); }
-            set { SetValue("Code", value); }
-        }
-
-        /// <summary>Loads the row of the code set in Code.</summary>
-        public Result Load()
-        {
-            return LoadBy("Code");
-        }
     }
 }

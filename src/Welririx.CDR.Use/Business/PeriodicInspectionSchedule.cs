@@ -1,0 +1,84 @@
+using System;
+using Welririx.Core;
+using Welririx.Resources;
+
+namespace Welririx.CDR.Use
+{
+    /// <summary>
+    /// A schedule of periodic inspections of one inspection type for an application: its time
+    /// schedule and when the next inspection is due.
+    /// </summary>
+    public interface IPeriodicInspectionSchedule
+    {
+        int PeriodicInspectionScheduleKey { get; set; }
+        IUseApplication UseApplication { get; set; }
+        IInspectionType InspectionType { get; }
+        IPeriodicInspectionScheduleSetup PeriodicInspectionScheduleSetup { get; }
+        ITimeSchedule TimeSchedule { get; }
+        DateTime NextScheduled { get; set; }
+        bool ProcessCollectionsRecursively { get; set; }
+        Result Add();
+        Result Update();
+    }
+
+    /// <summary>
+    /// That an application type's applications may have periodic inspections of an inspection type.
+    /// </summary>
+    public interface IPeriodicInspectionScheduleSetup
+    {
+        int PeriodicInspectionScheduleSetupKey { get; set; }
+        IInspectionType InspectionType { get; }
+    }
+
+    public class PeriodicInspectionSchedule : CDRComponent, IPeriodicInspectionSchedule
+    {
+        public int PeriodicInspectionScheduleKey
+        {
+            get { return PrimaryKey; }
+            set { PrimaryKey = value; }
+        }
+
+        public IUseApplication UseApplication
+        {
+            get { return Ref<UseApplication>("UseApplication"); }
+            set { SetRef("UseApplication", value); }
+        }
+
+        public IInspectionType InspectionType
+        {
+            get { return Ref<InspectionType>("InspectionType"); }
+        }
+
+        public IPeriodicInspectionScheduleSetup PeriodicInspectionScheduleSetup
+        {
+            get { return Ref<PeriodicInspectionScheduleSetup>("PeriodicInspectionScheduleSetup"); }
+        }
+
+        public ITimeSchedule TimeSchedule
+        {
+            get { return Ref<TimeSchedule>("TimeSchedule"); }
+        }
+
+        public DateTime NextScheduled
+        {
+            get { return GetValue<DateTime>("NextScheduled"); }
+            set { SetValue("NextScheduled", value); }
+        }
+
+        public bool ProcessCollectionsRecursively { get; set; }
+    }
+
+    public class PeriodicInspectionScheduleSetup : CDRComponent, IPeriodicInspectionScheduleSetup
+    {
+        public int PeriodicInspectionScheduleSetupKey
+        {
+            get { return PrimaryKey; }
+            set { PrimaryKey = value; }
+        }
+
+        public IInspectionType InspectionType
+        {
+            get { return Ref<InspectionType>("InspectionType"); }
+        }
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Property;
+
+namespace Welririx.CDR.Use
+{
+    /// <summary>The sites of a Use application and the owners of its primary site.</summary>
+    public partial class UseApplication
+    {
+        public Result CopySites(IUseApplication target, bool copySites)
+        {
+            return CopySites(target, copySites, false);
+        }
+
+        /// <summary>Gives the target this application's primary site (unless associatedOnly) and copies of its associated sites.</summary>
+        public Result CopySites(IUseApplication target, bool copySites, bool associatedOnly)
+        {
+            if (!copySites)
+                return Result.Success;
+            Result result = Result.Success;
+            if (!associatedOnly)
+            {
+                target.Address.AddressKey = Address.AddressKey;
+                target.Parcel.ParcelKey = Parcel.ParcelKey;
+                target.Property.PropertyKey = Property.PropertyKey;
+                target.Asset.AssetKey = Asset.AssetKey;
+                target.BuildingFloor.FloorDetailKey = BuildingFloor.FloorDetailKey;
+                target.BuildingRoom.RoomDetailKey = BuildingRoom.RoomDetailKey;
+                target.LinearFromFeet = LinearFromFeet;
+                target.LinearToFeet = LinearToFeet;
+                target.LinearFromMeters = LinearFromMeters;
+                target.LinearToMeters = LinearToMeters;
+                target.XCoordinate = XCoordinate;
+                target.YCoordinate = YCoordinate;
+            }
+            foreach (AssociatedProperty site in Owned<AssociatedPropertyCollection>("UseApplication"))
+            {
+                AssociatedProperty copy = new AssociatedProperty();
+                result += copy.CopyFrom(site);
+                copy.UseApplication = target;
+                result += target.AssociatedProperties.Add(copy);
+            }
+            return result;
+        }
+
+        public Result isAssocPropADuplicate(IAssociatedProperty site)
+        {
+            bool duplicate = Owned<AssociatedPropertyCollection>("UseApplication").Items
+                .Any(p => p.PrimaryKey != site.AssociatedPropertyKey && p.IsSameSite(site));
+            return duplicate ? Result.Success : Result.NoDataFound;
+        }
+
+        /// <summary>Adds the locations linked to the primary site as associated sites (those not there yet).</summary>
+        public Result FillAssociatedProperties()
+        {
+            int primarySites = new[] { Address.AddressKey, Parcel.ParcelKey, Property.PropertyKey, Asset.AssetKey }.Count(k => k > 1);
+            if (primarySites == 0)
+                return new Result(1, ResultSeverity.Error, "No primary sites found. Unable to load associated properties.");
+            if (primarySites > 1)
+                return new Result(1, ResultSeverity.Error, "More than one primary site found. Unable to load associated properties.");
+            return AddLinkedLocations(false);
+        }
+
+        /// <summary>Replaces the linked locations by the locations linked to the primary site now.</summary>
+        public Result FillLinkedProperties()
+        {
+            AssociatedPropertyCollection sites = Owned<AssociatedPropertyCollection>("UseApplication");
+            foreach (AssociatedProperty linked in sites.Items.Where(p => p.isLinkedLocation).ToList())
+                sites.Remove(linked);
+            return AddLinkedLocations(true);
+        }
+
+        /// <summary>The addresses of a primary parcel and the parcels of a primary address.</summary>
+        private Result AddLinkedLocations(bool asLinked)
+        {
+            AssociatedPropertyCollection sites = Owned<AssociatedPropertyCollection>("UseApplication");
+            List<AssociatedProperty> found = new List<AssociatedProperty>();
+            if (Address.AddressKey > 1)
+                foreach (IAddressParcelLink link in Address.AddressParcelLinks)
+                    found.Add(new AssociatedProperty { Type = ApplicationSiteOption.Parcel, Parcel = link.Parcel });
+            else if (Parcel.ParcelKey > 1)
+                foreach (IAddressParcelLink link in Parcel.AddressParcelLinks)
+                    found.Add(new AssociatedProperty { Type = ApplicationSiteOption.Address, Address = link.Address });
+            Result result = Result.Success;
+            foreach (AssociatedProperty site in found)
+            {
+                site.isLinkedLocation = asLinked;
+                site.UseApplication = this;
+                site.AssociatedPropertyKey = sites.NextAvailableKey;
+                if (isAssocPropADuplicate(site).IsNoDataFound)
+                    result += sites.Add(site);
+            }
+            return result;
+        }
+
+        public Result FillPrimarySiteCurrentOwners()
+        {
+            if (Address.AddressKey > 1)
+                return FillPrimarySiteCurrentOwners(ApplicationSiteOption.Address, Address.AddressKey);
+            if (Parcel.ParcelKey > 1)
+                return FillPrimarySiteCurrentOwners(ApplicationSiteOption.Parcel, Parcel.ParcelKey);
+            if (Property.PropertyKey > 1)
+                return FillPrimarySiteCurrentOwners(ApplicationSiteOption.Property, Property.PropertyKey);
+            return FillPrimarySiteCurrentOwners(ApplicationSiteOption.Unknown, 0);
+        }
+
+        /// <summary>
+        /// Replaces the applicants filled in from a site before by the current owners of the site
+        /// (as owners; the site's primary owner becomes the primary applicant when there is none).
+        /// </summary>
+        public Result FillPrimarySiteCurrentOwners(ApplicationSiteOption siteOption, int siteKey)
+        {
+            ApplicantCollection applicants = Owned<ApplicantCollection>("UseApplication");
+            foreach (Applicant filled in applicants.Items.Where(a => a.IsAutoPopulated).ToList())
+                applicants.Remove(filled);
+
+            ArrayList owners = new ArrayList();
+            int primaryOwner = 0;
+            if (siteKey > 1)
+                switch (siteOption)
+                {
+                    case ApplicationSiteOption.Address:
+                        new AddressContactLinkCollection().GetCurrentOwners(owners, siteKey);
+                        break;
+                    case ApplicationSiteOption.Parcel:
+                        new ParcelContactLinkCollection().GetCurrentOwners(owners, siteKey, ref primaryOwner);
+                        break;
+                    case ApplicationSiteOption.Property:
+                    case ApplicationSiteOption.Base_Property:
+                        new PropertyInformationContactCollection().GetCurrentOwners(owners, siteKey, ref primaryOwner);
+                        break;
+                }
+
+            Result result = Result.Success;
+            bool hasPrimary = applicants.Items.Any(a => a.IsPrimaryApplicant);
+            foreach (int contactKey in owners.Cast<object>().Select(Convert.ToInt32).Distinct())
+            {
+                if (applicants.Items.Any(a => a.Contact.ContactKey == contactKey))
+                    continue;
+                Applicant owner = new Applicant { ApplicantType = UseApplicantType.Owner, IsAutoPopulated = true };
+                owner.Contact.ContactKey = contactKey;
+                owner.Contact.LoadByKey();
+                owner.UseApplication = this;
+                if (!hasPrimary && contactKey == primaryOwner)
+                    owner.IsPrimaryApplicant = hasPrimary = true;
+                result += applicants.Add(owner);
+            }
+            return result;
+        }
+    }
+}
