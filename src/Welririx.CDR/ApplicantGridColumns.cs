@@ -5,9 +5,9 @@ using Welririx.UI.Web.Controls;
 namespace Welririx.CDR
 {
     /// <summary>
-    /// Which column of an applicants grid marks the applicant that matters for billing: the
-    /// responsible account holder where the application type has an applicant hold the account,
-    /// else the primary applicant.
+    /// Which column of an applicants grid, and which check box of an applicant, marks the
+    /// applicant that matters for billing: the responsible account holder where the application
+    /// type has an applicant hold the account, else the primary applicant.
     /// </summary>
     internal static class ApplicantGridColumns
     {
@@ -17,6 +17,12 @@ namespace Welririx.CDR
             bool byApplicant = type.RespAccountHolder == CDRRespAccountHolder.Applicant;
             return addCommand(new CmdSetControlAttribute(gridId, "HideColumn:" + respAccountHolderColumnId, !byApplicant))
                 + addCommand(new CmdSetControlAttribute(gridId, "HideColumn:" + primaryColumnId, byApplicant));
+        }
+
+        internal static Result ShowCheckBox(ICommonApplicationType type, ICommonApplicant applicant, string checkBoxId, bool billing, Func<Command, Result> addCommand)
+        {
+            Result result = addCommand(new CmdSetControlAttribute(checkBoxId, "Visible", billing && type.RespAccountHolder == CDRRespAccountHolder.Applicant));
+            return applicant == null ? result : result + addCommand(new CmdSetControlValue(checkBoxId, applicant.IsRespAccountHolder));
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Linq;
 using Welririx.Core;
-using Welririx.Core.Data;
+using Welririx.CDR.Use;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
@@ -131,7 +131,7 @@ namespace Welririx.CDR
         protected virtual Result DeleteGridRows(GridState gs)
         {
             Result result = Result.Success;
-            Business.IComponentCollection collection = gs.DataSource as Business.IComponentCollection;
+            Welririx.Core.Business.IComponentCollection collection = gs.DataSource as Welririx.Core.Business.IComponentCollection;
             if (collection == null)
                 return result;
             foreach (object key in gs.DeletedKeys)
@@ -202,13 +202,17 @@ namespace Welririx.CDR
             return DataStore.Text(PropertyPath.Eval(holder, "Contact.LastName"));
         }
 
+        protected Result ShowHideRespAccountHolderGridColumn(object grid, ICommonApplicationType type, string primaryColumnId, string respAccountHolderColumnId)
+        {
+            return ApplicantGridColumns.Show(grid, type, primaryColumnId, respAccountHolderColumnId, Page.AddCommand);
+        }
+
         /// <summary>The constraints of the application type's milestone.</summary>
         protected T GetConstraints<T>(int milestoneKey) where T : IConstraintCollection
         {
             T constraints = NewComponent<T>();
-            DBOperativeCollection where = new DBOperativeCollection();
-            where.Add(new IDOperativeByCommonID("CDR", "Constraint.ProcessState.ProcessStateKey", ComparisonOperator.EqualTo, milestoneKey));
-            constraints.Load(where);
+            constraints.Milestone = milestoneKey;
+            constraints.Load();
             return constraints;
         }
 

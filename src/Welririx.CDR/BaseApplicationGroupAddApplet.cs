@@ -52,7 +52,7 @@ namespace Welririx.CDR
         {
             ICommonApplicant primary = null;
             application.GetPrimaryApplicant(ref primary);
-            if (type.AccountType == CDRAccountTypeConfiguration.PrimaryMandatory && primary == null)
+            if ((CDRAccountTypeConfiguration)type.AccountType == CDRAccountTypeConfiguration.PrimaryMandatory && primary == null)
                 return new Result(PrimaryApplicantNeeded, ResultSeverity.Success, "A primary applicant is needed.");
             return Result.Success;
         }

@@ -119,7 +119,7 @@ namespace Welririx.CDR
             return OnCheckApplicantOk(ChangedApplication, ChangedApplicant, ChangedApplication.CommonApplicationType.AccountType);
         }
 
-        protected Result OnCheckApplicantOk(ICommonApplication application, ICommonApplicant applicant, CDRAccountTypeConfiguration accountType)
+        protected Result OnCheckApplicantOk(ICommonApplication application, ICommonApplicant applicant, short accountType)
         {
             return AddOrUpdateContactLinkInformation();
         }
@@ -155,7 +155,7 @@ namespace Welririx.CDR
             return OnRespAccountCheckYesClick(ChangedApplication, ChangedApplicant, ChangedApplication.CommonApplicationType.AccountType);
         }
 
-        protected Result OnRespAccountCheckYesClick(ICommonApplication application, ICommonApplicant applicant, CDRAccountTypeConfiguration accountType)
+        protected Result OnRespAccountCheckYesClick(ICommonApplication application, ICommonApplicant applicant, short accountType)
         {
             foreach (ICommonApplicant other in application.ContactLinks.Cast<ICommonApplicant>().Where(a => !a.CompareApplicant(applicant)))
                 other.IsRespAccountHolder = false;
@@ -283,13 +283,12 @@ namespace Welririx.CDR
         /// <summary>Shows or hides the check boxes of the responsible account holder by the application type.</summary>
         protected Result SetRespAccountHolderCheckBoxProperties(ICommonApplicationType type, string checkBoxId)
         {
-            return SetControlAttribute(checkBoxId, "Visible", HasCDRBillingLicense && type.RespAccountHolder == CDRRespAccountHolder.Applicant);
+            return ApplicantGridColumns.ShowCheckBox(type, null, checkBoxId, HasCDRBillingLicense, Page.AddCommand);
         }
 
         protected Result SetRespAccountHolderCheckBoxProperties(ICommonApplicationType type, ICommonApplicant applicant, string checkBoxId, bool hasTypeChanged)
         {
-            Result result = SetRespAccountHolderCheckBoxProperties(type, checkBoxId);
-            return result + SetControlValue(checkBoxId, applicant.IsRespAccountHolder);
+            return ApplicantGridColumns.ShowCheckBox(type, applicant, checkBoxId, HasCDRBillingLicense, Page.AddCommand);
         }
 
         protected Result ShowHideRespAccountHolderGridColumn(object grid, ICommonApplicationType type, string primaryColumnId, string respAccountHolderColumnId)

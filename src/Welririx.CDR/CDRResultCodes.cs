@@ -14,4 +14,13 @@ namespace Welririx.CDR
         /// <summary>The application was stored, but its type gives it no initial milestone.</summary>
         public const int CDR_INITIAL_MILESTONE_FAILED = 4212996;
     }
+
+    /// <summary>
+    /// The result codes of the CDR applets.
+    /// </summary>
+    public static class ResultCodesApplet
+    {
+        /// <summary>A component the applet needs is not in its component list.</summary>
+        public const int NULLComponent = 6003;
+    }
 }

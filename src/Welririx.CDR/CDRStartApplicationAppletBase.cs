@@ -13,6 +13,14 @@ namespace Welririx.CDR
     /// </summary>
     public class CDRStartApplicationAppletBase : VisualApplet
     {
+        /// <summary>The lists of a validation: the kind of each error, its message and its description, by the error's index.</summary>
+        protected enum eValidationListIndex
+        {
+            ErrorTypeList,
+            MessageLookupList,
+            DescriptionList
+        }
+
         /// <summary>The CompList id of the application being started.</summary>
         protected string MainComponent
         {
@@ -74,6 +82,13 @@ namespace Welririx.CDR
 
         /// <summary>Shows the grid's column of the responsible account holder where the application type
         /// has the applicants hold the account, else the column of the primary applicant.</summary>
+        /// <summary>Shows the check box of the responsible account holder where the type has an applicant hold
+        /// the account (with billing), checked as the applicant is.</summary>
+        protected Result SetRespAccountHolderCheckBoxProperties(ICommonApplicationType type, ICommonApplicant applicant, string checkBoxId, bool hasTypeChanged)
+        {
+            return ApplicantGridColumns.ShowCheckBox(type, applicant, checkBoxId, CurrentUser.HasPurchasedServerLicense("CDR Billing"), Page.AddCommand);
+        }
+
         protected Result ShowHideRespAccountHolderGridColumn(object grid, ICommonApplicationType type, string primaryColumnId, string respAccountHolderColumnId)
         {
             return ApplicantGridColumns.Show(grid, type, primaryColumnId, respAccountHolderColumnId, Page.AddCommand);

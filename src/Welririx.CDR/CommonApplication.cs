@@ -36,10 +36,8 @@ namespace Welririx.CDR
     /// <summary>
     /// The applicants of a CDR application.
     /// </summary>
-    public interface ICommonApplicantCollection : IEnumerable
+    public interface ICommonApplicantCollection : Welririx.Core.Business.IComponentCollection
     {
-        int Count { get; }
-        Result Add(object applicant);
         Result Clear();
     }
 

@@ -30,11 +30,14 @@ namespace Welririx.Core
 
         public bool IsLoaded { get; protected set; }
 
-        /// <summary>The agency's extension components of this one (none in the stand-in).</summary>
-        public Hashtable Children { get { return new Hashtable(); } }
+        private readonly ComponentChildren m_children = new ComponentChildren();
+
+        /// <summary>The agency's extension components of this one.</summary>
+        public ComponentChildren Children { get { return m_children; } }
 
         public void RemoveAgencyChildren()
         {
+            m_children.Clear();
         }
 
         public static bool IsEmptyValue(object value)
@@ -239,6 +242,15 @@ namespace Welririx.Core
             m_refs.Remove(field);
         }
         #endregion
+    }
+
+    /// <summary>The agency's extension components of a component, each under itself.</summary>
+    public class ComponentChildren : Hashtable
+    {
+        public void Add(object child)
+        {
+            this[child] = child;
+        }
     }
 
     /// <summary>A collection that a component holds: its rows refer to the component through a field.</summary>

@@ -132,3 +132,17 @@ namespace Welririx.Core
         public enum ControlType { edit, view }
     }
 }
+
+namespace Welririx.Core.Config
+{
+    /// <summary>The key of a record not yet stored: stored keys are greater.</summary>
+    public static class Common
+    {
+        public const int NewKey = 1;
+    }
+
+    public static class Parameter
+    {
+        public const int NewKey = 1;
+    }
+}

@@ -16,41 +16,38 @@ namespace Welririx.Core
 
     public class Result
     {
-        public Result(int code, ResultSeverity severity, string description)
+        public Result(long code, ResultSeverity severity, string description)
         {
             Code = code;
             Severity = severity;
             Description = description ?? "";
         }
 
-        public Result(int code, ResultSeverity severity, Exception exception)
+        public Result(long code, ResultSeverity severity, Exception exception)
             : this(code, severity, exception == null ? "" : exception.Message)
         {
             Exception = exception;
         }
 
+        public Result(long code, ResultSeverity severity, string description, Exception exception)
+            : this(code, severity, description)
+        {
+            Exception = exception;
+        }
+
         /// <summary>An outcome reported by a source (the applet or component that reports it).</summary>
-        public Result(object source, int code, ResultSeverity severity, string description)
+        public Result(object source, long code, ResultSeverity severity, string description)
             : this(code, severity, description)
         {
         }
 
-        public Result(ResultCode code, ResultSeverity severity, string description)
-            : this((int)code, severity, description)
-        {
-        }
-
-        public Result(ResultCode code, ResultSeverity severity, Exception exception)
-            : this((int)code, severity, exception)
-        {
-        }
 
         public static Result Success { get { return new Result(0, ResultSeverity.Success, ""); } }
 
         /// <summary>A success that found nothing (a load or search without a matching row).</summary>
         public static Result NoDataFound { get { return new Result(0, ResultSeverity.Success, "") { IsNoDataFound = true }; } }
 
-        public int Code { get; private set; }
+        public long Code { get; private set; }
         public ResultSeverity Severity { get; private set; }
         public string Description { get; private set; }
         public Exception Exception { get; private set; }

@@ -59,7 +59,7 @@ namespace Welririx.UI.Web
         internal bool ControlsValid { get; private set; }
         /// <summary>The commands added to the page since the view was last shown.</summary>
         internal List<Command> Commands { get; private set; }
-        internal string Title { get; set; }
+        protected internal string Title { get; set; }
 
         internal string ViewUrl { get { return PageUrl; } }
 
@@ -506,6 +506,16 @@ namespace Welririx.UI.Web
             if (!result.IsSuccess)
                 AppletHost.AddMessage(result.Description);
             return Children.FirstOrDefault(c => c.ContainerId == PlainId(containerId));
+        }
+
+        /// <summary>The value at the path this applet is bound to (in the component list of the applet that holds it).</summary>
+        protected object BoundValue
+        {
+            get
+            {
+                object component = Parent == null ? null : Parent.BoundComponent(Bind);
+                return component == null || !Bind.Contains(".") ? component : PropertyPath.Eval(component, Bind.Substring(Bind.IndexOf('.') + 1));
+            }
         }
 
         /// <summary>Opens this applet in a container: its values first, InitialLoad when it is first shown.</summary>

@@ -26,6 +26,8 @@ namespace Welririx.CDR.Use
         Result LoadByKey();
         Result CopyFrom(object other);
         Result CopyFrom(object other, bool withKey);
+        /// <summary>Takes the other applicant's values (with its key or not; its contact is kept either way).</summary>
+        Result CopyFrom(object other, bool withKey, bool withContact);
         Result UpdateApplicant();
         Result DeleteApplicant();
         /// <summary>The applications the applicant's contact is an applicant of.</summary>
@@ -42,6 +44,7 @@ namespace Welririx.CDR.Use
         Result Remove(object applicant);
         /// <summary>Takes copies (without keys) of the other collection's applicants.</summary>
         Result CopyFrom(IApplicantCollection other);
+        Result CopyFrom(IApplicantCollection other, bool withKeys);
         /// <summary>The applicant of the key (NoDataFound when there is none).</summary>
         Result FindByKey<T>(object key, ref T applicant) where T : class;
         /// <summary>The primary applicant (an empty one and NoDataFound when there is none).</summary>
@@ -52,6 +55,11 @@ namespace Welririx.CDR.Use
 
     public class Applicant : CDRComponent, IApplicant
     {
+        public Result CopyFrom(object other, bool withKey, bool withContact)
+        {
+            return CopyFrom(other, withKey);
+        }
+
         public int ApplicantKey
         {
             get { return PrimaryKey; }
@@ -168,6 +176,18 @@ namespace Welririx.CDR.Use
         public void DisableAutoPage()
         {
             AutoPage = false;
+        }
+
+        public Result CopyFrom(IApplicantCollection other, bool withKeys)
+        {
+            Result result = Result.Success;
+            foreach (Applicant applicant in other)
+            {
+                Applicant copy = new Applicant();
+                result += copy.CopyFrom(applicant, withKeys);
+                result += Add(copy);
+            }
+            return result;
         }
 
         public Result CopyFrom(IApplicantCollection other)

@@ -15,6 +15,8 @@ namespace Welririx.CDR.Use
         int ApplicationDetailKey { get; set; }
         IUseApplication UseApplication { get; set; }
         IApplicationDetailType ApplicationDetailType { get; }
+        string Value { get; set; }
+        string Comments { get; set; }
         Result LoadByKey();
         Result CopyFrom(object other);
         Result RemoveAgencyChildren();
@@ -63,6 +65,18 @@ namespace Welririx.CDR.Use
         public IApplicationDetailType ApplicationDetailType
         {
             get { return Ref<ApplicationDetailType>("ApplicationDetailType"); }
+        }
+
+        public string Value
+        {
+            get { return GetValue<string>("Value"); }
+            set { SetValue("Value", value); }
+        }
+
+        public string Comments
+        {
+            get { return GetValue<string>("Comments"); }
+            set { SetValue("Comments", value); }
         }
 
         /// <summary>Forgets the agency's extension components of the detail.</summary>

@@ -11,10 +11,10 @@ namespace Welririx.Core.AccessControl
     {
         protected override string TableName { get { return "User"; } }
 
-        public int EmployeeID
+        public string EmployeeID
         {
-            get { return PrimaryKey; }
-            set { PrimaryKey = value; }
+            get { return PrimaryKey > 1 ? PrimaryKey.ToString() : ""; }
+            set { PrimaryKey = Converter.CastToInt(value); }
         }
 
         public string FirstName

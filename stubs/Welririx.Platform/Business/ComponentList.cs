@@ -72,6 +72,11 @@ namespace Welririx.Core.Business
             m_items.RemoveAll(i => Equals(i.Value, component));
         }
 
+        public void Remove(object component, string id)
+        {
+            m_items.RemoveAll(i => i.Key == id && Equals(i.Value, component));
+        }
+
         public bool Contains(string id)
         {
             return m_items.Any(i => i.Key == id);

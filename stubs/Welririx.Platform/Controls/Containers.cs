@@ -80,6 +80,15 @@ namespace Welririx.UI.Web.Controls
 
     public class TabPage : UserControlContainer
     {
+        public TabPage()
+        {
+        }
+
+        public TabPage(string id)
+        {
+            ID = id;
+        }
+
         public string Title { get; set; }
         /// <summary>The applet method a click on the tab calls.</summary>
         public string Rule { get; set; }
@@ -246,5 +255,20 @@ namespace Welririx.UI.Web.Controls
     {
         public string Bind { get; set; }
         public string ControlId { get; set; }
+    }
+}
+
+namespace Welririx.UI.Web.Controls
+{
+    /// <summary>Stand-in for the platform's scroll panel: a box that shows text (Inner) and scrolls.</summary>
+    public class ScrollPanel : Panel
+    {
+        public string Inner { get; set; }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            writer.Write(HttpUtility.HtmlEncode(Inner ?? ""));
+            base.RenderContents(writer);
+        }
     }
 }

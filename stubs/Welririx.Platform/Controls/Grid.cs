@@ -36,6 +36,8 @@ namespace Welririx.UI.Web.Controls
 
         public string Bind { get; set; }
         public string KeyBind { get; set; }
+        /// <summary>The id of the column whose value is the row's key.</summary>
+        public string PrimaryColumn { get; set; }
         public string Title { get; set; }
         public string AddMethod { get; set; }
         public string ChangeMethod { get; set; }
@@ -68,7 +70,7 @@ namespace Welririx.UI.Web.Controls
 
         private GridState NewState()
         {
-            return new GridState { ID = ID, CanAdd = CanAdd, CanEdit = CanEdit, CanDelete = CanDelete, Columns = new ArrayList(m_columns) };
+            return new GridState { ID = ID, CanAdd = CanAdd, CanEdit = CanEdit, CanDelete = CanDelete, Columns = new GridState.ColumnList(m_columns) };
         }
 
         /// <summary>The state that shows a bound collection: the rows anew, the selection kept.</summary>
@@ -76,7 +78,7 @@ namespace Welririx.UI.Web.Controls
         {
             GridState state = old ?? NewState();
             state.ID = ID;
-            state.Columns = new ArrayList(m_columns);
+            state.Columns = new GridState.ColumnList(m_columns);
             state.KeyBind = KeyBind;
             state.Source = source;
             state.Refresh(true);
@@ -102,7 +104,7 @@ namespace Welririx.UI.Web.Controls
         public Result SetCellForeground(string row, string column, Color color) { return State.SetCellForeground(row, column, color); }
         public Result SetRowForeground(object row, Color color) { return State.SetRowForeground(row, color); }
         public Result SetRowBackground(object row, Color color) { return State.SetRowForeground(row, color); }
-        public Result SetRowStyle(object row, string style) { return Result.Success; }
+        public Result SetRowStyle(string row, bool bold, bool italic, bool underline) { return State.SetRowStyle(row, bold, italic, underline); }
         public DataTable SubDataSource { get { return State.SubDataSource; } set { State.SubDataSource = value; } }
 
         protected override void OnPreRender(EventArgs e)
@@ -206,7 +208,7 @@ namespace Welririx.UI.Web.Controls
     }
 
     /// <summary>A column of a grid: its id, the property path (or data column) it shows, its title.</summary>
-    public class GridColumn
+    public class GridColumn : Control
     {
         public GridColumn()
         {
@@ -219,7 +221,6 @@ namespace Welririx.UI.Web.Controls
             Bind = bind;
         }
 
-        public string ID { get; set; }
         public string Bind { get; set; }
         public string Title { get; set; }
         public Welririx.Core.DataType DataType { get; set; }
@@ -234,15 +235,15 @@ namespace Welririx.UI.Web.Controls
     }
 
     /// <summary>A column of a grid whose rows have sub-rows (from the grid's SubDataSource).</summary>
-    public class GridSubColumnBind
+    public class GridSubColumnBind : GridColumn
     {
         public GridSubColumnBind()
         {
             Columns = new ArrayList();
+            HideAlways = true;
         }
 
         public ArrayList Columns { get; private set; }
-        public bool HideAlways { get; set; }
         public string PrimaryColumn { get; set; }
 
         public void AddStyleColumn()

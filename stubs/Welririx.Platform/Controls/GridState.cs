@@ -16,13 +16,13 @@ namespace Welririx.UI.Web.Controls
         public GridState()
         {
             Rows = new GridRowCollection();
-            Columns = new ArrayList();
+            Columns = new ColumnList();
             DeletedKeys = new ArrayList();
             CanAdd = CanEdit = CanDelete = true;
         }
 
         public string ID { get; set; }
-        public ArrayList Columns { get; set; }
+        public ColumnList Columns { get; set; }
         public GridRowCollection Rows { get; private set; }
         public ArrayList DeletedKeys { get; set; }
         public bool CanAdd { get; set; }
@@ -126,9 +126,19 @@ namespace Welririx.UI.Web.Controls
             return Result.Success;
         }
 
-        public Result SetCellValue(string row, string column, object value)
+        public Result SetCellValue(string row, object column, object value)
         {
-            return SetCellData(row, column, value);
+            GridColumn asColumn = column as GridColumn;
+            return SetCellData(row, asColumn != null ? asColumn.ID : DataStore.Text(column), value);
+        }
+
+        /// <summary>Shows a row's text bold, italic or underlined.</summary>
+        public Result SetRowStyle(string row, bool bold, bool italic, bool underline)
+        {
+            GridRow found = Find(row);
+            if (found != null)
+                found.Style = (bold ? "font-weight:bold;" : "") + (italic ? "font-style:italic;" : "") + (underline ? "text-decoration:underline;" : "");
+            return Result.Success;
         }
 
         public Result SetCellForeground(string row, string column, Color color)
@@ -181,24 +191,51 @@ namespace Welririx.UI.Web.Controls
         {
         }
 
+        /// <summary>The columns of a grid state: by position, or by id.</summary>
+        public class ColumnList : ArrayList
+        {
+            public ColumnList()
+            {
+            }
+
+            public ColumnList(ICollection columns) : base(columns)
+            {
+            }
+
+            public object this[object key]
+            {
+                get { return key is int ? this[(int)key] : this.OfType<GridColumn>().FirstOrDefault(c => c.ID == DataStore.Text(key)); }
+            }
+        }
+
         public class GridRow
         {
             public GridRow()
             {
-                Cells = new List<GridCell>();
+                Cells = new GridCellCollection();
             }
 
             public object Key { get; set; }
-            public List<GridCell> Cells { get; private set; }
+            public GridCellCollection Cells { get; private set; }
             public bool Selected { get; set; }
             public bool IsAdded { get; set; }
             public bool IsUpdated { get; set; }
             public Color Color { get; set; }
+            public string Style { get; set; }
 
             /// <summary>The value of the row's cell of the column.</summary>
             public object this[string column]
             {
                 get { return Cells.Where(c => c.ColumnId == column).Select(c => c.Value).FirstOrDefault(); }
+            }
+        }
+
+        /// <summary>The cells of a row; by name, the cell of the column of that id or bound to that path.</summary>
+        public class GridCellCollection : List<GridCell>
+        {
+            public GridCell this[string column]
+            {
+                get { return this.FirstOrDefault(c => c.ColumnId == column) ?? this.FirstOrDefault(c => c.Column != null && c.Column.Bind == column) ?? new GridCell(); }
             }
         }
 

@@ -18,12 +18,15 @@ namespace Welririx.Core.Data
         Like, StartsWith, Contains,
         GreaterThan, GreaterThanOrEqualTo, GreaterThanOrEqual = GreaterThanOrEqualTo,
         LessThanOrEqualTo, LessThanOrEqual = LessThanOrEqualTo, LessThanEqualTo = LessThanOrEqualTo,
-        IsNull, NotNull, NotIn, IsNotIn = NotIn
+        IsNull, NotNull, NotIn, IsNotIn = NotIn, Any
     }
 
     public abstract class DBOperative
     {
         public Concatinator Concatinator { get; set; }
+
+        /// <summary>The value compared with (none for a nest of conditions).</summary>
+        public object Value { get; set; }
 
         public abstract bool Matches(object component);
     }
@@ -32,6 +35,12 @@ namespace Welririx.Core.Data
     {
         public IDOperativeByCommonID(string product, string qualifiedCommonID, ComparisonOperator comparison, object value)
             : this(product, qualifiedCommonID, comparison, value, Concatinator.And)
+        {
+        }
+
+        /// <summary>Names the component a query is over, with no condition on it.</summary>
+        public IDOperativeByCommonID(string product, string qualifiedCommonID)
+            : this(product, qualifiedCommonID, ComparisonOperator.Any, null)
         {
         }
 
@@ -45,11 +54,12 @@ namespace Welririx.Core.Data
 
         public string QualifiedCommonID { get; set; }
         public ComparisonOperator Comparison { get; set; }
-        public object Value { get; set; }
 
         public override bool Matches(object component)
         {
             List<object> values = PropertyPath.EvalAll(component, QualifiedCommonID.Substring(QualifiedCommonID.IndexOf('.') + 1)).ToList();
+            if (Comparison == ComparisonOperator.Any)
+                return true;
             if (Comparison == ComparisonOperator.IsNull)
                 return values.All(Component.IsEmptyValue);
             if (Comparison == ComparisonOperator.NotNull)
@@ -142,6 +152,12 @@ namespace Welririx.Core.Data
 
     public class DBOperativeCollection : List<DBOperative>
     {
+        /// <summary>Adds conditions that must all hold.</summary>
+        public void Add(DBOperativeCollection conditions)
+        {
+            Add(new IDOpNestCollection(conditions, Concatinator.And, Concatinator.And));
+        }
+
         /// <summary>Whether the component meets the conditions, joined in order by their concatenators.</summary>
         public bool Matches(object component)
         {

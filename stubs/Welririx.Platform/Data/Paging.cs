@@ -5,16 +5,19 @@ using System.Data;
 
 namespace Welririx.Core.Data.Paging
 {
-    public class DataTablePager
+    public class DataTablePager : DataTable
     {
-        public DataTablePager(DataTable table)
+        public DataTablePager()
         {
-            Table = table;
         }
 
-        public DataTable Table { get; private set; }
+        /// <summary>A pager of the table's columns and rows.</summary>
+        public DataTablePager(DataTable table)
+        {
+            Merge(table);
+        }
 
-        public DataRowCollection Rows { get { return Table.Rows; } }
+        public DataTable Table { get { return this; } }
     }
 
     public class DataSetPager

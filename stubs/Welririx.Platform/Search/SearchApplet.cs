@@ -116,7 +116,7 @@ namespace Welririx.Search
                     row[column.ID] = PropertyPath.Eval(component, grid.Bind == null ? column.Bind.Substring(column.Bind.IndexOf('.') + 1) : column.Bind) ?? DBNull.Value;
                 table.Rows.Add(row);
             }
-            GridState state = new GridState { ID = grid.ID, Columns = new ArrayList(grid.Columns), PrimaryColumn = "Key" };
+            GridState state = new GridState { ID = grid.ID, Columns = new GridState.ColumnList(grid.Columns), PrimaryColumn = "Key" };
             Result result = LoadGridData(new DataTablePager(table), state);
             SetControlValue(SearchGridId, state);
             return result.IsSuccess && state.Rows.Count == 0 ? Result.NoDataFound : result;
