@@ -5,6 +5,11 @@
 <head><title>Welririx CDR - Use applications</title></head>
 <body>
   <h1>Use applications</h1>
+  <ul>
+    <li><a href="Start.axd?applet=Welririx.CDR.Use.UseApplet">New Use application</a></li>
+    <li><a href="Start.axd?applet=Welririx.CDR.Use.SearchUseApplicationsApplet">Search Use applications</a></li>
+    <li><a href="Start.axd?applet=Welririx.CDR.Use.UseApplicationViewerApplet">Information viewer</a></li>
+  </ul>
   <h2>Batch task settings</h2>
   <ul>
     <li><a href="Start.axd?applet=Welririx.Core.BatchProcessing.TaskDefinitionApplet&amp;arg=Welririx.CDR.Use.ProcessNextStateControlApplet">Process next state</a></li>

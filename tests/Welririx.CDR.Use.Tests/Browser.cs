@@ -9,10 +9,12 @@ using System.Web;
 namespace Welririx.CDR.Use.Tests
 {
     /// <summary>Opens pages and posts Web Forms back as a browser does: with the form's fields
-    /// (hidden ones too), the values typed, and the name of the button clicked.</summary>
+    /// (hidden ones too), the values typed, the rows of grids checked, and the name of the button
+    /// clicked.</summary>
     public class Browser
     {
         private readonly HttpClient m_client;
+        private readonly Dictionary<string, int[]> m_checkedRows = new Dictionary<string, int[]>();
         private Uri m_url;
 
         public Browser(string baseUrl)
@@ -46,21 +48,42 @@ namespace Welririx.CDR.Use.Tests
             return Fields().Single(f => Names(f.Key, id)).Value;
         }
 
-        /// <summary>Posts the form back with the values (id, value, id, value ...) and the button.</summary>
+        /// <summary>Checks these rows (from 0) of the grid of the id for the next post.</summary>
+        public Browser Check(string gridId, params int[] rows)
+        {
+            m_checkedRows[gridId] = rows;
+            return this;
+        }
+
+        /// <summary>Posts the form back with the values (id, value, id, value ...; a check box takes
+        /// "on" or ""), the rows checked, and the button.</summary>
         public Browser Click(string button, params string[] values)
         {
             Dictionary<string, string> fields = Fields();
             for (int i = 0; i < values.Length; i += 2)
                 fields[Names().Single(n => Names(n, values[i]))] = values[i + 1];
             fields[Names().Single(n => Names(n, button))] = "x";
+            var posted = fields.Where(f => f.Value != "" || !IsCheckBox(f.Key)).ToList();
+            foreach (KeyValuePair<string, int[]> grid in m_checkedRows)
+            {
+                string name = Names().First(n => Names(n, grid.Key));
+                posted.RemoveAll(f => f.Key == name);
+                posted.AddRange(grid.Value.Select(r => new KeyValuePair<string, string>(name, r.ToString())));
+            }
+            m_checkedRows.Clear();
             string action = HttpUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-            return Read(m_client.PostAsync(new Uri(m_url, action), new FormUrlEncodedContent(fields)).Result);
+            return Read(m_client.PostAsync(new Uri(m_url, action), new FormUrlEncodedContent(posted)).Result);
         }
 
         /// <summary>Whether a form field's name is that of the control of the id.</summary>
         private static bool Names(string name, string id)
         {
             return name == id || name.EndsWith("$" + id);
+        }
+
+        private bool IsCheckBox(string name)
+        {
+            return Regex.IsMatch(Html, "<input[^>]*type=\"checkbox\"[^>]*name=\"" + Regex.Escape(name) + "\"");
         }
 
         private Browser Read(HttpResponseMessage response)
@@ -85,11 +108,19 @@ namespace Welririx.CDR.Use.Tests
                 var attributes = Regex.Matches(input.Groups[1].Value, "(\\w+)=\"([^\"]*)\"").Cast<Match>()
                     .ToDictionary(a => a.Groups[1].Value, a => HttpUtility.HtmlDecode(a.Groups[2].Value));
                 string type = attributes.ContainsKey("type") ? attributes["type"] : "text";
-                if (attributes.ContainsKey("name") && type != "submit" && ((type != "radio" && type != "checkbox") || attributes.ContainsKey("checked")))
-                    fields[attributes["name"]] = attributes.ContainsKey("value") ? attributes["value"] : "";
+                if (attributes.ContainsKey("name") && type != "submit" && !attributes.ContainsKey("disabled")
+                    && ((type != "radio" && type != "checkbox") || attributes.ContainsKey("checked")))
+                    fields[attributes["name"]] = attributes.ContainsKey("value") ? attributes["value"] : (type == "checkbox" ? "on" : "");
             }
             foreach (Match area in Regex.Matches(Html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
                 fields[HttpUtility.HtmlDecode(area.Groups[1].Value)] = HttpUtility.HtmlDecode(area.Groups[2].Value).TrimStart('\r', '\n');
+            foreach (Match select in Regex.Matches(Html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+            {
+                Match option = Regex.Match(select.Groups[2].Value, "<option[^>]*selected=\"selected\"[^>]*value=\"([^\"]*)\"");
+                if (!option.Success)
+                    option = Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+                fields[HttpUtility.HtmlDecode(select.Groups[1].Value)] = option.Success ? HttpUtility.HtmlDecode(option.Groups[1].Value) : "";
+            }
             return fields;
         }
     }
