@@ -16,7 +16,7 @@ namespace Welririx.Core
     {
         private Dictionary<string, object> m_values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Component> m_refs = new Dictionary<string, Component>(StringComparer.OrdinalIgnoreCase);
-        private readonly Dictionary<string, IRelatedCollection> m_related = new Dictionary<string, IRelatedCollection>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, KeyValuePair<string, IRelatedCollection>> m_related = new Dictionary<string, KeyValuePair<string, IRelatedCollection>>();
 
         protected virtual string TableName { get { return GetType().Name; } }
 
@@ -91,18 +91,20 @@ namespace Welririx.Core
             SetValue(field, value == null ? 0 : ((Component)value).PrimaryKey);
         }
 
-        /// <summary>The components of the collection's kind whose field refers to this one (loaded when first read).</summary>
+        /// <summary>The components of the collection's kind whose field refers to this one (loaded when
+        /// first read); several collections may refer to it by the same field.</summary>
         protected TCollection Related<TCollection>(string field) where TCollection : IRelatedCollection, new()
         {
-            IRelatedCollection value;
-            if (!m_related.TryGetValue(field, out value))
+            string id = typeof(TCollection).FullName + "." + field;
+            KeyValuePair<string, IRelatedCollection> related;
+            if (!m_related.TryGetValue(id, out related))
             {
-                value = new TCollection();
+                TCollection collection = new TCollection();
                 if (PrimaryKey > 1)
-                    value.LoadWhere(field, PrimaryKey);
-                m_related[field] = value;
+                    collection.LoadWhere(field, PrimaryKey);
+                m_related[id] = related = new KeyValuePair<string, IRelatedCollection>(field, collection);
             }
-            return (TCollection)value;
+            return (TCollection)related.Value;
         }
         #endregion
 
@@ -154,17 +156,18 @@ namespace Welririx.Core
 
         public virtual Result Delete()
         {
-            foreach (IRelatedCollection related in m_related.Values)
-                related.DeleteAll();
+            foreach (KeyValuePair<string, IRelatedCollection> related in m_related.Values)
+                related.Value.DeleteAll();
             return DataStore.Delete(TableName, KeyField, PrimaryKey) ? Result.Success : Result.NoDataFound;
         }
 
-        public virtual void Clear()
+        public virtual Result Clear()
         {
             m_values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
             m_refs.Clear();
             m_related.Clear();
             IsLoaded = false;
+            return Result.Success;
         }
 
         /// <summary>Takes the values of another component of this kind, but not its key.</summary>
@@ -210,7 +213,7 @@ namespace Welririx.Core
         private Result SaveRelated()
         {
             Result result = Result.Success;
-            foreach (KeyValuePair<string, IRelatedCollection> related in m_related)
+            foreach (KeyValuePair<string, IRelatedCollection> related in m_related.Values)
                 result += related.Value.SaveWhere(related.Key, PrimaryKey);
             return result;
         }

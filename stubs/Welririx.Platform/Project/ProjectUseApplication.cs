@@ -92,16 +92,10 @@ namespace Welririx.CDR.Project
             return base.CopyFrom(other);
         }
 
-        public override void Clear()
+        public override Result Clear()
         {
             m_useApplication = null;
-            base.Clear();
-        }
-
-        Result IProjectUseApplication.Clear()
-        {
-            Clear();
-            return Result.Success;
+            return base.Clear();
         }
     }
 }
