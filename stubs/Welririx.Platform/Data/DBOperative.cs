@@ -57,7 +57,7 @@ namespace Welririx.Core.Data
 
         public override bool Matches(object component)
         {
-            List<object> values = PropertyPath.EvalAll(component, QualifiedCommonID.Substring(QualifiedCommonID.IndexOf('.') + 1)).ToList();
+            List<object> values = PropertyPath.EvalAll(component, QualifiedCommonID.Substring(QualifiedCommonID.IndexOf('.') + 1)).Select(Comparable).ToList();
             if (Comparison == ComparisonOperator.Any)
                 return true;
             if (Comparison == ComparisonOperator.IsNull)
@@ -67,6 +67,18 @@ namespace Welririx.Core.Data
             if (Comparison == ComparisonOperator.NotIn)
                 return !values.Any(v => Items(Value).Any(i => Compare(v, i) == 0));
             return values.Any(Holds);
+        }
+
+        /// <summary>A component compares as its key with a number or a component, else as its code.</summary>
+        private object Comparable(object own)
+        {
+            Component component = own as Component;
+            if (component == null)
+                return own;
+            int number;
+            if (Value is Component || Value is int || Value is long || int.TryParse(DataStore.Text(Value), out number))
+                return component.PrimaryKey;
+            return PropertyPath.Eval(component, "Code") ?? component.PrimaryKey;
         }
 
         private bool Holds(object own)
@@ -102,6 +114,8 @@ namespace Welririx.Core.Data
         /// <summary>Compares as numbers, as dates or else as text (ignoring case).</summary>
         internal static int Compare(object a, object b)
         {
+            if (b is Component)
+                b = ((Component)b).PrimaryKey;
             decimal x, y;
             DateTime d, e;
             string s = DataStore.Text(a), t = DataStore.Text(b);
