@@ -71,12 +71,14 @@ namespace Welririx.UI.Web
             HttpContext.Current.Session.Clear();
         }
 
-        /// <summary>Calls the applet's InitView whose parameters take the arguments.</summary>
+        /// <summary>Calls the applet's InitView whose parameters take the arguments (of two that do,
+        /// the one with fewer parameters of type object).</summary>
         public static Result InitView(VisualApplet applet, object[] args)
         {
             if (applet is OtherProductApplet)
                 return ((OtherProductApplet)applet).Open(args);
-            foreach (MethodInfo method in applet.GetType().GetMethods().Where(m => m.Name == "InitView").OrderBy(m => m.GetParameters().Length))
+            foreach (MethodInfo method in applet.GetType().GetMethods().Where(m => m.Name == "InitView").OrderBy(m => m.GetParameters().Length)
+                .ThenBy(m => m.GetParameters().Count(p => p.ParameterType == typeof(object))))
             {
                 ParameterInfo[] parameters = method.GetParameters();
                 object[] values = new object[parameters.Length];
