@@ -19,6 +19,13 @@ namespace Welririx.Core
             return EvalAll(source, path).FirstOrDefault();
         }
 
+        /// <summary>The value at the path as it is: a collection at its end is the value (a grid's rows), not its first item.</summary>
+        public static object EvalWhole(object source, string path)
+        {
+            int dot = path.LastIndexOf('.');
+            return Step(dot < 0 ? source : Eval(source, path.Substring(0, dot)), path.Substring(dot + 1));
+        }
+
         /// <summary>The values at the path: more than one where the path goes through a collection.</summary>
         public static IEnumerable<object> EvalAll(object source, string path)
         {

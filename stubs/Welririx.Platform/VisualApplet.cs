@@ -889,7 +889,7 @@ namespace Welririx.UI.Web
             IValueControl valueControl = control as IValueControl;
             if (component != null && valueControl != null)
             {
-                object value = PropertyPath.Eval(component, bound.Bind.Substring(bound.Bind.IndexOf('.') + 1));
+                object value = PropertyPath.EvalWhole(component, bound.Bind.Substring(bound.Bind.IndexOf('.') + 1));
                 Grid grid = control as Grid;
                 if (grid != null)
                     value = grid.StateOf(value, m_controlValues[control.ID] as GridState);
