@@ -38,7 +38,7 @@ namespace Welririx.UI.Web.Controls
         public string Image { get; set; }
     }
 
-    [ParseChildren(true, "Items"), PersistChildren(false)]
+    [ParseChildren(true, "DropDownItems"), PersistChildren(false)]
     public class DropDownBox : DropDownList, IValueControl, IBound, IValidated
     {
         private readonly List<DropDownItem> m_items = new List<DropDownItem>();
@@ -51,8 +51,9 @@ namespace Welririx.UI.Web.Controls
         public string ValidationMessage { get; set; }
         public bool IsVisible { get { return Visible; } set { Visible = value; } }
 
+        /// <summary>The items of the markup (not named Items, which the list box has: Mono's page parser finds both).</summary>
         [PersistenceMode(PersistenceMode.InnerDefaultProperty)]
-        public new List<DropDownItem> Items { get { return m_items; } }
+        public List<DropDownItem> DropDownItems { get { return m_items; } }
 
         /// <summary>Adds an item (kept while the page is posted back).</summary>
         public Result AddItem(DropDownItem item)
