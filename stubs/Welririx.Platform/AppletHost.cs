@@ -88,9 +88,14 @@ namespace Welririx.UI.Web
             return new Result(1, ResultSeverity.Error, applet.GetType().Name + " has no InitView for these arguments.");
         }
 
+        /// <summary>Whether the argument goes to a parameter of the type (as the value given there):
+        /// a number given as text (from the start URL) goes to an object parameter as a number.</summary>
         private static bool Fit(object arg, Type type, out object value)
         {
             value = arg;
+            int number;
+            if (type == typeof(object) && arg is string && int.TryParse((string)arg, out number))
+                value = number;
             if (arg == null || type.IsInstanceOfType(arg))
                 return arg != null || !type.IsValueType;
             try
