@@ -31,6 +31,7 @@ namespace Welririx.UI.Web
         private readonly List<Control> m_views = new List<Control>();
         private HttpContext m_viewRequest;
         private EventDelegate m_callback;
+        private readonly Stack<string> m_modalPages = new Stack<string>();
         private Controls.Page m_detachedPage;
 
         public VisualApplet()
@@ -48,8 +49,8 @@ namespace Welririx.UI.Web
         internal List<VisualApplet> Children { get; private set; }
         /// <summary>The page this applet shows itself in, when it owns a page.</summary>
         internal string ViewPage { get; private set; }
-        /// <summary>A page this applet opened over its own (a modal window).</summary>
-        internal string ModalPage { get; private set; }
+        /// <summary>The page this applet opened last over its own (modal windows lie one over the other).</summary>
+        internal string ModalPage { get { return m_modalPages.Count == 0 ? null : m_modalPages.Peek(); } }
         /// <summary>The id of the container that shows this applet, when another applet's view holds it.</summary>
         internal string ContainerId { get; set; }
         /// <summary>The component path the container binds this applet to.</summary>
@@ -214,7 +215,7 @@ namespace Welririx.UI.Web
         protected Result SetViewPage(string url)
         {
             ViewPage = url;
-            ModalPage = null;
+            m_modalPages.Clear();
             NeedsInitialLoad = true;
             AppletHost.Show(this);
             return Result.Success;
@@ -223,7 +224,7 @@ namespace Welririx.UI.Web
         protected Result SetViewPage(string url, bool initialLoad)
         {
             ViewPage = url;
-            ModalPage = null;
+            m_modalPages.Clear();
             NeedsInitialLoad |= initialLoad;
             AppletHost.Show(this);
             return Result.Success;
@@ -241,13 +242,13 @@ namespace Welririx.UI.Web
             return SetViewPage(url);
         }
 
-        /// <summary>A modal window: over this applet's own page when it has one, else as its page.</summary>
+        /// <summary>A modal window: over this applet's own page (and its modal windows) when it has one, else as its page.</summary>
         protected Result OpenModalWindow(string url, int width, int height, string title)
         {
             Title = title;
             if (ViewPage == null)
                 return SetViewPage(url);
-            ModalPage = url;
+            m_modalPages.Push(url);
             NeedsInitialLoad = true;
             AppletHost.Show(this);
             return Result.Success;
@@ -356,7 +357,7 @@ namespace Welririx.UI.Web
             return m_callback == null ? Result.Success : m_callback(values ?? new object[0]);
         }
 
-        /// <summary>Closes the modal window: this applet's own one (back to its page), or this applet
+        /// <summary>Closes the modal window: this applet's own top one (back to the page below), or this applet
         /// when it was opened as a modal window. When the first value names a method of the applet below,
         /// that method gets the other values; else the callback gets them all.</summary>
         protected Result CloseModalView(params object[] values)
@@ -364,7 +365,7 @@ namespace Welririx.UI.Web
             values = values ?? new object[0];
             if (ModalPage != null && ViewPage != null)
             {
-                ModalPage = null;
+                m_modalPages.Pop();
                 AppletHost.Show(this);
                 return CallNamed(this, values) ?? Result.Success;
             }
