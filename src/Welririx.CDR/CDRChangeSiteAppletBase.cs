@@ -44,5 +44,36 @@ namespace Welririx.CDR
         {
             return CurrentUser.HasPurchasedServerLicense("CDR Billing") && ChangeAccountTransferType != BillingAccountChangeTransferType.None;
         }
+
+        /// <summary>
+        /// Checks the site applets of the view (the address entry ...) and takes the site each one
+        /// gives (its PrimaryKey) into the component path it is bound to. Sites checked so are a
+        /// Warning: the applet stores the application's sites only after that.
+        /// </summary>
+        protected override Result ValidateChildApplets()
+        {
+            Result result = base.ValidateChildApplets();
+            if (!result.IsSuccess)
+                return result;
+            foreach (VisualDelegate child in ChildDelegates)
+            {
+                object key = child.Bind == null ? null : GetDelegateProperty(child, "PrimaryKey");
+                if (key != null)
+                    SetComponentProperty(child.Bind, key);
+            }
+            return SitesChecked(result);
+        }
+
+        /// <summary>Calls a method of a site applet; a success of its check (OnValidate) is a Warning as above.</summary>
+        protected new Result CallChildApplet(VisualDelegate child, string method, params object[] args)
+        {
+            Result result = base.CallChildApplet(child, method, args);
+            return method == "OnValidate" && result.IsSuccess ? SitesChecked(result) : result;
+        }
+
+        private static Result SitesChecked(Result result)
+        {
+            return new Result(result.Code, ResultSeverity.Warning, result.Description);
+        }
     }
 }
