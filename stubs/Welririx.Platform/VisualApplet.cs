@@ -749,6 +749,8 @@ namespace Welririx.UI.Web
         /// <summary>Sets a property of a control (kept, and applied whenever the view is shown).</summary>
         protected Result SetControlAttribute(string name, string attribute, object value)
         {
+            if (name == null)
+                return Result.Success;
             string plain = PlainId(name);
             if (!m_attributes.ContainsKey(plain))
                 m_attributes[plain] = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
