@@ -892,7 +892,7 @@ namespace Welririx.UI.Web
             IValueControl valueControl = control as IValueControl;
             if (component != null && valueControl != null)
             {
-                object value = PropertyPath.EvalWhole(component, bound.Bind.Substring(bound.Bind.IndexOf('.') + 1));
+                object value = bound.Bind.Contains(".") ? PropertyPath.EvalWhole(component, bound.Bind.Substring(bound.Bind.IndexOf('.') + 1)) : component;
                 Grid grid = control as Grid;
                 if (grid != null)
                     value = grid.StateOf(value, m_controlValues[control.ID] as GridState);
