@@ -113,10 +113,12 @@ namespace Welririx.CDR
             }
         }
 
-        /// <summary>OK on the confirmation page: the applicant is saved.</summary>
+        /// <summary>OK on the confirmation page: the applicant is taken, and the applet saves it
+        /// (OnApplicantInfoSave, from a confirmation page) when the page has closed.</summary>
         protected Result CheckApplicantOkHandler()
         {
-            return OnCheckApplicantOk(ChangedApplication, ChangedApplicant, ChangedApplication.CommonApplicationType.AccountType);
+            Result result = OnCheckApplicantOk(ChangedApplication, ChangedApplicant, ChangedApplication.CommonApplicationType.AccountType);
+            return result.IsSuccess ? CloseModalView("OnApplicantInfoSave", true, false) : result;
         }
 
         protected Result OnCheckApplicantOk(ICommonApplication application, ICommonApplicant applicant, short accountType)
@@ -129,10 +131,12 @@ namespace Welririx.CDR
             return CloseAndCancel();
         }
 
-        /// <summary>Yes: the applicant becomes the primary one, the others are not primary any more.</summary>
+        /// <summary>Yes: the applicant becomes the primary one, the others are not primary any more;
+        /// saved as after OK on the confirmation page.</summary>
         protected Result PrimaryCheckYesClickHandler()
         {
-            return OnPrimaryCheckYesClick(ChangedApplication, ChangedApplicant);
+            Result result = OnPrimaryCheckYesClick(ChangedApplication, ChangedApplicant);
+            return result.IsSuccess ? CloseModalView("OnApplicantInfoSave", true, false) : result;
         }
 
         protected Result OnPrimaryCheckYesClick(ICommonApplication application, ICommonApplicant applicant)
@@ -149,10 +153,12 @@ namespace Welririx.CDR
             return Result.Success;
         }
 
-        /// <summary>Yes: the applicant becomes the responsible account holder, the others are not any more.</summary>
+        /// <summary>Yes: the applicant becomes the responsible account holder, the others are not any
+        /// more; saved as after OK on the confirmation page.</summary>
         protected Result RespAccountCheckYesClickHandler()
         {
-            return OnRespAccountCheckYesClick(ChangedApplication, ChangedApplicant, ChangedApplication.CommonApplicationType.AccountType);
+            Result result = OnRespAccountCheckYesClick(ChangedApplication, ChangedApplicant, ChangedApplication.CommonApplicationType.AccountType);
+            return result.IsSuccess ? CloseModalView("OnApplicantInfoSave", true, false) : result;
         }
 
         protected Result OnRespAccountCheckYesClick(ICommonApplication application, ICommonApplicant applicant, short accountType)
@@ -169,24 +175,33 @@ namespace Welririx.CDR
             return Result.Success;
         }
 
-        /// <summary>Drops the change and closes.</summary>
+        /// <summary>Drops the change: closes the confirmation page, back to the applicant's dialog.</summary>
         protected Result CloseAndCancel()
         {
-            return CloseModalView("ApplicantEditSave", false);
+            return CloseModalView();
         }
         #endregion
 
         #region Saving
-        /// <summary>Checks the applicant against the rules of the application type (CDRUtils.ValidateApplicants).</summary>
+        /// <summary>Checks the applicant against the rules of the application type (CDRUtils.ValidateApplicants);
+        /// where the constraint of the application's milestone makes its applicants display-only
+        /// (BlockAll, ReadOnlyAll) no applicant may change.</summary>
         protected Result ValidateApplicant(ICommonApplication application, ICommonApplicant applicant)
         {
+            CDRConstraintsEnum setting = application.GetConstraintSetting(CDRConstraintControlEnum.Applicants);
+            if (setting == CDRConstraintsEnum.BlockAll || setting == CDRConstraintsEnum.ReadOnlyAll)
+                return new Result(1, ResultSeverity.Error, "The constraints do not allow the applicants of this application to change.");
             return CDRUtils.ValidateApplicants(application, application.CommonApplicationType, applicant, ApplicantChangeAction);
         }
 
-        /// <summary>Checks the contact entered in the contact applet.</summary>
+        /// <summary>Checks the contact entered in the contact applet, and takes it into the path the applet is bound to.</summary>
         protected Result ValidateContact()
         {
-            return ValidateChildApplets();
+            Result result = ValidateChildApplets();
+            if (result.IsSuccess)
+                foreach (VisualDelegate child in ChildDelegates.Cast<VisualDelegate>().Where(c => c.Bind != null))
+                    SetComponentProperty(child.Bind, GetDelegateProperty(child, "PrimaryKey"));
+            return result;
         }
 
         protected string GetValidationMessage(ICommonApplication application, Result result)
@@ -204,21 +219,25 @@ namespace Welririx.CDR
             return result.IsSuccess ? CloseModalView("ApplicantEditSave", true) : result;
         }
 
-        /// <summary>Adds the applicant to the application's applicants, or replaces the one of its key.</summary>
+        /// <summary>Adds the applicant to the application's applicants, or replaces the one of its key;
+        /// a primary applicant takes over from the one before.</summary>
         protected Result AddOrUpdateContactLinkInformation()
         {
             ICommonApplication application = ChangedApplication;
             ICommonApplicant applicant = ChangedApplicant;
             if (application == null || applicant == null)
                 return new Result(1, ResultSeverity.Error, "No application or applicant.");
-            ICommonApplicant known = application.ContactLinks.Cast<ICommonApplicant>()
-                .FirstOrDefault(a => Converter.CastToInt(a.PrimaryKey) > 1 && Converter.CastToInt(a.PrimaryKey) == Converter.CastToInt(applicant.PrimaryKey));
+            if (applicant.IsPrimary)
+                foreach (ICommonApplicant other in application.ContactLinks.Cast<ICommonApplicant>().Where(a => !ReferenceEquals(a, applicant)))
+                    other.IsPrimary = false;
+            ICommonApplicant known = application.ContactLinks.Cast<ICommonApplicant>().FirstOrDefault(a => ReferenceEquals(a, applicant)
+                || (Converter.CastToInt(a.PrimaryKey) > 1 && Converter.CastToInt(a.PrimaryKey) == Converter.CastToInt(applicant.PrimaryKey)));
             if (known == null)
             {
                 applicant.CommonApplication = application;
                 return application.ContactLinks.Add(applicant);
             }
-            return ((Component)known).CopyFrom(applicant);
+            return ReferenceEquals(known, applicant) ? Result.Success : ((Component)known).CopyFrom(applicant);
         }
 
         /// <summary>Stores the application with the applicant (its billing account follows only with billing, which the stand-in has not).</summary>
@@ -269,15 +288,19 @@ namespace Welririx.CDR
             return result;
         }
 
-        /// <summary>Removes the applicants of the rows selected in the grid from the collection.</summary>
+        /// <summary>Deletes the applicants of the rows deleted (else selected) in the grid: takes them
+        /// out of the collection and stores the application without them.</summary>
         protected Result DeleteApplicants<T>(T applicants, string gridId) where T : IComponentCollection
         {
             GridState state = GetControlValue(gridId) as GridState;
-            if (state == null || state.SelectedRows.Count == 0)
+            ArrayList keys = state == null ? new ArrayList()
+                : state.DeletedKeys.Count > 0 ? state.DeletedKeys : new ArrayList(state.SelectedRows.Select(r => r.Key).ToList());
+            if (keys.Count == 0)
                 return new Result(1, ResultSeverity.Fatal, "Select a row from the grid.");
-            foreach (GridState.GridRow row in state.SelectedRows)
-                applicants.RemoveByKey(Converter.CastToInt(row.Key));
-            return state.Refresh(false);
+            foreach (object key in keys)
+                applicants.RemoveByKey(Converter.CastToInt(key));
+            state.DeletedKeys.Clear();
+            return ((Component)ChangedApplication).Update() + state.Refresh(false);
         }
 
         /// <summary>Shows or hides the check boxes of the responsible account holder by the application type.</summary>

@@ -16,6 +16,8 @@ namespace Welririx.CDR
         ICommonApplicantCollection ContactLinks { get; }
         Result LoadByKey();
         Result GetPrimaryApplicant(ref ICommonApplicant primaryApplicant);
+        /// <summary>The setting of the constraint of the application's milestone on the control (None when it has none).</summary>
+        CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control);
     }
 
     /// <summary>

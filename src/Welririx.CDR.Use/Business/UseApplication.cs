@@ -526,6 +526,14 @@ namespace Welririx.CDR.Use
             return Update();
         }
 
+        public CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control)
+        {
+            int milestone = ProcessState.ProcessStateKey;
+            Constraint constraint = Component.Select<Constraint>(null)
+                .FirstOrDefault(c => milestone > 1 && c.ConstraintControlType == control && c.Milestone.ProcessStateKey == milestone);
+            return constraint == null ? CDRConstraintsEnum.None : constraint.Setting;
+        }
+
         public override Result Update()
         {
             ResolveCodes();
