@@ -98,6 +98,14 @@ namespace Welririx.UI.Web.Controls
             Rows = 4;
             Columns = 60;
         }
+
+        /// <summary>The text as it is: Mono's text box puts an indent before it, which the browser would post back as text.</summary>
+        protected override void Render(HtmlTextWriter writer)
+        {
+            System.IO.StringWriter html = new System.IO.StringWriter();
+            base.Render(new HtmlTextWriter(html));
+            writer.Write(System.Text.RegularExpressions.Regex.Replace(html.ToString(), "(<textarea[^>]*>)\r?\n\t*", "$1\n"));
+        }
     }
 
     /// <summary>Stand-in for the platform's TextBox: a System.Web text box.</summary>
