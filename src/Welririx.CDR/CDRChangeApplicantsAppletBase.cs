@@ -188,10 +188,16 @@ namespace Welririx.CDR
         /// (BlockAll, ReadOnlyAll) no applicant may change.</summary>
         protected Result ValidateApplicant(ICommonApplication application, ICommonApplicant applicant)
         {
+            Result result = CheckApplicantsMayChange(application);
+            return result.IsSuccess ? CDRUtils.ValidateApplicants(application, application.CommonApplicationType, applicant, ApplicantChangeAction) : result;
+        }
+
+        private static Result CheckApplicantsMayChange(ICommonApplication application)
+        {
             CDRConstraintsEnum setting = application.GetConstraintSetting(CDRConstraintControlEnum.Applicants);
             if (setting == CDRConstraintsEnum.BlockAll || setting == CDRConstraintsEnum.ReadOnlyAll)
                 return new Result(1, ResultSeverity.Error, "The constraints do not allow the applicants of this application to change.");
-            return CDRUtils.ValidateApplicants(application, application.CommonApplicationType, applicant, ApplicantChangeAction);
+            return Result.Success;
         }
 
         /// <summary>Checks the contact entered in the contact applet, and takes it into the path the applet is bound to.</summary>
@@ -268,17 +274,22 @@ namespace Welririx.CDR
             return new Result((int)WaitingForConfirmation, ResultSeverity.Success, "The billing account changes.");
         }
 
-        /// <summary>Removes the applicant (its contact) from each application; the ones that refuse go to the failed list.</summary>
+        /// <summary>Removes the applicant (the contact entered) from each application; the ones that
+        /// refuse (not an applicant there, or display-only) go to the failed list.</summary>
         protected Result RemoveApplicants<T>(ICommonApplicant applicant, ArrayList applicationKeys, IComponentCollection failed) where T : ICommonApplication
         {
-            Result result = Result.Success;
+            Result result = ValidateContact();
+            if (!result.IsSuccess)
+                return result;
             foreach (object key in applicationKeys)
             {
                 ICommonApplication application = NewComponent<T>();
                 application.PrimaryKey = key;
                 Result loaded = application.LoadByKey();
                 ICommonApplicant link = loaded.IsSuccess ? application.ContactLinks.Cast<ICommonApplicant>().FirstOrDefault(a => a.CompareApplicant(applicant)) : null;
-                Result removed = link == null ? new Result(1, ResultSeverity.Error, "Not an applicant.") : application.ContactLinks.RemoveByKey(Converter.CastToInt(link.PrimaryKey));
+                Result removed = link == null ? new Result(1, ResultSeverity.Error, "Not an applicant.") : CheckApplicantsMayChange(application);
+                if (removed.IsSuccess)
+                    removed += application.ContactLinks.RemoveByKey(Converter.CastToInt(link.PrimaryKey));
                 if (removed.IsSuccess)
                     removed += ((Component)application).Update();
                 if (!removed.IsSuccess)
