@@ -71,12 +71,14 @@ namespace Welririx.UI.Web
             HttpContext.Current.Session.Clear();
         }
 
-        /// <summary>Calls the applet's InitView whose parameters take the arguments.</summary>
+        /// <summary>Calls the applet's InitView whose parameters take the arguments (of two that do,
+        /// the one with fewer parameters of type object).</summary>
         public static Result InitView(VisualApplet applet, object[] args)
         {
             if (applet is OtherProductApplet)
                 return ((OtherProductApplet)applet).Open(args);
-            foreach (MethodInfo method in applet.GetType().GetMethods().Where(m => m.Name == "InitView").OrderBy(m => m.GetParameters().Length))
+            foreach (MethodInfo method in applet.GetType().GetMethods().Where(m => m.Name == "InitView").OrderBy(m => m.GetParameters().Length)
+                .ThenBy(m => m.GetParameters().Count(p => p.ParameterType == typeof(object))))
             {
                 ParameterInfo[] parameters = method.GetParameters();
                 object[] values = new object[parameters.Length];
@@ -86,9 +88,14 @@ namespace Welririx.UI.Web
             return new Result(1, ResultSeverity.Error, applet.GetType().Name + " has no InitView for these arguments.");
         }
 
+        /// <summary>Whether the argument goes to a parameter of the type (as the value given there):
+        /// a number given as text (from the start URL) goes to an object parameter as a number.</summary>
         private static bool Fit(object arg, Type type, out object value)
         {
             value = arg;
+            int number;
+            if (type == typeof(object) && arg is string && int.TryParse((string)arg, out number))
+                value = number;
             if (arg == null || type.IsInstanceOfType(arg))
                 return arg != null || !type.IsValueType;
             try
