@@ -1,8 +1,8 @@
 // Stand-in for the platform's query conditions: a condition compares the values at a property
 // path ("UseApplication.ApplicationType.ApplicationType") of a component with a value; the first
 // part of the path names the component class. A path through a collection holds when any of its
-// components meet the condition. Conditions are joined by And unless they say Or; a nest joins
-// its own conditions by its inner concatenator.
+// components meet the condition; a blank text to look for is no condition. Conditions are joined
+// by And unless they say Or; a nest joins its own conditions by its inner concatenator.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -72,6 +72,8 @@ namespace Welririx.Core.Data
         private bool Holds(object own)
         {
             string text = DataStore.Text(own), wanted = DataStore.Text(Value);
+            if (wanted.Trim().Length == 0 && (Comparison == ComparisonOperator.Like || Comparison == ComparisonOperator.StartsWith || Comparison == ComparisonOperator.Contains))
+                return true;
             switch (Comparison)
             {
                 case ComparisonOperator.Like:
@@ -99,12 +101,15 @@ namespace Welririx.Core.Data
             return items == null || value is string ? new[] { value } : items.Cast<object>();
         }
 
-        /// <summary>Compares as numbers, as dates or else as text (ignoring case).</summary>
+        /// <summary>Compares as numbers, as dates or else as text (ignoring case); a yes/no value
+        /// compared with "Y" or "N" as that letter, as the platform's columns hold it.</summary>
         internal static int Compare(object a, object b)
         {
             decimal x, y;
             DateTime d, e;
             string s = DataStore.Text(a), t = DataStore.Text(b);
+            if (a is bool && (t == "Y" || t == "N"))
+                s = (bool)a ? "Y" : "N";
             if (decimal.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out x) && decimal.TryParse(t, NumberStyles.Any, CultureInfo.InvariantCulture, out y))
                 return x.CompareTo(y);
             if ((a is DateTime || b is DateTime) && DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.None, out d) && DateTime.TryParse(t, CultureInfo.InvariantCulture, DateTimeStyles.None, out e))

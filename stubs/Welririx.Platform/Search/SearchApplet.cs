@@ -1,7 +1,7 @@
 // Stand-in for the platform's SearchApplet: a search or lookup view (a user control, shown in
 // web/Platform/AppletView.aspx) whose grid "gdSearch" lists the stored components that match: the
 // grid's Bind names the component class (or the first part of its columns' Bind does), and the
-// conditions come from the subclass or, for PerformSearch(), from the view's bound search fields.
+// conditions come from the subclass and from the view's bound search fields.
 // Select hands the grid's state, with the chosen rows, back to the applet that opened the lookup.
 using System;
 using System.Collections;
@@ -64,8 +64,14 @@ namespace Welririx.Search
             return PerformSearch((DBOperativeCollection)GetStateValue("SearchWhere") ?? new DBOperativeCollection(), false);
         }
 
-        /// <summary>The Search button: conditions from the view's bound fields that hold a value.</summary>
+        /// <summary>The Search button.</summary>
         public virtual Result PerformSearch()
+        {
+            return PerformSearch(new DBOperativeCollection(), false);
+        }
+
+        /// <summary>The conditions of the view's bound search fields that hold a value.</summary>
+        private DBOperativeCollection FieldConditions()
         {
             DBOperativeCollection where = new DBOperativeCollection();
             foreach (Control control in ViewControls().Where(c => c is IBound && c is IValueControl && !(c is Grid)))
@@ -75,12 +81,14 @@ namespace Welririx.Search
                 if (bind != null && !Component.IsEmptyValue(value) && !(value is bool && !(bool)value))
                     where.Add(new IDOperativeByCommonID("", bind, value is string ? ComparisonOperator.Like : ComparisonOperator.EqualTo, value));
             }
-            return PerformSearch(where, false);
+            return where;
         }
 
+        /// <summary>The components that meet the conditions and those of the view's bound search fields.</summary>
         protected virtual Result PerformSearch(DBOperativeCollection where, bool substitute)
         {
-            return Search(c => where == null || where.Matches(c));
+            DBOperativeCollection fields = FieldConditions();
+            return Search(c => fields.Matches(c) && (where == null || where.Matches(c)));
         }
 
         protected Result PerformSearch(DBOperativeCollection where, bool substitute, SqlBuilder builder)
@@ -92,12 +100,18 @@ namespace Welririx.Search
         protected Result PerformSearch(ArrayList wheres, SqlBuilder builder, UnionType union)
         {
             List<DBOperativeCollection> sets = wheres.OfType<DBOperativeCollection>().ToList();
-            return Search(c => union == UnionType.Union ? sets.Any(s => s.Matches(c)) : sets.All(s => s.Matches(c)));
+            DBOperativeCollection fields = FieldConditions();
+            return Search(c => fields.Matches(c) && (union == UnionType.Union ? sets.Any(s => s.Matches(c)) : sets.All(s => s.Matches(c))));
         }
 
+        /// <summary>Fills the grid with the components that match; while another page is shown (a
+        /// modal one), the grid as it was when the view was last shown.</summary>
         private Result Search(Func<Component, bool> match)
         {
             Grid grid = FindControl(SearchGridId) as Grid;
+            if (grid != null)
+                SaveStateValue("SearchGrid", grid);
+            grid = (Grid)GetStateValue("SearchGrid");
             if (grid == null)
                 return new Result(1, ResultSeverity.Error, "The view has no grid " + SearchGridId + ".");
             string className = grid.Bind ?? grid.Columns[0].Bind.Split('.')[0];
@@ -129,11 +143,11 @@ namespace Welririx.Search
             return gridState.AddData(table.Table);
         }
 
-        /// <summary>Empties the view's search fields and the grid.</summary>
+        /// <summary>Empties the view's search fields and the grid (but those the subclass took care of).</summary>
         public virtual Result ClearForm()
         {
             foreach (Control control in ViewControls().Where(c => c is IValueControl && c.ID != null))
-                if (OnClearingControlValue(control.ID, ((IValueControl)control).Value))
+                if (!OnClearingControlValue(control.ID, ((IValueControl)control).Value))
                     SetControlValue(control.ID, control is Grid ? (object)new GridState() : control is Welririx.UI.Web.Controls.CheckBox ? (object)false : null);
             return Result.Success;
         }
@@ -143,10 +157,10 @@ namespace Welririx.Search
             return ClearForm();
         }
 
-        /// <summary>Whether the control is emptied by ClearForm.</summary>
+        /// <summary>Lets a subclass give a control its own cleared value; true when it did (ClearForm then leaves the control).</summary>
         protected virtual bool OnClearingControlValue(string controlId, object currentValue)
         {
-            return true;
+            return false;
         }
 
         public virtual Result CleanUp()
