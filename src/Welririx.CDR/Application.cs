@@ -93,6 +93,12 @@ namespace Welririx.CDR
             get { return Owned<ComponentCollection<BondApplication>>("Application"); }
         }
 
+        /// <summary>The links of the application to the application groups it is in.</summary>
+        public IComponentCollection ApplicationGroupLinks
+        {
+            get { return Owned<ComponentCollection<ApplicationGroupLink>>("Application"); }
+        }
+
         /// <summary>Deletes the record with the plan copies, properties, attachments and bonds it holds.</summary>
         public override Result Delete()
         {

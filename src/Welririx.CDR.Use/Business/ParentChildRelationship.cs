@@ -104,13 +104,25 @@ namespace Welririx.CDR.Use
         public override Result Add()
         {
             ResolveCode<Capacity>("Capacity");
+            ResolveApplication("ParentApplication");
+            ResolveApplication("ChildApplication");
             return base.Add();
         }
 
         public override Result Update()
         {
             ResolveCode<Capacity>("Capacity");
+            ResolveApplication("ParentApplication");
+            ResolveApplication("ChildApplication");
             return base.Update();
+        }
+
+        /// <summary>An application given by its number only (as the parent typed on a page) is found by it.</summary>
+        private void ResolveApplication(string field)
+        {
+            UseApplication application = Ref<UseApplication>(field);
+            if (application.PrimaryKey <= 1 && application.ApplicationNumber.Trim().Length > 0)
+                application.Load();
         }
     }
 

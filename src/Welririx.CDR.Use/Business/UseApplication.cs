@@ -196,6 +196,12 @@ namespace Welririx.CDR.Use
             get { return Ref<StatusCode>("UseApplicationStatus"); }
         }
 
+        /// <summary>The code of the application's status (what the search's status choice compares).</summary>
+        public string ApplicationStatus
+        {
+            get { return UseApplicationStatus.Code; }
+        }
+
         public IAddress Address
         {
             get { return Ref<Welririx.Property.Address>("Address"); }
