@@ -190,13 +190,13 @@ namespace Welririx.Search
         }
     }
 
-    /// <summary>The platform's lookup of any component class: its grid lists the values at the path,
-    /// each row keyed by its value (web/Platform/SystemSearch.ascx).</summary>
+    /// <summary>The platform's lookup of the values at a path ("UseApplication.Parcel.ParcelID"): its
+    /// grid lists the components that hold the value (the parcels), each row keyed by the
+    /// component's key, the value's column bound to "Parcel.ParcelID" (web/Platform/SystemSearch.ascx).</summary>
     public class SystemSearchApplet : SearchApplet
     {
         public Result InitView(string className, string bind)
         {
-            SaveStateValue("ClassName", className.Substring(className.LastIndexOf('.') + 1));
             SaveStateValue("Bind", bind);
             return InitView(true, true, "~/Platform/SystemSearch.ascx", null);
         }
@@ -204,11 +204,12 @@ namespace Welririx.Search
         protected override Result InitialLoad()
         {
             Grid grid = (Grid)FindControl(SearchGridId);
-            string bind = (string)GetStateValue("Bind");
-            grid.Bind = (string)GetStateValue("ClassName");
-            grid.KeyBind = bind.Substring(bind.IndexOf('.') + 1);
+            string[] parts = ((string)GetStateValue("Bind")).Split('.');
+            string field = parts[parts.Length - 1], owner = parts[Math.Max(0, parts.Length - 2)];
+            grid.Bind = null;
+            grid.KeyBind = null;
             grid.Columns.Clear();
-            grid.Columns.Add(new GridColumn("gcValue", bind.Substring(bind.LastIndexOf('.') + 1), grid.KeyBind));
+            grid.Columns.Add(new GridColumn("gcValue", field, owner + "." + field));
             return base.InitialLoad();
         }
     }
