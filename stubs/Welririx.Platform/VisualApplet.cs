@@ -739,7 +739,7 @@ namespace Welririx.UI.Web
         private string ContainingId(string name)
         {
             string plain = PlainId(name);
-            Control control = ViewControls().FirstOrDefault(c => c.ID != null && c.ID.Contains(plain));
+            Control control = ViewControls().FirstOrDefault(c => c.ID != null && c.ID.Contains(plain) && c is IValueControl);
             if (control != null)
                 return control.ID;
             return m_controlValues.Keys.Cast<string>().FirstOrDefault(k => k.Contains(plain)) ?? plain;

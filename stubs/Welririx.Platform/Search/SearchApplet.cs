@@ -70,9 +70,12 @@ namespace Welririx.Search
             return PerformSearch(new DBOperativeCollection(), false);
         }
 
-        /// <summary>The conditions of the view's bound search fields that hold a value.</summary>
+        /// <summary>The conditions of the view's bound search fields that hold a value (while another
+        /// page is shown, those of the last search from the view).</summary>
         private DBOperativeCollection FieldConditions()
         {
+            if (FindControl(SearchGridId) == null)
+                return (DBOperativeCollection)GetStateValue("SearchFields") ?? new DBOperativeCollection();
             DBOperativeCollection where = new DBOperativeCollection();
             foreach (Control control in ViewControls().Where(c => c is IBound && c is IValueControl && !(c is Grid)))
             {
@@ -81,6 +84,7 @@ namespace Welririx.Search
                 if (bind != null && !Component.IsEmptyValue(value) && !(value is bool && !(bool)value))
                     where.Add(new IDOperativeByCommonID("", bind, value is string ? ComparisonOperator.Like : ComparisonOperator.EqualTo, value));
             }
+            SaveStateValue("SearchFields", where);
             return where;
         }
 
