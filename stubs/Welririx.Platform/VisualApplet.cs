@@ -28,6 +28,7 @@ namespace Welririx.UI.Web
         private readonly Dictionary<string, string> m_swaps = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly HashSet<string> m_loadedSwaps = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Dictionary<string, object>> m_delegateProperties = new Dictionary<string, Dictionary<string, object>>();
+        private readonly Dictionary<string, string> m_binds = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly List<Control> m_views = new List<Control>();
         private HttpContext m_viewRequest;
         private EventDelegate m_callback;
@@ -715,6 +716,7 @@ namespace Welririx.UI.Web
             return GetControlValue<T>(ContainingId(name));
         }
 
+        /// <summary>Sets a control's value (into the component it is bound to, also while another page is shown).</summary>
         protected Result SetControlValue(string name, object value)
         {
             if (name == null)
@@ -726,8 +728,11 @@ namespace Welririx.UI.Web
             if (control != null)
                 control.Value = value;
             IBound bound = found as IBound;
-            if (bound != null && bound.Bind != null && BoundComponent(bound.Bind) != null && !(value is GridState))
-                SetComponentProperty(bound.Bind, value);
+            string bind = bound == null ? null : bound.Bind;
+            if (found == null)
+                m_binds.TryGetValue(plain, out bind);
+            if (bind != null && BoundComponent(bind) != null && !(value is GridState))
+                SetComponentProperty(bind, value);
             return Result.Success;
         }
 
@@ -886,10 +891,13 @@ namespace Welririx.UI.Web
         {
             IBound bound = control as IBound;
             object component = bound == null ? null : BoundComponent(bound.Bind);
+            if (component != null)
+                m_binds[control.ID] = bound.Bind;
             IValueControl valueControl = control as IValueControl;
             if (component != null && valueControl != null)
             {
-                object value = PropertyPath.Eval(component, bound.Bind.Substring(bound.Bind.IndexOf('.') + 1));
+                string path = bound.Bind.Substring(bound.Bind.IndexOf('.') + 1);
+                object value = control is Grid ? Collection(component, path) : PropertyPath.Eval(component, path);
                 Grid grid = control as Grid;
                 if (grid != null)
                     value = grid.StateOf(value, m_controlValues[control.ID] as GridState);
@@ -907,6 +915,16 @@ namespace Welririx.UI.Web
             IValidated validated = control as IValidated;
             if (validated != null)
                 validated.ValidationMessage = ValidationMessageOf(control.ID);
+        }
+
+        /// <summary>The collection at the path (what a bound grid shows), not its first component.</summary>
+        private static object Collection(object component, string path)
+        {
+            int dot = path.LastIndexOf('.');
+            object owner = dot < 0 ? component : PropertyPath.Eval(component, path.Substring(0, dot));
+            PropertyInfo property = owner == null ? null : owner.GetType().GetProperties()
+                .FirstOrDefault(p => p.Name.Equals(path.Substring(dot + 1), StringComparison.OrdinalIgnoreCase) && p.GetIndexParameters().Length == 0);
+            return property == null ? PropertyPath.Eval(component, path) : property.GetValue(owner);
         }
 
         private static void ApplyAttribute(Control control, string attribute, object value)

@@ -95,9 +95,11 @@ namespace Welririx.Search
             return Search(c => fields.Matches(c) && (where == null || where.Matches(c)));
         }
 
+        /// <summary>The search itself (a subclass's PerformSearch calls it with the conditions it built).</summary>
         protected Result PerformSearch(DBOperativeCollection where, bool substitute, SqlBuilder builder)
         {
-            return PerformSearch(where, substitute);
+            DBOperativeCollection fields = FieldConditions();
+            return Search(c => fields.Matches(c) && (where == null || where.Matches(c)));
         }
 
         /// <summary>The components that meet any (Union) or all (Intersect) of the condition sets.</summary>
