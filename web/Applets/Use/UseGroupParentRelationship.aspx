@@ -1,0 +1,20 @@
+<%@ Page Language="C#" Inherits="Welririx.CDR.Use.UseGroupParentRelationship" %>
+<!DOCTYPE html>
+<html>
+<head><title>Parent Relationship</title></head>
+<body>
+  <form runat="server">
+    <wx:GroupBox ID="GroupBox1" runat="server" GroupBoxTitle="Parent of the selected applications">
+      <p>Parent Application # <wx:EditBox ID="ebAppNo" runat="server" Bind="ParentChildRelationship.ParentApplication.ApplicationNumber" PopupMethod="UseApplicationsPopupWithoutExpired" /></p>
+    </wx:GroupBox>
+    <wx:GroupBox ID="GroupBox2" runat="server" GroupBoxTitle="Comments">
+      <wx:HTMLComments ID="HTMLComments1" runat="server" Bind="ParentChildRelationship.Comments" />
+    </wx:GroupBox>
+    <wx:NavigationBar ID="NavigationBar1" runat="server">
+      <wx:Button ID="button1" runat="server" Text="Save" Method="OnParentChildSave" />
+      <wx:Button ID="button2" runat="server" Text="Close" Method="OnRelationClose" />
+      <wx:Button ID="button3" runat="server" Visible="false" />
+    </wx:NavigationBar>
+  </form>
+</body>
+</html>
