@@ -28,6 +28,7 @@ namespace Welririx.UI.Web
         private readonly Dictionary<string, string> m_swaps = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly HashSet<string> m_loadedSwaps = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Dictionary<string, object>> m_delegateProperties = new Dictionary<string, Dictionary<string, object>>();
+        private readonly Dictionary<string, string> m_binds = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly List<Control> m_views = new List<Control>();
         private HttpContext m_viewRequest;
         private EventDelegate m_callback;
@@ -716,6 +717,7 @@ namespace Welririx.UI.Web
             return GetControlValue<T>(ContainingId(name));
         }
 
+        /// <summary>Sets a control's value (into the component it is bound to, also while another page is shown).</summary>
         protected Result SetControlValue(string name, object value)
         {
             if (name == null)
@@ -727,8 +729,11 @@ namespace Welririx.UI.Web
             if (control != null)
                 control.Value = value;
             IBound bound = found as IBound;
-            if (bound != null && bound.Bind != null && BoundComponent(bound.Bind) != null && !(value is GridState))
-                SetComponentProperty(bound.Bind, value);
+            string bind = bound == null ? null : bound.Bind;
+            if (found == null)
+                m_binds.TryGetValue(plain, out bind);
+            if (bind != null && BoundComponent(bind) != null && !(value is GridState))
+                SetComponentProperty(bind, value);
             return Result.Success;
         }
 
@@ -740,7 +745,7 @@ namespace Welririx.UI.Web
         private string ContainingId(string name)
         {
             string plain = PlainId(name);
-            Control control = ViewControls().FirstOrDefault(c => c.ID != null && c.ID.Contains(plain));
+            Control control = ViewControls().FirstOrDefault(c => c.ID != null && c.ID.Contains(plain) && c is IValueControl);
             if (control != null)
                 return control.ID;
             return m_controlValues.Keys.Cast<string>().FirstOrDefault(k => k.Contains(plain)) ?? plain;
@@ -889,6 +894,8 @@ namespace Welririx.UI.Web
         {
             IBound bound = control as IBound;
             object component = bound == null ? null : BoundComponent(bound.Bind);
+            if (component != null)
+                m_binds[control.ID] = bound.Bind;
             IValueControl valueControl = control as IValueControl;
             if (component != null && valueControl != null)
             {
