@@ -344,9 +344,17 @@ namespace Welririx.UI.Web
             return m_swaps.TryGetValue(PlainId(containerId), out url) ? url : null;
         }
 
-        /// <summary>Closes this applet: the page of the nearest applet above that owns one is shown again, and the callback gets the values.</summary>
+        /// <summary>Closes the view shown now: this applet's own modal window when one is open (back to its
+        /// page), else this applet: the page of the nearest applet above that owns one is shown again, and
+        /// the callback gets the values.</summary>
         protected Result CloseView(params object[] values)
         {
+            if (ModalPage != null && ViewPage != null)
+            {
+                m_modalPages.Pop();
+                AppletHost.Show(this);
+                return Result.Success;
+            }
             VisualApplet owner = Parent;
             while (owner != null && owner.CurrentPage == null)
                 owner = owner.Parent;
