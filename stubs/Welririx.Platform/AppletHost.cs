@@ -89,6 +89,12 @@ namespace Welririx.UI.Web
         private static bool Fit(object arg, Type type, out object value)
         {
             value = arg;
+            int key;
+            if (type == typeof(object) && arg is string && int.TryParse((string)arg, out key))
+            {
+                value = key; // a key given as text (Start.axd) is passed as the number the applets take
+                return true;
+            }
             if (arg == null || type.IsInstanceOfType(arg))
                 return arg != null || !type.IsValueType;
             try
