@@ -191,6 +191,19 @@ namespace Welririx.UI.Web
             GoNext();
         }
 
+        /// <summary>A zoom: opens the applet with the key as a child of the applet whose view holds the
+        /// control; when it closes, the method of that name (if any) gets its values.</summary>
+        internal static void Zoom(Control source, string className, string callbackMethod, object key)
+        {
+            VisualApplet applet = OwnerOf(source);
+            if (applet == null)
+                return;
+            Result result = applet.OpenZoom(className, callbackMethod, key);
+            if (!result.IsSuccess && result.Description.Trim().Length > 0)
+                AddMessage(result.Description);
+            GoNext();
+        }
+
         public static void AddMessage(string text)
         {
             if (!string.IsNullOrEmpty(text))

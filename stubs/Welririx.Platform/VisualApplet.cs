@@ -500,6 +500,11 @@ namespace Welririx.UI.Web
             return child.OpenInContainer(BoundComponent(bind), args);
         }
 
+        internal Result OpenZoom(string className, string callbackMethod, object key)
+        {
+            return CallChildApplet(className, callbackMethod == null ? null : new EventDelegate(values => CallEventProc(VContext, callbackMethod, null, values)), key);
+        }
+
         internal VisualApplet OpenChild(string className, string containerId, string bind)
         {
             Result result = AddChildAppletEx(null, className, containerId, bind);

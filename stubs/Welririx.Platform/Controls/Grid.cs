@@ -5,7 +5,8 @@
 // selects rows with check boxes; the Add, Change and Delete buttons (where the markup names
 // their methods and the state allows them) call the applet's method with the selected key (a
 // method that takes a GridState gets the state). A column with ZoomDelegate shows its cells as
-// links that call that method with the row's key.
+// links that call that method with the row's key; a column with Zoom opens that applet with the
+// row's key (or the value of its ZoomColumn), and ZoomDelegate is then called when it closes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,7 +141,9 @@ namespace Welririx.UI.Web.Controls
                 int index;
                 string[] parts = m_action.Split('_');
                 GridColumn column = m_columns.FirstOrDefault(c => c.ID == parts[1]);
-                if (column != null && int.TryParse(parts[2], out index) && index < state.Rows.Count)
+                if (column != null && int.TryParse(parts[2], out index) && index < state.Rows.Count && column.Zoom != null)
+                    AppletHost.Zoom(this, column.Zoom, column.ZoomDelegate, column.ZoomColumn == null ? state.Rows[index].Key : state.Rows[index][column.ZoomColumn]);
+                else if (column != null && int.TryParse(parts[2], out index) && index < state.Rows.Count)
                     AppletHost.Raise(this, column.ZoomDelegate, state.Rows[index].Key);
                 return;
             }
@@ -175,7 +178,7 @@ namespace Welririx.UI.Web.Controls
                     GridState.GridCell cell = row.Cells.FirstOrDefault(c => c.ColumnId == column.ID);
                     string text = cell == null ? "" : Format(cell.Value);
                     writer.Write("<td" + (cell == null || cell.Color.IsEmpty ? "" : " style=\"color:" + ColorTranslator.ToHtml(cell.Color) + "\"") + ">");
-                    if (column.ZoomDelegate != null && text.Length > 0)
+                    if ((column.ZoomDelegate != null || column.Zoom != null) && text.Length > 0)
                         writer.Write("<input type=\"submit\" class=\"wx-link\" name=\"" + UniqueID + "$zoom_" + column.ID + "_" + i + "\" value=\"" + HttpUtility.HtmlAttributeEncode(text) + "\" />");
                     else
                         writer.Write(HttpUtility.HtmlEncode(text));
