@@ -1,4 +1,5 @@
-// Stand-in for the platform's Resources product: a time schedule (when a recurring job starts and is next due).
+// Stand-in for the platform's Resources product: a time schedule (when a recurring job starts, how
+// many days apart it recurs, and when it is next due).
 using System;
 using Welririx.Core;
 
@@ -34,6 +35,12 @@ namespace Welririx.Resources
         {
             get { return GetValue<DateTime>("NextScheduleDate"); }
             set { SetValue("NextScheduleDate", value); }
+        }
+
+        public int RecurrenceDays
+        {
+            get { return GetValue<int>("RecurrenceDays"); }
+            set { SetValue("RecurrenceDays", value); }
         }
     }
 }
