@@ -24,6 +24,12 @@ namespace Welririx.CDR
         IApplicationPropertyCollection ApplicationProperties { get; }
         IComponentCollection ApplicationAttachments { get; }
         Result LoadByKey();
+        /// <summary>Assesses a fee of the fee code and amount on the application.</summary>
+        Result AddFee(string feeCode, decimal amount);
+        /// <summary>Pays all the application's unpaid fees with one payment.</summary>
+        Result PayFees(string comments);
+        /// <summary>Reverses a payment in paid status: its fees are unpaid again.</summary>
+        Result ReversePayment(int paymentKey, string comments);
         Result LoadFeeTransactionsBilling(ref DataTable transactions);
         Result GroupAddAttachments(IApplication source);
         Result GroupAddBonds(IApplication source);
@@ -73,6 +79,17 @@ namespace Welririx.CDR
             get { return Owned<FeeCollection>("Application").Sum(f => f.Balance); }
         }
 
+        /// <summary>The entries of the application's fee account, in the order they were made.</summary>
+        public IEnumerable<FeeTransaction> FeeTransactions
+        {
+            get { return Owned<ComponentCollection<FeeTransaction>>("Application").OrderBy(t => t.PrimaryKey); }
+        }
+
+        public IEnumerable<DepositAccount> DepositAccounts
+        {
+            get { return Owned<ComponentCollection<DepositAccount>>("Application"); }
+        }
+
         public IPlanCopyCollection PlanCopies
         {
             get { return Owned<PlanCopyCollection>("Application"); }
@@ -98,6 +115,73 @@ namespace Welririx.CDR
         {
             object[] held = { PlanCopies, ApplicationProperties, ApplicationAttachments, BondApplications };
             return base.Delete();
+        }
+
+        public Result AddFee(string feeCode, decimal amount)
+        {
+            Fee fee = new Fee { Amount = amount };
+            fee.FeeCode.Code = feeCode;
+            if (feeCode.Trim().Length == 0 || fee.FeeCode.Load().IsNoDataFound)
+                return new Result(1, ResultSeverity.Error, "Invalid Fee Code.");
+            if (amount <= 0)
+                return new Result(1, ResultSeverity.Error, "The amount of a fee must be more than 0.");
+            fee.Assess();
+            fee.Application = PrimaryKey;
+            Result result = BeginTransaction("AddFee");
+            result += fee.Add();
+            result += FeeTransaction.Write(PrimaryKey, "Fee", fee.Description, amount);
+            return Finish("AddFee", result);
+        }
+
+        public Result PayFees(string comments)
+        {
+            List<Fee> unpaid = Owned<FeeCollection>("Application").Where(f => f.Balance > 0).ToList();
+            if (unpaid.Count == 0)
+                return new Result(1, ResultSeverity.Error, "The application has no unpaid fees.");
+            FeePayment payment = new FeePayment
+            {
+                Application = PrimaryKey, Amount = unpaid.Sum(f => f.Balance), PaymentDate = ServerApplication.GetDateNow(),
+                PaymentStatus = PaymentStatus.Paid, Comments = comments
+            };
+            Result result = BeginTransaction("PayFees");
+            result += payment.Add();
+            foreach (Fee fee in unpaid)
+            {
+                fee.PaidBy(payment.PaymentKey);
+                result += fee.Update();
+            }
+            result += FeeTransaction.Write(PrimaryKey, "Payment", comments, -payment.Amount);
+            return Finish("PayFees", result);
+        }
+
+        public Result ReversePayment(int paymentKey, string comments)
+        {
+            FeePayment payment = new FeePayment { PaymentKey = paymentKey };
+            if (payment.LoadByKey().IsNoDataFound || payment.Application != PrimaryKey)
+                return new Result(1, ResultSeverity.Error, "Payment " + paymentKey + " is not a payment of the application.");
+            if (payment.PaymentStatus != PaymentStatus.Paid)
+                return new Result(1, ResultSeverity.Error, "Only a payment in paid status can be reversed.");
+            payment.PaymentStatus = PaymentStatus.Reversed;
+            payment.Comments = comments;
+            Result result = BeginTransaction("ReversePayment");
+            result += payment.Update();
+            foreach (Fee fee in Owned<FeeCollection>("Application").Where(f => f.FeePayment == paymentKey))
+            {
+                fee.PaidBy(0);
+                result += fee.Update();
+            }
+            result += FeeTransaction.Write(PrimaryKey, "Reversal", comments, payment.Amount);
+            return Finish("ReversePayment", result);
+        }
+
+        /// <summary>Commits (or rolls back) the change and reloads the fees, payments and transactions.</summary>
+        private Result Finish(string transaction, Result result)
+        {
+            if (result.IsSuccess)
+                result += CommitTransaction(transaction);
+            else
+                RollBackTransaction(transaction);
+            return result + LoadByKey();
         }
 
         /// <summary>The fees and payments of the application, in the order they were made.</summary>

@@ -174,6 +174,7 @@ namespace Welririx.CDR
     {
         Awaiting,
         Paid,
-        Void
+        Void,
+        Reversed
     }
 }

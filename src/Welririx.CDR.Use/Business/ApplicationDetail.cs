@@ -89,19 +89,28 @@ namespace Welririx.CDR.Use
         public Result AddApplicationDetail()
         {
             Result result = Add();
-            return result.IsSuccess ? result + Log("Added") : result;
+            return result.IsSuccess ? result + Log("Added " + ApplicationDetailType.Description) : result;
         }
 
+        /// <summary>Stores the detail; each of its value and comments that changed writes a row of its log
+        /// (what it was and what it is now).</summary>
         public Result UpdateApplicationDetail()
         {
+            ApplicationDetail stored = new ApplicationDetail { ApplicationDetailKey = PrimaryKey };
+            if (PrimaryKey <= 1 || stored.LoadByKey().IsNoDataFound)
+                return AddApplicationDetail();
             Result result = Update();
-            return result.IsSuccess ? result + Log("Updated") : result;
+            if (result.IsSuccess && stored.Value != Value)
+                result += Log("Value changed from '" + stored.Value + "' to '" + Value + "'");
+            if (result.IsSuccess && stored.Comments != Comments)
+                result += Log("Comments changed from '" + stored.Comments + "' to '" + Comments + "'");
+            return result;
         }
 
-        private Result Log(string action)
+        private Result Log(string description)
         {
             ApplicationDetailLog log = new ApplicationDetailLog();
-            log.Write(PrimaryKey, action + " " + ApplicationDetailType.Description);
+            log.Write(PrimaryKey, description);
             return log.Add();
         }
     }

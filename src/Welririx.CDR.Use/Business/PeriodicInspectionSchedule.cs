@@ -66,6 +66,44 @@ namespace Welririx.CDR.Use
         }
 
         public bool ProcessCollectionsRecursively { get; set; }
+
+        public DateTime EffectiveDate
+        {
+            get { return GetValue<DateTime>("EffectiveDate"); }
+            set { SetValue("EffectiveDate", value); }
+        }
+
+        public DateTime ExpireDate
+        {
+            get { return GetValue<DateTime>("ExpireDate"); }
+            set { SetValue("ExpireDate", value); }
+        }
+
+        /// <summary>Who the inspections of the schedule are assigned to.</summary>
+        public string AssignTo
+        {
+            get { return GetValue<string>("AssignTo"); }
+            set { SetValue("AssignTo", value); }
+        }
+
+        public bool AutoAssign
+        {
+            get { return GetValue<bool>("AutoAssign"); }
+            set { SetValue("AutoAssign", value); }
+        }
+
+        /// <summary>Whether no inspections are made of the schedule for now.</summary>
+        public bool Hold
+        {
+            get { return GetValue<bool>("Hold"); }
+            set { SetValue("Hold", value); }
+        }
+
+        public string Comments
+        {
+            get { return GetValue<string>("Comments"); }
+            set { SetValue("Comments", value); }
+        }
     }
 
     public class PeriodicInspectionScheduleSetup : CDRComponent, IPeriodicInspectionScheduleSetup

@@ -716,8 +716,16 @@ namespace Welririx.CDR.Use
             return Result.Success;
         }
 
+        /// <summary>
+        /// Stores the application with its valuation and area as its stored valuations give them:
+        /// the sum of their calculated valuations, and of the areas of those figured by square footage.
+        /// </summary>
         public Result UpdateApplicationValuation()
         {
+            OwnedCollection<Valuation> valuations = new OwnedCollection<Valuation>();
+            ((IRelatedCollection)valuations).LoadWhere("UseApplication", PrimaryKey);
+            CalculatedValuation = valuations.Sum(v => v.CalculatedValuation);
+            UseArea = valuations.Where(v => v.ValuationSetup.UseSquareFootage).Sum(v => v.UseArea);
             return Update();
         }
 

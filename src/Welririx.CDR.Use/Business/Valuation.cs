@@ -51,6 +51,18 @@ namespace Welririx.CDR.Use
             set { SetValue("CalculatedValuation", value); }
         }
 
+        public string Description
+        {
+            get { return GetValue<string>("Description"); }
+            set { SetValue("Description", value); }
+        }
+
+        public string Comments
+        {
+            get { return GetValue<string>("Comments"); }
+            set { SetValue("Comments", value); }
+        }
+
         public Result AddValuation()
         {
             return Add();
