@@ -150,7 +150,7 @@ namespace Welririx.CDR
                 fee.PaidBy(payment.PaymentKey);
                 result += fee.Update();
             }
-            result += FeeTransaction.Write(PrimaryKey, "Payment", comments, -payment.Amount);
+            result += FeeTransaction.Write(PrimaryKey, "Payment", "Payment " + payment.PaymentKey + (comments.Trim().Length > 0 ? ": " + comments : ""), -payment.Amount);
             return Finish("PayFees", result);
         }
 
@@ -170,7 +170,7 @@ namespace Welririx.CDR
                 fee.PaidBy(0);
                 result += fee.Update();
             }
-            result += FeeTransaction.Write(PrimaryKey, "Reversal", comments, payment.Amount);
+            result += FeeTransaction.Write(PrimaryKey, "Reversal", "Payment " + paymentKey + " reversed" + (comments.Trim().Length > 0 ? ": " + comments : ""), payment.Amount);
             return Finish("ReversePayment", result);
         }
 
