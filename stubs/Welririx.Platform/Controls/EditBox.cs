@@ -79,7 +79,10 @@ namespace Welririx.UI.Web.Controls
 
         protected override void Render(HtmlTextWriter writer)
         {
+            int indent = writer.Indent;
+            writer.Indent = 0; // no indentation inside a text area: it would become part of the text
             base.Render(writer);
+            writer.Indent = indent;
             if (PopupMethod != null && Enabled)
                 writer.Write("<input type=\"submit\" name=\"" + UniqueID + "$popup\" value=\"...\" />");
             if (Required)
