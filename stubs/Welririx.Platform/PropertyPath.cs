@@ -13,10 +13,16 @@ namespace Welririx.Core
 {
     public static class PropertyPath
     {
-        /// <summary>The value at the path, or null (the first one where the path goes through a collection).</summary>
+        /// <summary>The value at the path, or null (the first one where the path goes through a collection;
+        /// a collection at its end is the value).</summary>
         public static object Eval(object source, string path)
         {
-            return EvalAll(source, path).FirstOrDefault();
+            int dot = path.LastIndexOf('.');
+            if (path.Length == 0)
+                return source;
+            if (dot < 0)
+                return Step(source, path); // the value itself, a collection too
+            return EvalAll(source, path.Substring(0, dot)).Select(o => Step(o, path.Substring(dot + 1))).FirstOrDefault();
         }
 
         /// <summary>The values at the path: more than one where the path goes through a collection.</summary>
