@@ -22,7 +22,13 @@ namespace Welririx.UI.Web.Controls
         public object Value
         {
             get { return Text; }
-            set { Text = value == null ? "" : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture); }
+            set
+            {
+                if (value is DateTime) // as an edit box shows a date: no time at midnight, nothing for none
+                    Text = (DateTime)value == DateTime.MinValue ? "" : ((DateTime)value).ToString(((DateTime)value).TimeOfDay == TimeSpan.Zero ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                else
+                    Text = value == null ? "" : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+            }
         }
 
         private bool IsLink { get { return !string.IsNullOrEmpty(InfoViewer) && InfoViewerEnabled && Enabled; } }
