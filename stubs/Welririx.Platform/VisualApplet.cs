@@ -25,6 +25,8 @@ namespace Welririx.UI.Web
         private readonly Hashtable m_controlValues = new Hashtable(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, string> m_messages = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Dictionary<string, object>> m_attributes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>The component paths the bound controls of the view showed (by control id).</summary>
+        private readonly Dictionary<string, string> m_binds = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, string> m_swaps = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly HashSet<string> m_loadedSwaps = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Dictionary<string, object>> m_delegateProperties = new Dictionary<string, Dictionary<string, object>>();
@@ -730,9 +732,9 @@ namespace Welririx.UI.Web
             IValueControl control = found as IValueControl;
             if (control != null)
                 control.Value = value;
-            IBound bound = found as IBound;
-            if (bound != null && bound.Bind != null && BoundComponent(bound.Bind) != null && !(value is GridState))
-                SetComponentProperty(bound.Bind, value);
+            string bind = found is IBound ? ((IBound)found).Bind : (found == null && m_binds.ContainsKey(plain) ? m_binds[plain] : null);
+            if (bind != null && BoundComponent(bind) != null && !(value is GridState))
+                SetComponentProperty(bind, value);
             return Result.Success;
         }
 
@@ -894,6 +896,7 @@ namespace Welririx.UI.Web
             IValueControl valueControl = control as IValueControl;
             if (component != null && valueControl != null)
             {
+                m_binds[control.ID] = bound.Bind; // a value set while another view is shown goes to the component
                 object value = bound.Bind.Contains(".") ? PropertyPath.Eval(component, bound.Bind.Substring(bound.Bind.IndexOf('.') + 1)) : component;
                 Grid grid = control as Grid;
                 if (grid != null)
