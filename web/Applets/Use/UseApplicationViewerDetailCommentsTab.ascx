@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Welririx.CDR.Use.UseApplicationViewerDetailCommentsTab" %>
+<wx:HTMLComments ID="hcComments" runat="server" Bind="ApplicationDetail.Comments" />
