@@ -1,0 +1,104 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Welririx.CDR.Use.Tests
+{
+    /// <summary>The module's applets for fees, reviews and inspections, detail types and bonds, started
+    /// through Start.axd with what the viewer, search and the after-save page pass them (their views
+    /// are not there yet).</summary>
+    [Collection("web")]
+    public class FeeReviewInspectionTests
+    {
+        private readonly WebApp m_app;
+
+        public FeeReviewInspectionTests(WebApp app)
+        {
+            m_app = app;
+        }
+
+        private static string Start(string applet, params object[] args)
+        {
+            return "Start.axd?applet=" + (applet.Contains(".") ? applet : "Welririx.CDR.Use." + applet)
+                + string.Concat(args.Select(a => "&arg=" + a));
+        }
+
+        /// <summary>The number of the last payment of COM-000004, as its fee transactions name it.</summary>
+        private int LastPayment()
+        {
+            Browser page = m_app.Browser().Open(Start("UseViewTransactionApplet", 4));
+            return Regex.Matches(page.Text, @"Payment Payment (\d+)").Cast<Match>().Max(m => int.Parse(m.Groups[1].Value));
+        }
+
+        /// <summary>The key of the first review or inspection whose viewer shows the text.</summary>
+        private int FindKey(string viewer, string text)
+        {
+            return Enumerable.Range(2, 40).First(k => m_app.Browser().Open(Start(viewer, k)).Text.Contains(text));
+        }
+
+        [Fact]
+        public void FeesAreAddedAndPaidAsOnePayment()
+        {
+            Browser page = m_app.Browser().Open(Start("UseFeeCreateApplet", 4)).Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "0");
+            Assert.Contains("The amount of a fee must be more than 0.", page.Text);
+            page.Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "150");
+            page.Open(Start("UseFeeCreateApplet", 4)).Click("btnSave", "ddbFeeCode", "PLANREV", "ebAmount", "75.50");
+
+            page.Open(Start("UseFeePayApplet", 4));
+            Assert.Contains("Permit fee 150 0 150 Plan review fee 75.50 0 75.50", page.Text);
+            page.Click("btnPay", "ebComments", "Acme Ltd");
+
+            page.Open(Start("UseViewTransactionApplet", 4));
+            Assert.Contains("Payment Payment " + LastPayment() + ": Acme Ltd -", page.Text);
+            page.Open(Start("UseFeePayApplet", 4)).Click("btnPay");
+            Assert.Contains("The application has no unpaid fees.", page.Text);
+        }
+
+        /// <summary>A paid payment is reversed (its fees are unpaid again); one not in paid status is not.</summary>
+        [Fact]
+        public void OnlyAPaymentInPaidStatusIsReversed()
+        {
+            Browser page = m_app.Browser().Open(Start("UseFeeCreateApplet", 4)).Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "20");
+            page.Open(Start("UseFeePayApplet", 4)).Click("btnPay");
+            int payment = LastPayment();
+
+            page.Open(Start("UseFeeReverseApplet", 4, payment)).Click("btnReverse", "ebComments", "Cheque bounced");
+            page.Open(Start("UseViewTransactionApplet", 4));
+            Assert.Contains("Reversal Payment " + payment + " reversed: Cheque bounced", page.Text);
+            page.Open(Start("UseFeePayApplet", 4));
+            Assert.Contains("Permit fee 20 0 20", page.Text);
+
+            page.Open(Start("UseFeeReverseApplet", 4, payment));
+            Assert.Equal("Only a payment in paid status can be reversed.", page.Text.Trim());
+        }
+
+        [Fact]
+        public void ReviewsAndInspectionsAreCreatedAndTheirResultsRecorded()
+        {
+            Browser page = m_app.Browser().Open(Start("CreateUseReviewApplet", "COM-000004"))
+                .Click("btnSave", "ddbReviewType", "ZONING", "ebReviewer", "Rita T18");
+            page.Open(Start("CreateUseInspectionApplet", "COM-000004")).Click("btnSave", "ebInspectionType", "FIRE");
+            Assert.Contains("Inspection type FIRE is not an inspection type of application COM-000004.", page.Text);
+            page.Click("btnSave", "ebInspectionType", "GREASE", "ebInspector", "Ivan T18");
+
+            int review = FindKey("UseReviewViewerApplet", "Rita T18"), inspection = FindKey("UseInspectionViewerApplet", "Ivan T18");
+            page.Open(Start("UseReviewRecordResultApplet", review)).Click("btnSave", "ddbResult", "Failed", "hcComments", "Setback short");
+            page.Open(Start("UseInspectionRecordResultApplet", inspection)).Click("btnSave", "ddbResult", "Passed");
+
+            Assert.Matches("Zoning review .* Result Failed .* Comments Setback short", page.Open(Start("UseReviewViewerApplet", review)).Text);
+            Assert.Matches("Grease trap .* Result Passed", page.Open(Start("UseInspectionViewerApplet", inspection)).Text);
+        }
+
+        [Fact]
+        public void DetailTypesOfTheApplicationTypeAndBondsAreLookedUp()
+        {
+            Browser page = m_app.Browser().Open(Start("UseApplicationDetailsPopupApplet", 2, true));
+            Assert.Contains("Building details Final inspection notes", page.Text);
+            Assert.DoesNotContain("Tenant details", page.Text);
+
+            page.Open(Start("Welririx.CDR.BondLookupApplet", true, true)).Click("btnSearch", "ebBondNumber", "B-1002");
+            Assert.Contains("B-1002 Northern Bonding 25000", page.Text);
+            Assert.DoesNotContain("B-1001", page.Text);
+        }
+    }
+}

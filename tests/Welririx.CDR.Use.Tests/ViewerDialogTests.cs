@@ -1,0 +1,71 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Welririx.CDR.Use.Tests
+{
+    /// <summary>The viewer's dialogs, started through Start.axd as the viewer starts them (the viewer's
+    /// views are not there yet): valuations, deposits, fee transactions, and a detail with its log.</summary>
+    [Collection("web")]
+    public class ViewerDialogTests
+    {
+        private readonly WebApp m_app;
+
+        public ViewerDialogTests(WebApp app)
+        {
+            m_app = app;
+        }
+
+        private static string Start(string applet, params object[] args)
+        {
+            return "Start.axd?applet=Welririx.CDR.Use." + applet + string.Concat(System.Array.ConvertAll(args, a => "&arg=" + a));
+        }
+
+        /// <summary>RES-000003 has no valuations: a valuation of 1000 sq ft of R-3, V-B, STD (125.50 a
+        /// sq ft) comes to 125500; one of 200 sq ft on hillside (x 1.15) to 28865; the application's
+        /// valuation is their sum.</summary>
+        [Fact]
+        public void ValuationsAddUpToTheApplicationsValuation()
+        {
+            Browser page = m_app.Browser().Open(Start("UseValuationApplet", 1, 3, "Add")).Click("EBUseGroup$popup");
+            page.Check("gdSearch", 0).Click("btnSelect");
+            Assert.Equal("R-3", page.Field("EBUseGroup"));
+            page.Click("btnSave", "EBUseArea", "1000", "ebDescription", "House");
+
+            page = m_app.Browser().Open(Start("UseValuationApplet", 1, 3, "Add"));
+            Assert.Contains("Application valuation: 125500.0", page.Text);
+            page.Click("btnSave", "EBUseGroup", "R-3", "EBConstructionType", "V-B", "EBModifier", "HILL", "EBUseArea", "200");
+
+            page = m_app.Browser().Open(Start("UseValuationApplet", 1, 3, "Add"));
+            Assert.Contains("Application valuation: 154365.0", page.Text);
+        }
+
+        [Fact]
+        public void DepositsAndFeeTransactionsOfAnApplication()
+        {
+            Browser page = m_app.Browser().Open(Start("UseViewDepositsApplet", 4));
+            Assert.Contains("Plan check deposit 2024-03-01 500 120 380", page.Text);
+
+            page.Open(Start("UseFeeCreateApplet", 3)).Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "42");
+            page.Open(Start("UseViewTransactionApplet", 3));
+            Assert.Contains("Fee Permit fee 42 ", page.Text);
+        }
+
+        /// <summary>A change of a detail's value and of its comments each writes a row to its log with
+        /// what it was and is; a save that changes nothing writes none.</summary>
+        [Fact]
+        public void ChangesOfADetailAreWrittenToItsLog()
+        {
+            Browser page = m_app.Browser().Open(Start("UseApplicationViewerDetailApplet", 60));
+            Assert.Contains("RES-000002 Detail Building details", page.Text);
+            page.Click("btSaveOnNav", "ebValue", "Crawl space").Click("tpViewerDetail$tab_tbComment");
+            page.Click("btnSaveClose", "hcComments", "After the soil report");
+
+            page = m_app.Browser().Open(Start("UseApplicationViewerDetailApplet", 60)).Click("btSaveOnNav");
+
+            page = m_app.Browser().Open(Start("UseApplicationDetailLogApplet", 60));
+            Assert.Contains("Value changed from 'Slab on grade' to 'Crawl space'", page.Text);
+            Assert.Contains("Comments changed from '' to 'After the soil report'", page.Text);
+            Assert.Equal(2, Regex.Matches(page.Text, "changed from").Count);
+        }
+    }
+}
