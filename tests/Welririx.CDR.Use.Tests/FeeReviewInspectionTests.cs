@@ -68,8 +68,8 @@ namespace Welririx.CDR.Use.Tests
             page.Open(Start("UseFeePayApplet", 4));
             Assert.Contains("Permit fee 20 0 20", page.Text);
 
-            page.Open(Start("UseFeeReverseApplet", 4, payment));
-            Assert.Equal("Only a payment in paid status can be reversed.", page.Text.Trim());
+            page.Open(Start("UseFeeReverseApplet", 4, payment)).Click("btnReverse", "ebComments", "Again");
+            Assert.Contains("Only a payment in paid status can be reversed.", page.Text);
         }
 
         [Fact]

@@ -32,8 +32,6 @@ namespace Welririx.CDR.Use
             payment.PaymentKey = Converter.CastToInt(paymentKey);
             if (use.LoadByKey().IsNoDataFound || payment.LoadByKey().IsNoDataFound || payment.Application != use.Application.ApplicationKey)
                 return new Result(1, ResultSeverity.Error, "There is no payment " + paymentKey + " of application " + useKey + ".");
-            if (payment.PaymentStatus != PaymentStatus.Paid)
-                return new Result(1, ResultSeverity.Error, LoadLocalString("ReversePaidStatusPaymentOnly"));
             return OpenModalWindow(PageUrl, 600, 300, "Reverse Payment");
         }
 
