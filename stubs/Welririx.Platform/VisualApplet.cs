@@ -25,10 +25,11 @@ namespace Welririx.UI.Web
         private readonly Hashtable m_controlValues = new Hashtable(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, string> m_messages = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Dictionary<string, object>> m_attributes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>The component paths the bound controls of the view showed (by control id).</summary>
+        private readonly Dictionary<string, string> m_binds = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, string> m_swaps = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly HashSet<string> m_loadedSwaps = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Dictionary<string, object>> m_delegateProperties = new Dictionary<string, Dictionary<string, object>>();
-        private readonly Dictionary<string, string> m_binds = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly List<Control> m_views = new List<Control>();
         private HttpContext m_viewRequest;
         private EventDelegate m_callback;
@@ -508,6 +509,11 @@ namespace Welririx.UI.Web
             child.ContainerId = id;
             child.Bind = bind;
             return child.OpenInContainer(BoundComponent(bind), args);
+        }
+
+        internal Result OpenZoom(string className, string callbackMethod, object key)
+        {
+            return CallChildApplet(className, callbackMethod == null ? null : new EventDelegate(values => CallEventProc(VContext, callbackMethod, null, values)), key);
         }
 
         internal VisualApplet OpenChild(string className, string containerId, string bind)
