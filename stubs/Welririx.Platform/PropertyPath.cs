@@ -13,10 +13,12 @@ namespace Welririx.Core
 {
     public static class PropertyPath
     {
-        /// <summary>The value at the path, or null (the first one where the path goes through a collection).</summary>
+        /// <summary>The value at the path, or null (the first one where the path goes through a collection;
+        /// a collection at the end of the path is the value).</summary>
         public static object Eval(object source, string path)
         {
-            return EvalAll(source, path).FirstOrDefault();
+            int dot = path.LastIndexOf('.');
+            return Step(dot < 0 ? source : EvalAll(source, path.Substring(0, dot)).FirstOrDefault(), path.Substring(dot + 1));
         }
 
         /// <summary>The values at the path: more than one where the path goes through a collection.</summary>
