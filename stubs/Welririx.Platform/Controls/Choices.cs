@@ -38,7 +38,7 @@ namespace Welririx.UI.Web.Controls
         public string Image { get; set; }
     }
 
-    [ParseChildren(true, "Items"), PersistChildren(false)]
+    [ParseChildren(true, "DropDownItems"), PersistChildren(false)]
     public class DropDownBox : DropDownList, IValueControl, IBound, IValidated
     {
         private readonly List<DropDownItem> m_items = new List<DropDownItem>();
@@ -52,7 +52,7 @@ namespace Welririx.UI.Web.Controls
         public bool IsVisible { get { return Visible; } set { Visible = value; } }
 
         [PersistenceMode(PersistenceMode.InnerDefaultProperty)]
-        public new List<DropDownItem> Items { get { return m_items; } }
+        public List<DropDownItem> DropDownItems { get { return m_items; } }
 
         /// <summary>Adds an item (kept while the page is posted back).</summary>
         public Result AddItem(DropDownItem item)
