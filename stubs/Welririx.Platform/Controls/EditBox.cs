@@ -79,7 +79,15 @@ namespace Welririx.UI.Web.Controls
 
         protected override void Render(HtmlTextWriter writer)
         {
-            base.Render(writer);
+            if (TextMode == System.Web.UI.WebControls.TextBoxMode.MultiLine)
+            {
+                // a text area's content is written without the page's indentation (which would become part of the text)
+                System.IO.StringWriter area = new System.IO.StringWriter();
+                base.Render(new HtmlTextWriter(area));
+                writer.Write(area.ToString());
+            }
+            else
+                base.Render(writer);
             if (PopupMethod != null && Enabled)
                 writer.Write("<input type=\"submit\" name=\"" + UniqueID + "$popup\" value=\"...\" />");
             if (Required)
