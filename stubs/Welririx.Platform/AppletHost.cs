@@ -178,7 +178,7 @@ namespace Welririx.UI.Web
                 return;
             }
             applet.VContext.SourceID = source.ID;
-            object[] values = method.GetParameters().Length == 1 && method.GetParameters()[0].ParameterType != typeof(object[]) ? new[] { value } : new object[0];
+            object[] values = method.GetParameters().Length == 1 && (value != null || method.GetParameters()[0].ParameterType != typeof(object[])) ? new[] { value } : new object[0];
             Result result = Invoke(applet, method, values);
             if (result != null && !result.IsSuccess && result.Description.Trim().Length > 0)
                 AddMessage(result.Description);

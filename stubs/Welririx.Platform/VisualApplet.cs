@@ -220,13 +220,10 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
+        /// <summary>Shows this applet's page next; a page shown anew is first loaded whatever the flag says.</summary>
         protected Result SetViewPage(string url, bool initialLoad)
         {
-            ViewPage = url;
-            ModalPage = null;
-            NeedsInitialLoad |= initialLoad;
-            AppletHost.Show(this);
-            return Result.Success;
+            return SetViewPage(url);
         }
 
         /// <summary>A window: the stand-in shows it in the same browser window, as this applet's page.</summary>
@@ -748,6 +745,8 @@ namespace Welririx.UI.Web
         /// <summary>Sets a property of a control (kept, and applied whenever the view is shown).</summary>
         protected Result SetControlAttribute(string name, string attribute, object value)
         {
+            if (name == null)
+                return Result.Success;
             string plain = PlainId(name);
             if (!m_attributes.ContainsKey(plain))
                 m_attributes[plain] = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
@@ -776,6 +775,8 @@ namespace Welririx.UI.Web
         /// <summary>Shows a message beside the control (until the next post-back).</summary>
         protected Result SetValidationMessage(string name, string message)
         {
+            if (name == null)
+                return Result.Success;
             m_messages[PlainId(name)] = message;
             ControlsValid = false;
             IValidated control = FindControl(name) as IValidated;

@@ -93,6 +93,8 @@ namespace Welririx.UI.Web.Controls
         /// <summary>The applet method a click on the tab calls.</summary>
         public string Rule { get; set; }
         public string Method { get { return Rule; } set { Rule = value; } }
+        /// <summary>The applet method called (with the page's id) each time the tab is shown anew, after its Rule.</summary>
+        public string SelectMethod { get; set; }
         public string Icon { get; set; }
         public string Moniker { get; set; }
         public string TabId { get; set; }
@@ -118,13 +120,35 @@ namespace Welririx.UI.Web.Controls
         public TabPage Current
         {
             get { return Pages.FirstOrDefault(p => p.ID == CurrentTab && p.Visible) ?? Pages.FirstOrDefault(p => p.Visible); }
-            set { CurrentTab = value == null ? null : value.ID; }
+            set
+            {
+                CurrentTab = value == null ? null : value.ID;
+                VisualApplet owner = AppletHost.OwnerOf(this);
+                if (owner != null && value != null)
+                    owner.SetTab(ID, value.ID);
+            }
         }
 
+        /// <summary>The current tab, when nothing fills it yet, is filled by its Rule and selected.</summary>
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
             Page.RegisterRequiresPostBack(this);
+            TabPage current = Current;
+            VisualApplet owner = AppletHost.OwnerOf(this);
+            if (current != null && current.Rule != null && owner != null && owner.SwappedView(current.ID) == null
+                && !owner.Children.Any(c => c.ContainerId == current.ID))
+                Select(owner, current);
+        }
+
+        private void Select(VisualApplet owner, TabPage page)
+        {
+            if (page.Rule != null)
+                AppletHost.Raise(this, page.Rule, page.ID);
+            if (page.SelectMethod == null)
+                return;
+            owner.Preload(page.ID);
+            AppletHost.Raise(this, page.SelectMethod, page.ID);
         }
 
         /// <summary>"ShowTab:&lt;id or title&gt;" shows or hides a tab page.</summary>
@@ -160,8 +184,8 @@ namespace Welririx.UI.Web.Controls
             if (owner != null)
                 owner.SetTab(ID, page.ID);
             CurrentTab = page.ID;
-            if (page.Rule != null)
-                AppletHost.Raise(this, page.Rule, page.ID);
+            if (owner != null)
+                Select(owner, page);
         }
 
         protected override void RenderContents(HtmlTextWriter writer)
