@@ -515,6 +515,22 @@ namespace Welririx.UI.Web
             }
         }
 
+        /// <summary>Writes a key into the path this applet is bound to; the component that holds the key
+        /// (a contact, an address ...) is then the stored one of that key.</summary>
+        internal void SetBoundKey(int key)
+        {
+            object component = Parent == null ? null : Parent.BoundComponent(Bind);
+            if (component == null || !Bind.Contains("."))
+                return;
+            string path = Bind.Substring(Bind.IndexOf('.') + 1);
+            Component holder = path.Contains(".") ? PropertyPath.Eval(component, path.Substring(0, path.LastIndexOf('.'))) as Component : null;
+            if (holder != null && key <= 1)
+                holder.Clear();
+            PropertyPath.Set(component, path, key);
+            if (holder != null && key > 1)
+                holder.LoadByKey();
+        }
+
         /// <summary>Opens this applet in a container: its values first, InitialLoad when it is first shown.</summary>
         internal virtual Result OpenInContainer(object component, object[] args)
         {

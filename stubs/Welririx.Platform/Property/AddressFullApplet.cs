@@ -1,7 +1,7 @@
 // Stand-in for the platform's address entry applet: a form (web/Platform/AddressFull.ascx) in a
 // container of another applet's view, bound to the key of an address of that applet's component.
 // The user enters a house number, street and city; the form finds the stored address of them, or
-// stores a new one, and PrimaryKey is that address's key.
+// stores a new one, PrimaryKey is that address's key and the bound address takes it.
 using System.Linq;
 using Welririx.Core;
 using Welririx.UI.Web;
@@ -58,6 +58,7 @@ namespace Welririx.Property
             if (street.Length == 0)
             {
                 PrimaryKey = 1;
+                SetBoundKey(1);
                 if (!Required)
                     return Result.Success;
                 SetValidationMessage("ebStreetName", "Required Field");
@@ -73,6 +74,7 @@ namespace Welririx.Property
                     return added;
             }
             PrimaryKey = found.AddressKey;
+            SetBoundKey(found.AddressKey);
             return Result.Success;
         }
     }
