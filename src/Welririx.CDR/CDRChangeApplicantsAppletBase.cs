@@ -204,21 +204,22 @@ namespace Welririx.CDR
             return result.IsSuccess ? CloseModalView("ApplicantEditSave", true) : result;
         }
 
-        /// <summary>Adds the applicant to the application's applicants, or replaces the one of its key.</summary>
+        /// <summary>Adds the applicant to the application's applicants, or replaces the one of its key
+        /// (an applicant added already is not added again).</summary>
         protected Result AddOrUpdateContactLinkInformation()
         {
             ICommonApplication application = ChangedApplication;
             ICommonApplicant applicant = ChangedApplicant;
             if (application == null || applicant == null)
                 return new Result(1, ResultSeverity.Error, "No application or applicant.");
-            ICommonApplicant known = application.ContactLinks.Cast<ICommonApplicant>()
-                .FirstOrDefault(a => Converter.CastToInt(a.PrimaryKey) > 1 && Converter.CastToInt(a.PrimaryKey) == Converter.CastToInt(applicant.PrimaryKey));
+            ICommonApplicant known = application.ContactLinks.Cast<ICommonApplicant>().FirstOrDefault(a => ReferenceEquals(a, applicant)
+                || (Converter.CastToInt(a.PrimaryKey) > 1 && Converter.CastToInt(a.PrimaryKey) == Converter.CastToInt(applicant.PrimaryKey)));
             if (known == null)
             {
                 applicant.CommonApplication = application;
                 return application.ContactLinks.Add(applicant);
             }
-            return ((Component)known).CopyFrom(applicant);
+            return ReferenceEquals(known, applicant) ? Result.Success : ((Component)known).CopyFrom(applicant);
         }
 
         /// <summary>Stores the application with the applicant (its billing account follows only with billing, which the stand-in has not).</summary>
