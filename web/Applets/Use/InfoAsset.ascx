@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<wx:AssetControl ID="AssetControl1" runat="server" Visible="false" />
