@@ -169,10 +169,16 @@ namespace Welririx.CDR
             return Result.Success;
         }
 
-        /// <summary>Drops the change and closes.</summary>
+        /// <summary>Drops the change and closes: the confirmation page (when one is open), then this applet, storing nothing.</summary>
         protected Result CloseAndCancel()
         {
-            return CloseModalView("ApplicantEditSave", false);
+            Result result = Result.Success;
+            if (_ChangeApplicantURL.Length > 0)
+            {
+                _ChangeApplicantURL = "";
+                result = CloseModalView();
+            }
+            return result + CloseModalView("ApplicantEditSave", false);
         }
         #endregion
 
