@@ -17,6 +17,8 @@ namespace Welririx.Core
         private Dictionary<string, object> m_values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Component> m_refs = new Dictionary<string, Component>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, IRelatedCollection> m_related = new Dictionary<string, IRelatedCollection>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>The key of the row last loaded or stored.</summary>
+        private int m_loadedKey;
 
         protected virtual string TableName { get { return GetType().Name; } }
 
@@ -67,10 +69,13 @@ namespace Welririx.Core
             m_values[field] = value;
         }
 
-        /// <summary>The component that the key in the field refers to (loaded when first read).</summary>
+        /// <summary>The component that the key in the field refers to (loaded when first read, and again
+        /// when its key was set to another one through the reference).</summary>
         protected T Ref<T>(string field) where T : Component, new()
         {
             Component value;
+            if (m_refs.TryGetValue(field, out value) && value is T && value.PrimaryKey > 1 && value.PrimaryKey != value.m_loadedKey)
+                value.LoadByKey();
             if (!m_refs.TryGetValue(field, out value) || !(value is T))
             {
                 T child = new T();
@@ -127,6 +132,7 @@ namespace Welririx.Core
         internal void Fill(Dictionary<string, object> row)
         {
             m_values = row;
+            m_loadedKey = PrimaryKey;
             m_refs.Clear();
             m_related.Clear();
             IsLoaded = true;
@@ -136,7 +142,7 @@ namespace Welririx.Core
         public virtual Result Add()
         {
             TakeRefKeys();
-            PrimaryKey = DataStore.Insert(TableName, KeyField, m_values);
+            PrimaryKey = m_loadedKey = DataStore.Insert(TableName, KeyField, m_values);
             IsLoaded = true;
             return SaveRelated();
         }
