@@ -92,11 +92,16 @@ namespace Welririx.Core
                 }
         }
 
-        /// <summary>Whether a field of a row holds the value (compared as text, ignoring case).</summary>
+        /// <summary>Whether a field of a row holds the value (compared as text, ignoring case; an enum's
+        /// value by its number, as its names may be aliases of one another).</summary>
         public static bool Same(Dictionary<string, object> row, string field, object value)
         {
             object own;
-            return row.TryGetValue(field, out own) && string.Equals(Text(own), Text(value), StringComparison.OrdinalIgnoreCase);
+            if (!row.TryGetValue(field, out own))
+                return false;
+            if (value is Enum && own != null && Enum.GetNames(value.GetType()).Contains(Text(own), StringComparer.OrdinalIgnoreCase))
+                return Convert.ToInt64(Enum.Parse(value.GetType(), Text(own), true)) == Convert.ToInt64(value);
+            return string.Equals(Text(own), Text(value), StringComparison.OrdinalIgnoreCase);
         }
 
         public static string Text(object value)
