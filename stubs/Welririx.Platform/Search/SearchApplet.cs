@@ -83,9 +83,10 @@ namespace Welririx.Search
             return Search(c => where == null || where.Matches(c));
         }
 
+        /// <summary>The search itself (a subclass's override of PerformSearch(where, substitute) ends here).</summary>
         protected Result PerformSearch(DBOperativeCollection where, bool substitute, SqlBuilder builder)
         {
-            return PerformSearch(where, substitute);
+            return Search(c => where == null || where.Matches(c));
         }
 
         /// <summary>The components that meet any (Union) or all (Intersect) of the condition sets.</summary>
