@@ -906,7 +906,7 @@ namespace Welririx.UI.Web
             IValueControl valueControl = control as IValueControl;
             if (component != null && valueControl != null)
             {
-                object value = PropertyPath.Eval(component, bound.Bind.Substring(bound.Bind.IndexOf('.') + 1));
+                object value = bound.Bind.Contains(".") ? PropertyPath.Eval(component, bound.Bind.Substring(bound.Bind.IndexOf('.') + 1)) : component;
                 Grid grid = control as Grid;
                 if (grid != null)
                     value = grid.StateOf(value, m_controlValues[control.ID] as GridState);

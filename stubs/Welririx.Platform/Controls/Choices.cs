@@ -1,5 +1,6 @@
 // Stand-in for the platform's CheckBox and DropDownBox: values an applet reads and sets (bound to
-// a component path or not); a change on a post-back calls the applet method ChangeMethod names.
+// a component path or not); a change on a post-back calls the applet method ChangeMethod names (a
+// CheckBox's SelectMethod or DeselectMethod too).
 // A DropDownBox takes its items from the markup (DropDownItem) and from AddItem, and with ItemsFrom
 // ("Table.Field") from the rows of the store.
 using System;
@@ -15,6 +16,9 @@ namespace Welririx.UI.Web.Controls
     {
         public string Bind { get; set; }
         public string ChangeMethod { get; set; }
+        /// <summary>The applet methods a change calls when the box was checked, and when it was unchecked.</summary>
+        public string SelectMethod { get; set; }
+        public string DeselectMethod { get; set; }
 
         public object Value
         {
@@ -27,6 +31,8 @@ namespace Welririx.UI.Web.Controls
             base.OnCheckedChanged(e);
             if (ChangeMethod != null)
                 AppletHost.Raise(this, ChangeMethod, Checked);
+            if ((Checked ? SelectMethod : DeselectMethod) != null)
+                AppletHost.Raise(this, Checked ? SelectMethod : DeselectMethod, null);
         }
     }
 
