@@ -27,13 +27,6 @@
         <wx:Label ID="lbGroupAddPending" runat="server" />
       </wx:TextTemplate>
     </wx:GroupBox>
-    <wx:Grid ID="gdApplication" runat="server" Title="Applications created by Group Add" Bind="LinkedApplications">
-      <Columns>
-        <wx:GridColumn ID="gcApProdKey" Bind="ProductKey" Title="Key" HideAlways="true" />
-        <wx:GridColumn ID="gcFamilyEnum" Bind="ProductFamily" Title="Family" HideAlways="true" />
-        <wx:GridColumn ID="gcApNumber" Bind="ApplicationNumber" Title="Application" ZoomDelegate="OnZoomLinkedApp" />
-      </Columns>
-    </wx:Grid>
     <wx:UserControlContainer ID="uccBulkAddApplications" runat="server" />
     <p><wx:Button ID="btnClose" runat="server" Text="Close" Method="OnAfterSaveClose" /></p>
   </form>
