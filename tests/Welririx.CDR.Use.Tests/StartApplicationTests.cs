@@ -48,8 +48,15 @@ namespace Welririx.CDR.Use.Tests
             Browser page = StartAndSave();
 
             Assert.Contains("UseApplicationAfterSave.aspx", page.Html);
-            Assert.Matches("^RES-[0-9]{6}$", Number(page));
-            Assert.Contains("New application with the same information", page.Html);
+            string number = Number(page);
+            Assert.Matches("^RES-[0-9]{6}$", number);
+            Assert.Contains(number + " RES Archer deck NEW OPEN INTAKE 12 Elm Street", Applications(m_app).Text);
+        }
+
+        /// <summary>The lookup of the stored applications: number, type, name, work type, status, milestone, site, first applicant.</summary>
+        internal static Browser Applications(WebApp app)
+        {
+            return app.Browser().Open("Start.axd?applet=Welririx.CDR.Use.UseApplicationsPopupApplet&arg=True");
         }
 
         [Fact]

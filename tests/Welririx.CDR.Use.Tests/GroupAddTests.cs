@@ -1,0 +1,90 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Welririx.CDR.Use.Tests
+{
+    /// <summary>Group add from the after-save page of a new application: one application per site
+    /// entered, with what the options copy from the saved one, and the checks before it creates them.</summary>
+    [Collection("web")]
+    public class GroupAddTests
+    {
+        private readonly WebApp m_app;
+
+        public GroupAddTests(WebApp app)
+        {
+            m_app = app;
+        }
+
+        /// <summary>Saves a RES application named as given at 5 Birch Street with Ann Archer as primary applicant, and opens Group Add.</summary>
+        private Browser OpenGroupAdd(string name)
+        {
+            Browser page = m_app.Browser().Open("Default.aspx").Follow("New Use application")
+                .Click("tab_tpgApplApplicants", "APTypeEditBox", "RES", "ebHouseNumber", "5", "ebStreetName", "Birch Street");
+            page.Click("gUseApplicantGrid$add").Click("button1", "ebFirstName", "Ann", "ebLastName", "Archer", "PrimaryApplCheckBox", "on");
+            return page.Click("tab_tpgApplJobDescription").Click("btnSave", "WorkTypeEditBox", "NEW", "APNameEditBox", name, "NoOfPlanEditBox", "2")
+                .Click("lbGroupAdd");
+        }
+
+        private static Browser AddSites(Browser page, string street, int count)
+        {
+            for (int i = 1; i <= count; i++)
+                page.Click("grAddressProperties$add").Click("btnSelect", "ebHouseNumber", i.ToString(), "ebStreetName", street);
+            return page;
+        }
+
+        /// <summary>The stored applications at the street, as the lookup lists them.</summary>
+        private string[] ApplicationsAt(string street)
+        {
+            return Regex.Matches(StartApplicationTests.Applications(m_app).Html, "<tr>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>()
+                .Select(m => Regex.Replace(Regex.Replace(m.Groups[1].Value, "<[^>]+>", " "), @"\s+", " ").Trim())
+                .Where(row => (row + " ").Contains(" " + street + " ")).ToArray();
+        }
+
+        [Fact]
+        public void CreatesOneApplicationPerSiteAsTheGroup()
+        {
+            Browser page = AddSites(OpenGroupAdd("Birch shed"), "Group Lane", 3)
+                .Click("btnCreate", "cbApData", "on", "cbApplicants", "on", "cbDetails", "on", "cbCreateAsGroup", "on", "ebApGroupName", "North");
+
+            Assert.Contains("Successfully created 3 RES application(s).", page.Text);
+            Assert.Contains("UseApplicationAfterSave.aspx", page.Html);
+            string[] created = ApplicationsAt("Group Lane");
+            Assert.Equal(3, created.Length);
+            for (int i = 0; i < 3; i++)
+                Assert.Matches("Birch shed .* " + (i + 1) + " Group Lane Archer$", created[i]);
+        }
+
+        [Fact]
+        public void CopiesNeitherDataNorApplicantsUnlessChosen()
+        {
+            AddSites(OpenGroupAdd("Birch fence"), "Plain Lane", 2).Click("btnCreate");
+
+            string[] created = ApplicationsAt("Plain Lane");
+            Assert.Equal(2, created.Length);
+            Assert.All(created, a => Assert.DoesNotContain("Birch fence", a));
+            Assert.All(created, a => Assert.DoesNotContain("Archer", a));
+        }
+
+        [Fact]
+        public void NeedsASite()
+        {
+            Browser page = OpenGroupAdd("Birch wall").Click("btnCreate");
+
+            Assert.Contains("Enter at least one site, or a number of applications to create.", page.Text);
+            Assert.Contains("UseBulkAdd.aspx", page.Html);
+        }
+
+        [Theory]
+        [InlineData("XYZ", "", "APTypeEditBox", "Invalid Application Type", "Type Lane")]
+        [InlineData("RES", "South", "ebApGroupName", "Invalid Application Group Name", "Group Name Lane")]
+        public void RefusesAnUnknownTypeOrGroup(string type, string group, string box, string message, string street)
+        {
+            Browser page = AddSites(OpenGroupAdd("Birch gate"), street, 1)
+                .Click("btnCreate", "APTypeEditBox", type, "cbCreateAsGroup", "on", "ebApGroupName", group);
+
+            Assert.Matches("id=\"(?:[^\"]*_)?" + box + "\"(?:(?!type=\"text\").)*wx-validation\">" + message + "<", page.Html);
+            Assert.Empty(ApplicationsAt(street));
+        }
+    }
+}
