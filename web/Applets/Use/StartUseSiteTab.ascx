@@ -19,7 +19,7 @@
   </wx:Grid>
 </wx:GroupBox>
 <wx:GroupBox ID="gbAssociatedSites" runat="server" GroupBoxTitle="Associated Sites">
-  <wx:Grid ID="grAssocProp" runat="server" Bind="UseApplication.AssociatedSites" DeleteMethod="OnAssocPropDelete">
+  <wx:Grid ID="grAssocProp" runat="server" Bind="UseApplication.AssociatedSites" AddMethod="OnAssocPropAdd" DeleteMethod="OnAssocPropDelete">
     <Columns>
       <wx:GridColumn ID="gcPropKey" Bind="AssociatedPropertyKey" Title="Key" HideAlways="true" />
       <wx:GridColumn ID="gcAssocType" Bind="Type" Title="Type" />
