@@ -223,13 +223,10 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
+        /// <summary>Shows this applet's page next; a page shown anew is first loaded whatever the flag says.</summary>
         protected Result SetViewPage(string url, bool initialLoad)
         {
-            ViewPage = url;
-            m_modalPages.Clear();
-            NeedsInitialLoad |= initialLoad;
-            AppletHost.Show(this);
-            return Result.Success;
+            return SetViewPage(url);
         }
 
         /// <summary>A window: the stand-in shows it in the same browser window, as this applet's page.</summary>
@@ -534,6 +531,22 @@ namespace Welririx.UI.Web
             }
         }
 
+        /// <summary>Writes a key into the path this applet is bound to; the component that holds the key
+        /// (a contact, an address ...) is then the stored one of that key.</summary>
+        internal void SetBoundKey(int key)
+        {
+            object component = Parent == null ? null : Parent.BoundComponent(Bind);
+            if (component == null || !Bind.Contains("."))
+                return;
+            string path = Bind.Substring(Bind.IndexOf('.') + 1);
+            Component holder = path.Contains(".") ? PropertyPath.Eval(component, path.Substring(0, path.LastIndexOf('.'))) as Component : null;
+            if (holder != null && key <= 1)
+                holder.Clear();
+            PropertyPath.Set(component, path, key);
+            if (holder != null && key > 1)
+                holder.LoadByKey();
+        }
+
         /// <summary>Opens this applet in a container: its values first, InitialLoad when it is first shown.</summary>
         internal virtual Result OpenInContainer(object component, object[] args)
         {
@@ -759,10 +772,11 @@ namespace Welririx.UI.Web
         private string ContainingId(string name)
         {
             string plain = PlainId(name);
-            Control control = ViewControls().FirstOrDefault(c => c.ID != null && c.ID.Contains(plain) && c is IValueControl);
+            List<Control> controls = ViewControls().Where(c => c.ID != null && c.ID.Contains(plain) && c is IValueControl).ToList();
+            Control control = controls.FirstOrDefault(c => c.ID == plain) ?? controls.FirstOrDefault();
             if (control != null)
                 return control.ID;
-            return m_controlValues.Keys.Cast<string>().FirstOrDefault(k => k.Contains(plain)) ?? plain;
+            return m_controlValues.ContainsKey(plain) ? plain : m_controlValues.Keys.Cast<string>().FirstOrDefault(k => k.Contains(plain)) ?? plain;
         }
 
         /// <summary>Sets a property of a control (kept, and applied whenever the view is shown).</summary>
@@ -798,6 +812,8 @@ namespace Welririx.UI.Web
         /// <summary>Shows a message beside the control (until the next post-back).</summary>
         protected Result SetValidationMessage(string name, string message)
         {
+            if (name == null)
+                return Result.Success;
             m_messages[PlainId(name)] = message;
             ControlsValid = false;
             IValidated control = FindControl(name) as IValidated;

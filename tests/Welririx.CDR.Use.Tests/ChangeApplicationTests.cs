@@ -79,7 +79,7 @@ namespace Welririx.CDR.Use.Tests
         {
             Browser page = m_app.Browser().Open(Sites + "4")
                 .Click("grAssocProp$add", "ebHouseNumber", "25", "ebStreetName", "Oak Avenue", "ebCity", "Springfield")
-                .Click("btOk", "ddbSiteType", "parcel", "ebSiteID", "P-1001");
+                .Click("btnSelect", "ddbSiteType", "Parcel", "ebParcelID", "P-1001");
             Assert.Contains(Rows(page, "grAssocProp"), r => r.Contains("P-1001"));
             page = page.Click("button1");
             Assert.Contains("Search Use applications", page.Text);
@@ -108,7 +108,7 @@ namespace Welririx.CDR.Use.Tests
         public void RefusesAPrimarySiteThatIsAlsoAnAssociatedSite()
         {
             Browser page = m_app.Browser().Open(Sites + "2").Click("grAssocProp$add")
-                .Click("btOk", "ddbSiteType", "parcel", "ebSiteID", "P-1003")
+                .Click("btnSelect", "ddbSiteType", "Parcel", "ebParcelID", "P-1003")
                 .Click("btFill", "ddbSiteType", "parcel")
                 .Click("button1", "ebParcelID", "P-1003");
 

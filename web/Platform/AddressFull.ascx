@@ -1,5 +1,7 @@
 <%@ Control Language="C#" %>
-<%-- Stand-in for the platform's address entry (Welririx.Property.AddressFullApplet): house number, street and city. --%>
-<wx:EditBox ID="ebHouseNumber" runat="server" Columns="6" />
-<wx:EditBox ID="ebStreetName" runat="server" />
-<wx:EditBox ID="ebCity" runat="server" Columns="14" />
+<%-- Stand-in for the platform's address entry form (Welririx.Property.AddressFullApplet). --%>
+<table>
+  <tr><td>House number</td><td><wx:EditBox ID="ebHouseNumber" runat="server" /></td></tr>
+  <tr><td>Street</td><td><wx:EditBox ID="ebStreetName" runat="server" /></td></tr>
+  <tr><td>City</td><td><wx:EditBox ID="ebCity" runat="server" /></td></tr>
+</table>

@@ -230,12 +230,12 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        /// <summary>The cells of a row; by name, the cell of the column of that id or bound to that path.</summary>
+        /// <summary>The cells of a row; by name, the cell of the column of that id or bound to that path (within the row's component).</summary>
         public class GridCellCollection : List<GridCell>
         {
             public GridCell this[string column]
             {
-                get { return this.FirstOrDefault(c => c.ColumnId == column) ?? this.FirstOrDefault(c => c.Column != null && c.Column.Bind == column) ?? new GridCell(); }
+                get { return this.FirstOrDefault(c => c.ColumnId == column) ?? this.FirstOrDefault(c => c.Column != null && c.Column.Bind != null && (c.Column.Bind == column || c.Column.Bind.EndsWith("." + column))) ?? new GridCell(); }
             }
         }
 

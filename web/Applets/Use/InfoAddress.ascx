@@ -1,4 +1,3 @@
 <%@ Control Language="C#" %>
-<%@ Register TagPrefix="wp" Namespace="Welririx.Property" Assembly="Welririx.Platform" %>
-<p>Address (house number, street, city):
-  <wp:AddressControl ID="uccUseApplicationAddress" runat="server" AppletMoniker="Welririx.Property.AddressFullApplet" Bind="UseApplication.Address.AddressKey" /></p>
+<%@ Register TagPrefix="wxp" Namespace="Welririx.Property" Assembly="Welririx.Platform" %>
+<wxp:AddressControl ID="uccUseApplicationAddress" runat="server" AppletMoniker="Welririx.Property.AddressFullApplet" Bind="UseApplication.Address.AddressKey" />

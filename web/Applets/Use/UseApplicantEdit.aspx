@@ -5,24 +5,21 @@
 <body>
   <form runat="server">
     <h1>Applicant</h1>
-    <p><asp:Label ID="TextOwnerName" runat="server" /></p>
     <wx:GroupBox ID="GroupBox1" runat="server">
-      <table>
-        <tr><td>Applicant Type</td><td>
-          <wx:DropDownBox ID="ddbApplicantType" runat="server" Bind="Applicant.ApplicantType" ChangeMethod="OnSelectApplicantType">
-            <wx:DropDownItem Value="Owner" Text="Owner" />
-            <wx:DropDownItem Value="ContractorOrLicensed" Text="Contractor" />
-            <wx:DropDownItem Value="ContractorOrPropertyOwner" Text="Contractor or Property Owner" />
-            <wx:DropDownItem Value="Licensed" Text="Licensed Contractor" />
-            <wx:DropDownItem Value="Professional" Text="Professional" />
-            <wx:DropDownItem Value="Other" Text="Other" />
-          </wx:DropDownBox></td></tr>
-        <tr><td>Capacity</td><td><wx:EditBox ID="ebCapacityType" runat="server" Enabled="false" /></td></tr>
-        <tr><td>Primary Applicant</td><td><wx:CheckBox ID="PrimaryApplCheckBox" runat="server" Bind="Applicant.IsPrimaryApplicant" /></td></tr>
-        <tr><td>Effective</td><td><wx:EditBox ID="ebEffectiveDate" runat="server" Bind="Applicant.EffectiveDate" DataType="DateTime" /></td></tr>
-        <tr><td>Expires</td><td><wx:EditBox ID="ebExpireDate" runat="server" Bind="Applicant.ExpireDate" DataType="DateTime" /></td></tr>
-        <tr><td>Contact</td><td><wx:UserControlContainer ID="uccApplicantSwap" runat="server" /></td></tr>
-      </table>
+      <p><asp:Label ID="TextOwnerName" runat="server" /></p>
+      <p>Applicant type
+        <wx:DropDownBox ID="ddbApplicantType" runat="server" Bind="Applicant.ApplicantType" ChangeMethod="OnSelectApplicantType">
+          <wx:DropDownItem ID="ddiContact" Value="Owner" Text="Property owner" />
+          <wx:DropDownItem ID="ddiContractor" Value="Professional" Text="Contractor" />
+          <wx:DropDownItem ID="ddiSubcontractor" Value="Consultant" Text="Subcontractor" />
+          <wx:DropDownItem ID="ddiOtherContact" Value="Other" Text="Other contact" />
+        </wx:DropDownBox>
+        Capacity <wx:EditBox ID="ebCapacityType" runat="server" Bind="Applicant.Capacity.Code" /></p>
+      <p><wx:CheckBox ID="PrimaryApplCheckBox" runat="server" Text="Primary applicant" Bind="Applicant.IsPrimaryApplicant" />
+        <wx:CheckBox ID="RespAccountHolderCheckBox" runat="server" Text="Responsible account holder" Bind="Applicant.IsRespAccountHolder" /></p>
+      <p>Effective <wx:EditBox ID="ebEffectiveDate" runat="server" DataType="DateTime" Bind="Applicant.EffectiveDate" />
+        Expires <wx:EditBox ID="ebExpireDate" runat="server" DataType="DateTime" Bind="Applicant.ExpireDate" /></p>
+      <wx:UserControlContainer ID="uccApplicantSwap" runat="server" />
     </wx:GroupBox>
     <wx:GroupBox ID="gbOtherApplicantComments" runat="server" GroupBoxTitle="Comments">
       <wx:HTMLComments ID="PropOwnerEditComments" runat="server" Bind="Applicant.Comments" />
