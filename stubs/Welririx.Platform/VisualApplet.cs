@@ -255,10 +255,16 @@ namespace Welririx.UI.Web
 
         internal string CurrentPage { get { return ModalPage ?? ViewPage; } }
 
-        /// <summary>Loads the view (user control) into the container of this applet's view.</summary>
+        /// <summary>Loads the view (user control) into the container of this applet's view; its grids start empty.</summary>
         protected Result SwapView(string containerId, string url)
         {
             string id = PlainId(containerId);
+            UserControlContainer shown = FindContainer(id);
+            foreach (Grid grid in shown == null ? Enumerable.Empty<Grid>() : Descendants(shown).OfType<Grid>())
+            {
+                m_controlValues.Remove(grid.ID);
+                grid.Value = null;
+            }
             m_swaps[id] = url;
             m_loadedSwaps.Remove(id);
             foreach (VisualApplet child in Children.Where(c => c.ContainerId == id).ToList())

@@ -5,7 +5,8 @@
 // selects rows with check boxes; the Add, Change and Delete buttons (where the markup names
 // their methods and the state allows them) call the applet's method with the selected key (a
 // method that takes a GridState gets the state). A column with ZoomDelegate shows its cells as
-// links that call that method with the row's key.
+// links that call that method with the row's key. Under a row show the sub-rows (SubDataSource) that
+// belong to it, under the sub-columns.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -182,6 +183,7 @@ namespace Welririx.UI.Web.Controls
                     writer.Write("</td>");
                 }
                 writer.Write("</tr>");
+                WriteSubRows(writer, row);
             }
             writer.Write("</table>");
             if (!Enabled)
@@ -189,6 +191,17 @@ namespace Welririx.UI.Web.Controls
             WriteButton(writer, "add", "Add", AddMethod != null && state.CanAdd);
             WriteButton(writer, "change", "Change", ChangeMethod != null && state.CanEdit);
             WriteButton(writer, "delete", "Delete", DeleteMethod != null && state.CanDelete);
+        }
+
+        /// <summary>The rows of the SubDataSource that belong to the row (the same value in the sub-columns' PrimaryColumn), under the sub-columns.</summary>
+        private void WriteSubRows(HtmlTextWriter writer, GridState.GridRow row)
+        {
+            GridSubColumnBind sub = m_columns.OfType<GridSubColumnBind>().FirstOrDefault();
+            if (sub == null || State.SubDataSource == null)
+                return;
+            foreach (DataRow child in State.SubDataSource.Rows.Cast<DataRow>().Where(c => DataStore.Text(c[sub.PrimaryColumn]) == DataStore.Text(row[sub.PrimaryColumn])))
+                writer.Write("<tr class=\"wx-subrow\"><td></td>" + string.Concat(sub.Columns.OfType<GridColumn>().Where(c => !c.HideAlways)
+                    .Select(c => "<td>" + HttpUtility.HtmlEncode(Format(child[c.Bind])) + "</td>")) + "</tr>");
         }
 
         private void WriteButton(HtmlTextWriter writer, string action, string text, bool shown)
