@@ -364,7 +364,8 @@ namespace Welririx.UI.Web
 
         /// <summary>Closes the modal window: this applet's own one (back to its page), or this applet
         /// when it was opened as a modal window. When the first value names a method of the applet below,
-        /// that method gets the other values; else the callback gets them all.</summary>
+        /// that method gets the other values; else the callback gets them all. A method that neither the
+        /// applet below nor a callback takes is this applet's own: its window closes and it stays for it.</summary>
         protected Result CloseModalView(params object[] values)
         {
             values = values ?? new object[0];
@@ -376,16 +377,33 @@ namespace Welririx.UI.Web
             }
             VisualApplet parent = Parent;
             EventDelegate callback = m_callback;
+            if (callback == null && (parent == null || Named(parent, values) == null) && Named(this, values) != null)
+            {
+                ViewPage = null;
+                VisualApplet owner = Parent;
+                while (owner != null && owner.CurrentPage == null)
+                    owner = owner.Parent;
+                if (owner != null)
+                    AppletHost.Show(owner);
+                else
+                    AppletHost.GoHome();
+                return CallNamed(this, values);
+            }
             m_callback = null;
             Result result = CloseView();
             return (parent == null ? null : CallNamed(parent, values)) ?? (callback == null ? Result.Success : callback(values));
         }
 
-        private static Result CallNamed(VisualApplet target, object[] values)
+        private static MethodInfo Named(VisualApplet target, object[] values)
         {
             string name = values.Length > 0 ? values[0] as string : null;
-            MethodInfo method = name == null ? null : target.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object[]) }, null)
+            return name == null ? null : target.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object[]) }, null)
                 ?? target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault(m => m.Name == name);
+        }
+
+        private static Result CallNamed(VisualApplet target, object[] values)
+        {
+            MethodInfo method = Named(target, values);
             if (method == null)
                 return null;
             return AppletHost.Invoke(target, method, values.Skip(1).ToArray()) ?? Result.Success;
