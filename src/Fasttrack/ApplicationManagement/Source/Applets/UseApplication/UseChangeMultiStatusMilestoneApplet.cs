@@ -353,7 +353,7 @@ namespace Welririx.CDR.Use
                                     int nUseAppKey = oApp.UseApplicationKey;
                                     string sAppNumber = oApp.ApplicationNumber;
                                     // and close the popup when the procedure is completed.
-                                    CloseView(nUseAppKey, true, true, nUseAppKey, "Successfully changed the Application Status and Process State for Application #" + sAppNumber, "", "", "Welririx.CDR.Use.UseApplicationViewerApplet", nUseAppKey);
+                                    CloseView(nUseAppKey, null, true, true, nUseAppKey, "Successfully changed the Application Status and Process State for Application #" + sAppNumber, "", "", "Welririx.CDR.Use.UseApplicationViewerApplet", nUseAppKey);
                                 }
                             }
                             else
