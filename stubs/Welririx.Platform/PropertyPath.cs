@@ -13,10 +13,12 @@ namespace Welririx.Core
 {
     public static class PropertyPath
     {
-        /// <summary>The value at the path, or null (the first one where the path goes through a collection).</summary>
+        /// <summary>The value at the path, or null (the first one where the path goes through a collection; a
+        /// collection at its end is the value).</summary>
         public static object Eval(object source, string path)
         {
-            return EvalAll(source, path).FirstOrDefault();
+            int dot = path.LastIndexOf('.');
+            return Step(dot < 0 ? source : EvalAll(source, path.Substring(0, dot)).FirstOrDefault(), path.Substring(dot + 1));
         }
 
         /// <summary>The values at the path: more than one where the path goes through a collection.</summary>
@@ -32,7 +34,7 @@ namespace Welririx.Core
         public static void Set(object source, string path, object value)
         {
             int dot = path.LastIndexOf('.');
-            object owner = dot < 0 ? source : Eval(source, path.Substring(0, dot));
+            object owner = dot < 0 ? source : EvalAll(source, path.Substring(0, dot)).FirstOrDefault();
             string name = path.Substring(dot + 1);
             PropertyInfo property = owner == null ? null : Find(owner.GetType(), name);
             if (property == null || !property.CanWrite)
