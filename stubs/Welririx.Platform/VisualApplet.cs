@@ -26,6 +26,7 @@ namespace Welririx.UI.Web
         private readonly Dictionary<string, string> m_messages = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Dictionary<string, object>> m_attributes = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, string> m_swaps = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, string> m_binds = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly HashSet<string> m_loadedSwaps = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Dictionary<string, object>> m_delegateProperties = new Dictionary<string, Dictionary<string, object>>();
         private readonly List<Control> m_views = new List<Control>();
@@ -739,6 +740,7 @@ namespace Welririx.UI.Web
             return GetControlValue<T>(ContainingId(name));
         }
 
+        /// <summary>Sets a control's value, and the value at its Bind (also while another page is shown, e.g. when a lookup closes).</summary>
         protected Result SetControlValue(string name, object value)
         {
             if (name == null)
@@ -750,8 +752,11 @@ namespace Welririx.UI.Web
             if (control != null)
                 control.Value = value;
             IBound bound = found as IBound;
-            if (bound != null && bound.Bind != null && BoundComponent(bound.Bind) != null && !(value is GridState))
-                SetComponentProperty(bound.Bind, value);
+            string bind = bound == null ? null : bound.Bind;
+            if (found == null)
+                m_binds.TryGetValue(plain, out bind);
+            if (bind != null && BoundComponent(bind) != null && !(value is GridState))
+                SetComponentProperty(bind, value);
             return Result.Success;
         }
 
@@ -909,6 +914,8 @@ namespace Welririx.UI.Web
         private void ShowControlState(Control control)
         {
             IBound bound = control as IBound;
+            if (bound != null && bound.Bind != null)
+                m_binds[control.ID] = bound.Bind;
             object component = bound == null ? null : BoundComponent(bound.Bind);
             IValueControl valueControl = control as IValueControl;
             if (component != null && valueControl != null)
