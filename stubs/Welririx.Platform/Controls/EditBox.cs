@@ -77,9 +77,11 @@ namespace Welririx.UI.Web.Controls
             AppletHost.Raise(this, PopupMethod, Value);
         }
 
+        /// <summary>A multi-line box's text is written without the writer's indentation (Mono's writer
+        /// would put tabs into the text the browser posts back).</summary>
         protected override void Render(HtmlTextWriter writer)
         {
-            base.Render(writer);
+            base.Render(TextMode == System.Web.UI.WebControls.TextBoxMode.MultiLine ? new HtmlTextWriter(writer.InnerWriter, "") : writer);
             if (PopupMethod != null && Enabled)
                 writer.Write("<input type=\"submit\" name=\"" + UniqueID + "$popup\" value=\"...\" />");
             if (Required)
