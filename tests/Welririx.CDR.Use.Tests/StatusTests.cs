@@ -54,6 +54,7 @@ namespace Welririx.CDR.Use.Tests
 
             page.Click("btRefresh");
             Assert.Equal("REVIEW", Shown(page, "ebProcessState"));
+            Assert.Single(Regex.Matches(page.Text, "Front setback survey").Cast<Match>());
         }
 
         [Fact]
