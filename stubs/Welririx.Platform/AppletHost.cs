@@ -88,14 +88,19 @@ namespace Welririx.UI.Web
             return new Result(1, ResultSeverity.Error, applet.GetType().Name + " has no InitView for these arguments.");
         }
 
-        /// <summary>Whether the argument goes to a parameter of the type (as the value given there):
-        /// a number given as text (from the start URL) goes to an object parameter as a number.</summary>
+        /// <summary>Whether the argument fits the parameter type (Start.axd gives text: a whole number
+        /// is a key where an object is asked for, and a list "2,3" the keys of an ArrayList).</summary>
         private static bool Fit(object arg, Type type, out object value)
         {
             value = arg;
-            int number;
-            if (type == typeof(object) && arg is string && int.TryParse((string)arg, out number))
-                value = number;
+            int key;
+            if (arg is string && type == typeof(object) && int.TryParse((string)arg, out key))
+                value = key;
+            if (arg is string && ((string)arg).Contains(",") && type == typeof(System.Collections.ArrayList))
+            {
+                value = new System.Collections.ArrayList(((string)arg).Split(',').Select(k => int.TryParse(k, out key) ? (object)key : k).ToArray());
+                return true;
+            }
             if (arg == null || type.IsInstanceOfType(arg))
                 return arg != null || !type.IsValueType;
             try

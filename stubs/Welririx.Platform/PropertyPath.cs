@@ -45,7 +45,7 @@ namespace Welririx.Core
         public static void Set(object source, string path, object value)
         {
             int dot = path.LastIndexOf('.');
-            object owner = dot < 0 ? source : Eval(source, path.Substring(0, dot));
+            object owner = dot < 0 ? source : EvalAll(source, path.Substring(0, dot)).FirstOrDefault();
             string name = path.Substring(dot + 1);
             PropertyInfo property = owner == null ? null : Find(owner.GetType(), name);
             if (property == null || !property.CanWrite)

@@ -255,10 +255,16 @@ namespace Welririx.UI.Web
 
         internal string CurrentPage { get { return ModalPage ?? ViewPage; } }
 
-        /// <summary>Loads the view (user control) into the container of this applet's view.</summary>
+        /// <summary>Loads the view (user control) into the container of this applet's view; its grids start empty.</summary>
         protected Result SwapView(string containerId, string url)
         {
             string id = PlainId(containerId);
+            UserControlContainer shown = FindContainer(id);
+            foreach (Grid grid in shown == null ? Enumerable.Empty<Grid>() : Descendants(shown).OfType<Grid>())
+            {
+                m_controlValues.Remove(grid.ID);
+                grid.Value = null;
+            }
             m_swaps[id] = url;
             m_loadedSwaps.Remove(id);
             foreach (VisualApplet child in Children.Where(c => c.ContainerId == id).ToList())
@@ -366,7 +372,8 @@ namespace Welririx.UI.Web
 
         /// <summary>Closes the modal window: this applet's own top one (back to the page below), or this applet
         /// when it was opened as a modal window. When the first value names a method of the applet below,
-        /// that method gets the other values; else the callback gets them all.</summary>
+        /// that method gets the other values; else the callback gets them all. A method that neither the
+        /// applet below nor a callback takes is this applet's own: its window closes and it stays for it.</summary>
         protected Result CloseModalView(params object[] values)
         {
             values = values ?? new object[0];
@@ -378,16 +385,33 @@ namespace Welririx.UI.Web
             }
             VisualApplet parent = Parent;
             EventDelegate callback = m_callback;
+            if (callback == null && (parent == null || Named(parent, values) == null) && Named(this, values) != null)
+            {
+                ViewPage = null;
+                VisualApplet owner = Parent;
+                while (owner != null && owner.CurrentPage == null)
+                    owner = owner.Parent;
+                if (owner != null)
+                    AppletHost.Show(owner);
+                else
+                    AppletHost.GoHome();
+                return CallNamed(this, values);
+            }
             m_callback = null;
             Result result = CloseView();
             return (parent == null ? null : CallNamed(parent, values)) ?? (callback == null ? Result.Success : callback(values));
         }
 
-        private static Result CallNamed(VisualApplet target, object[] values)
+        private static MethodInfo Named(VisualApplet target, object[] values)
         {
             string name = values.Length > 0 ? values[0] as string : null;
-            MethodInfo method = name == null ? null : target.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object[]) }, null)
+            return name == null ? null : target.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object[]) }, null)
                 ?? target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).FirstOrDefault(m => m.Name == name);
+        }
+
+        private static Result CallNamed(VisualApplet target, object[] values)
+        {
+            MethodInfo method = Named(target, values);
             if (method == null)
                 return null;
             return AppletHost.Invoke(target, method, values.Skip(1).ToArray()) ?? Result.Success;
@@ -923,9 +947,9 @@ namespace Welririx.UI.Web
         private void ShowControlState(Control control)
         {
             IBound bound = control as IBound;
-            object component = bound == null ? null : BoundComponent(bound.Bind);
-            if (component != null)
+            if (bound != null && bound.Bind != null)
                 m_binds[control.ID] = bound.Bind;
+            object component = bound == null ? null : BoundComponent(bound.Bind);
             IValueControl valueControl = control as IValueControl;
             if (component != null && valueControl != null)
             {

@@ -5,8 +5,7 @@ namespace Welririx.CDR.Use.Tests
     /// <summary>Changing the applicants of an application, or of several at once (StartSelection.aspx
     /// stands for several rows checked in search). RES-000003 is at RES REVIEW, whose constraint makes
     /// the applicants display-only.</summary>
-    [Collection("web")]
-    public class ChangeApplicantsTests
+    public class ChangeApplicantsTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
 

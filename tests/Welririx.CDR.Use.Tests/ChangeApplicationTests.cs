@@ -8,8 +8,7 @@ namespace Welririx.CDR.Use.Tests
     /// <summary>Changing an application's job description (one, or several at once) and its sites,
     /// started as search and the viewer start them (StartSelection.aspx stands for several rows
     /// checked in search).</summary>
-    [Collection("web")]
-    public class ChangeApplicationTests
+    public class ChangeApplicationTests : IClassFixture<WebApp>
     {
         private const string JobDescription = "Start.axd?applet=Welririx.CDR.Use.UseChangeAPInfoApplet&arg=";
         private const string SeveralJobDescriptions = "Platform/StartSelection.aspx?applet=Welririx.CDR.Use.UseChangeAPInfoApplet&key=2&key=4";

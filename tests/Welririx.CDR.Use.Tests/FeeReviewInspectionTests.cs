@@ -7,8 +7,7 @@ namespace Welririx.CDR.Use.Tests
     /// <summary>The module's applets for fees, reviews and inspections, detail types and bonds, started
     /// through Start.axd with what the viewer, search and the after-save page pass them (their views
     /// are not there yet).</summary>
-    [Collection("web")]
-    public class FeeReviewInspectionTests
+    public class FeeReviewInspectionTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
 

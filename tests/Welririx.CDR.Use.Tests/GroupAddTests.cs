@@ -6,8 +6,7 @@ namespace Welririx.CDR.Use.Tests
 {
     /// <summary>Group add from the after-save page of a new application: one application per site
     /// entered, with what the options copy from the saved one, and the checks before it creates them.</summary>
-    [Collection("web")]
-    public class GroupAddTests
+    public class GroupAddTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
 

@@ -4,8 +4,7 @@ namespace Welririx.CDR.Use.Tests
 {
     /// <summary>Application groups and parents, from the search page: add the selected applications to
     /// a group, set a parent for several, remove one from one of its groups; the relationship rule.</summary>
-    [Collection("web")]
-    public class GroupTests
+    public class GroupTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
 

@@ -4,8 +4,7 @@ namespace Welririx.CDR.Use.Tests
 {
     /// <summary>Settings of the batch tasks "periodic inspections" and "prepare periodic
     /// inspections", from the start page, with the inspection type picked through the lookup.</summary>
-    [Collection("web")]
-    public class PeriodicInspectionTaskTests
+    public class PeriodicInspectionTaskTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
 

@@ -3,8 +3,7 @@ using Xunit;
 namespace Welririx.CDR.Use.Tests
 {
     /// <summary>Settings of the batch task "process next state", from the start page.</summary>
-    [Collection("web")]
-    public class ProcessNextStateTaskTests
+    public class ProcessNextStateTaskTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
 

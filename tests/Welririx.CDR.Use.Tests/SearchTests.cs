@@ -6,8 +6,7 @@ namespace Welririx.CDR.Use.Tests
 {
     /// <summary>Search Use applications, from the start page: the search and its status lookup, the
     /// conditions each criterion gives, and deleting an application.</summary>
-    [Collection("web")]
-    public class SearchTests
+    public class SearchTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
 

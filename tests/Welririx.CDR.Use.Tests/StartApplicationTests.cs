@@ -6,8 +6,7 @@ namespace Welririx.CDR.Use.Tests
     /// <summary>Starting a new Use application from the start page (its sites, applicants through the
     /// applicant dialog, job description), the checks its save rests on, and a new application with
     /// the same information.</summary>
-    [Collection("web")]
-    public class StartApplicationTests
+    public class StartApplicationTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
 

@@ -5,8 +5,7 @@ namespace Welririx.CDR.Use.Tests
 {
     /// <summary>The viewer's dialogs, started through Start.axd as the viewer starts them (the viewer's
     /// views are not there yet): valuations, deposits, fee transactions, and a detail with its log.</summary>
-    [Collection("web")]
-    public class ViewerDialogTests
+    public class ViewerDialogTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
 

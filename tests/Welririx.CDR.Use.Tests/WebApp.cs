@@ -5,11 +5,11 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
-using Xunit;
 
 namespace Welririx.CDR.Use.Tests
 {
-    /// <summary>The web application, started with the README's command on free ports for the tests.</summary>
+    /// <summary>The web application, started with the README's command on free ports: one for each test
+    /// class, so that what one class stores does not meet another's.</summary>
     public sealed class WebApp : IDisposable
     {
         private readonly int m_port = FreePort();
@@ -58,7 +58,4 @@ namespace Welririx.CDR.Use.Tests
             return port;
         }
     }
-
-    [CollectionDefinition("web")]
-    public class WebCollection : ICollectionFixture<WebApp> { }
 }

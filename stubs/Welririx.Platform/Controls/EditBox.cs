@@ -77,6 +77,8 @@ namespace Welririx.UI.Web.Controls
             AppletHost.Raise(this, PopupMethod, Value);
         }
 
+        /// <summary>A multi-line box's text is written without the writer's indentation (Mono's writer
+        /// would put tabs into the text the browser posts back).</summary>
         protected override void Render(HtmlTextWriter writer)
         {
             int indent = writer.Indent;
