@@ -166,7 +166,7 @@ namespace Welririx.UI.Web
         }
 
         /// <summary>Calls the applet method the markup names for a control's event; a method with one
-        /// parameter gets the value given (e.g. the key of the grid row chosen).</summary>
+        /// parameter (params too) gets the value given (e.g. the key of the grid row chosen).</summary>
         internal static void Raise(Control source, string methodName, object value)
         {
             VisualApplet applet = OwnerOf(source);
@@ -178,7 +178,7 @@ namespace Welririx.UI.Web
                 return;
             }
             applet.VContext.SourceID = source.ID;
-            object[] values = method.GetParameters().Length == 1 && method.GetParameters()[0].ParameterType != typeof(object[]) ? new[] { value } : new object[0];
+            object[] values = method.GetParameters().Length == 1 && (value != null || method.GetParameters()[0].ParameterType != typeof(object[])) ? new[] { value } : new object[0];
             Result result = Invoke(applet, method, values);
             if (result != null && !result.IsSuccess && result.Description.Trim().Length > 0)
                 AddMessage(result.Description);

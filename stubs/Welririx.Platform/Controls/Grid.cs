@@ -4,7 +4,7 @@
 // within the component; the applet may also fill the state itself (AddRow/AddData). The user
 // selects rows with check boxes; the Add, Change and Delete buttons (where the markup names
 // their methods and the state allows them) call the applet's method with the selected key (a
-// method that takes a GridState gets the state). A column with ZoomDelegate shows its cells as
+// method that takes a GridState gets the state; Change does nothing with no row selected). A column with ZoomDelegate shows its cells as
 // links that call that method with the row's key.
 using System;
 using System.Collections;
@@ -150,6 +150,8 @@ namespace Welririx.UI.Web.Controls
                 foreach (GridState.GridRow row in state.SelectedRows)
                     state.Rows.Remove(row);
             }
+            if (m_action == "change" && state.SelectedKey == null)
+                return;
             string method = m_action == "add" ? AddMethod : m_action == "change" ? ChangeMethod : DeleteMethod;
             AppletHost.Raise(this, method, m_action == "delete" ? (object)state : state.SelectedKey);
         }
