@@ -385,6 +385,17 @@ namespace Welririx.UI.Web
             return AppletHost.Invoke(target, method, values.Skip(1).ToArray()) ?? Result.Success;
         }
 
+        /// <summary>The close box of a window: a modal window closes back to the applet's page (nothing
+        /// called); the applet's own window closes the applet.</summary>
+        public Result OnCloseWindow()
+        {
+            if (ModalPage == null || ViewPage == null)
+                return CloseView();
+            ModalPage = null;
+            AppletHost.Show(this);
+            return Result.Success;
+        }
+
         /// <summary>Closes the window this applet's page is in (the stand-in: back to the applet below).</summary>
         protected Result CloseWindow()
         {
@@ -784,6 +795,13 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
+        /// <summary>The attributes kept for a control of the view.</summary>
+        internal List<KeyValuePair<string, object>> AttributesOf(string id)
+        {
+            Dictionary<string, object> attributes;
+            return m_attributes.TryGetValue(PlainId(id), out attributes) ? attributes.ToList() : new List<KeyValuePair<string, object>>();
+        }
+
         internal string ValidationMessageOf(string id)
         {
             string message;
@@ -851,7 +869,13 @@ namespace Welririx.UI.Web
                 m_views.Add(view);
         }
 
-        /// <summary>Keeps the values the browser posted (into the bound components too).</summary>
+        /// <summary>A view part the page shows no more.</summary>
+        internal void DetachView(Control view)
+        {
+            m_views.Remove(view);
+        }
+
+        /// <summary>Keeps the values the browser posted (into the bound components too, but for labels, which only show).</summary>
         internal void CaptureValues(Control root)
         {
             m_messages.Clear();
@@ -860,7 +884,7 @@ namespace Welririx.UI.Web
                 object value = ((IValueControl)control).Value;
                 m_controlValues[control.ID] = value;
                 IBound bound = control as IBound;
-                if (bound != null && bound.Bind != null && !(value is GridState) && BoundComponent(bound.Bind) != null && (!(control is System.Web.UI.WebControls.WebControl) || ((System.Web.UI.WebControls.WebControl)control).Enabled))
+                if (bound != null && bound.Bind != null && !(value is GridState) && !(control is Label) && BoundComponent(bound.Bind) != null && (!(control is System.Web.UI.WebControls.WebControl) || ((System.Web.UI.WebControls.WebControl)control).Enabled))
                     SetComponentProperty(bound.Bind, value);
             }
         }

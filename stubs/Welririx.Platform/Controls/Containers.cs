@@ -50,6 +50,8 @@ namespace Welririx.UI.Web.Controls
             string url = child != null ? child.ViewUrl : owner.SwappedView(ID);
             if (url == m_shownUrl && child == m_shownApplet)
                 return;
+            if (Controls.Count > 0)
+                (m_shownApplet ?? owner).DetachView(Controls[0]);
             Controls.Clear();
             Applet = child;
             m_shownUrl = url;
@@ -67,6 +69,16 @@ namespace Welririx.UI.Web.Controls
             base.OnLoad(e);
             if (Applet != null && Page.IsPostBack && Controls.Count > 0)
                 Applet.CaptureValues(Controls[0]);
+        }
+
+        /// <summary>Whether the container shows nothing (no view swapped in, no applet opened in it).</summary>
+        internal bool IsEmpty
+        {
+            get
+            {
+                Fill();
+                return Controls.Count == 0;
+            }
         }
 
         protected override void OnPreRender(EventArgs e)
@@ -107,29 +119,66 @@ namespace Welririx.UI.Web.Controls
         {
         }
 
-        public List<TabPage> Pages
+        public TabPageList Pages
         {
-            get { return Controls.OfType<TabPage>().ToList(); }
+            get { return new TabPageList(this); }
         }
 
-        /// <summary>The id of the current tab page (the first one until another is chosen).</summary>
+        /// <summary>The id (or title) of the current tab page (the first one until another is chosen).</summary>
         public string CurrentTab { get; set; }
 
         public TabPage Current
         {
-            get { return Pages.FirstOrDefault(p => p.ID == CurrentTab && p.Visible) ?? Pages.FirstOrDefault(p => p.Visible); }
+            get { return Pages.FirstOrDefault(p => (p.ID == CurrentTab || p.Title == CurrentTab) && p.Visible) ?? Pages.FirstOrDefault(p => p.Visible); }
             set { CurrentTab = value == null ? null : value.ID; }
         }
 
+        /// <summary>The pages added in code before (kept by the view's applet) come back.</summary>
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            VisualApplet owner = AppletHost.OwnerOf(this);
+            if (owner != null)
+                foreach (KeyValuePair<string, object> kept in owner.AttributesOf(ID).Where(a => a.Key.StartsWith("Page:")))
+                    SetAttribute(kept.Key, kept.Value);
+        }
+
+        /// <summary>A page added in code: the view's applet keeps it (an added page of an id there is already changes that one).</summary>
+        internal void AddPage(TabPage page)
+        {
+            SetAttribute("Page:" + page.ID, page.Title + "\n" + page.Rule);
+            VisualApplet owner = AppletHost.OwnerOf(this);
+            if (owner != null)
+                owner.SetAttributeOf(ID, "Page:" + page.ID, page.Title + "\n" + page.Rule);
+        }
+
+        /// <summary>The current page is filled by its Rule when it is first shown; the tab pane's value
+        /// (kept by its applet) is the current page's title.</summary>
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
             Page.RegisterRequiresPostBack(this);
+            TabPage current = Current;
+            if (current != null && current.Rule != null && current.IsEmpty)
+                AppletHost.Raise(this, current.Rule, current.ID);
+            VisualApplet owner = AppletHost.OwnerOf(this);
+            if (owner != null && Current != null)
+                owner.SetValueOf(ID, Current.Title);
         }
 
-        /// <summary>"ShowTab:&lt;id or title&gt;" shows or hides a tab page.</summary>
+        /// <summary>"ShowTab:&lt;id or title&gt;" shows or hides a tab page; "Page:&lt;id&gt;" (title and rule) adds one.</summary>
         public bool SetAttribute(string attribute, object value)
         {
+            if (attribute.StartsWith("Page:"))
+            {
+                string[] parts = DataStore.Text(value).Split('\n');
+                TabPage page = Pages.FirstOrDefault(p => p.ID == attribute.Substring(5));
+                if (page == null)
+                    Controls.Add(page = new TabPage(attribute.Substring(5)));
+                page.Title = parts[0];
+                page.Rule = parts[1].Length == 0 ? null : parts[1];
+                return true;
+            }
             if (!attribute.StartsWith("ShowTab:"))
                 return false;
             string tab = attribute.Substring(8);
@@ -177,16 +226,46 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    /// <summary>Stand-in for the platform's GroupBox: a titled frame around controls.</summary>
-    public class GroupBox : Panel
+    /// <summary>The pages of a tab pane; one added here is added to the pane and kept by its applet.</summary>
+    public class TabPageList : List<TabPage>
+    {
+        private readonly TabPane m_pane;
+
+        internal TabPageList(TabPane pane) : base(pane.Controls.OfType<TabPage>())
+        {
+            m_pane = pane;
+        }
+
+        public new void Add(TabPage page)
+        {
+            base.Add(page);
+            m_pane.AddPage(page);
+        }
+    }
+
+    /// <summary>Stand-in for the platform's GroupBox: a titled frame around controls; a collapsed one
+    /// shows only its title and a button that opens it again.</summary>
+    public class GroupBox : Panel, IPostBackEventHandler
     {
         public string GroupBoxTitle { get; set; }
+        public bool Collapsed { get; set; }
+
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            VisualApplet owner = AppletHost.OwnerOf(this);
+            if (owner != null)
+                owner.SetAttributeOf(ID, "Collapsed", false);
+            Collapsed = false;
+        }
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
             if (!string.IsNullOrEmpty(GroupBoxTitle))
                 writer.Write("<h3>" + HttpUtility.HtmlEncode(GroupBoxTitle) + "</h3>");
-            base.RenderContents(writer);
+            if (Collapsed)
+                writer.Write("<input type=\"submit\" name=\"" + UniqueID + "\" value=\"Open\" />");
+            else
+                base.RenderContents(writer);
         }
     }
 
