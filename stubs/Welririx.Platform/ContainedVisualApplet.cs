@@ -8,7 +8,7 @@ namespace Welririx.UI.Web
 {
     public class ContainedVisualApplet : VisualApplet
     {
-        /// <summary>Opens the applet in the container: default values now, InitialLoad when it is first shown.</summary>
+        /// <summary>Opens the applet in the container (which shows its view at once): InitialLoad when it is first shown.</summary>
         public virtual Result InitViewEx(object key, UserControlContainer ucc)
         {
             VisualApplet owner = ucc == null ? null : ucc.Owner;
@@ -17,6 +17,8 @@ namespace Welririx.UI.Web
             if (ucc != null)
                 ContainerId = ucc.ID;
             NeedsInitialLoad = true;
+            if (ucc != null)
+                ucc.Fill();
             return LoadPrimaryComponent();
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for the platform's InfoViewerApplet: a viewer of one component out of a list of keys
 // (the ones a search found); Next and Previous move through the list and load the component of
-// that key into the CompList id the viewer named.
+// that key into the CompList id the viewer named (past either end they say so).
 using System.Collections;
 using System.Linq;
 using Welririx.Core;
@@ -45,7 +45,7 @@ namespace Welririx.UI.Web
         {
             int index = InfoIndex + step;
             if (index < 0 || index >= InfoKeys.Count)
-                return new Result(1, ResultSeverity.Warning, step > 0 ? "LastRecord" : "FirstRecord");
+                return OpenMessageBox(LoadLocalString(step > 0 ? "LastRecord" : "FirstRecord"));
             SaveStateValue("InfoViewer.Index", index);
             return LoadCurrent();
         }

@@ -1,6 +1,6 @@
-// Stand-in for the platform's buttons: a click calls the applet method that Method names. A
-// TextButton is the same as a link; a MenuCommand is an entry of an action menu (a group of
-// buttons); Enabled=false disables it.
+// Stand-in for the platform's buttons: a click calls the applet method that Method names (with
+// Argument, if given). A TextButton is the same as a link; a MenuCommand is an entry of an action
+// menu (a group of buttons); Enabled=false disables it.
 using System;
 
 namespace Welririx.UI.Web.Controls
@@ -8,12 +8,14 @@ namespace Welririx.UI.Web.Controls
     public class Button : System.Web.UI.WebControls.Button
     {
         public string Method { get; set; }
+        /// <summary>A value the click hands to the method.</summary>
+        public string Argument { get; set; }
 
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
             if (Method != null)
-                AppletHost.Raise(this, Method, null);
+                AppletHost.Raise(this, Method, Argument);
         }
     }
 
