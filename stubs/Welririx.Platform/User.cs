@@ -37,7 +37,7 @@ namespace Welririx.Security
 
         public bool HasAccess(IList<string> segments)
         {
-            return HasAccess(segments.ToArray());
+            return base.HasAccess(segments.ToArray());
         }
 
         public bool HasAccess(int accessId)
