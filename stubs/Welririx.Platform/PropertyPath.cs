@@ -13,18 +13,28 @@ namespace Welririx.Core
 {
     public static class PropertyPath
     {
-        /// <summary>The value at the path, or null (the first one where the path goes through a collection).</summary>
+        /// <summary>The value at the path, or null (the first one where the path goes through a collection;
+        /// a collection where the path ends at one).</summary>
         public static object Eval(object source, string path)
         {
-            return EvalAll(source, path).FirstOrDefault();
+            return Walk(source, path).FirstOrDefault();
         }
 
-        /// <summary>The values at the path: more than one where the path goes through a collection.</summary>
+        /// <summary>The values at the path: more than one where the path goes through or ends at a collection.</summary>
         public static IEnumerable<object> EvalAll(object source, string path)
         {
-            IEnumerable<object> current = new[] { source };
+            return Walk(source, path).SelectMany(Spread).ToList();
+        }
+
+        private static List<object> Walk(object source, string path)
+        {
+            List<object> current = new List<object> { source };
+            bool first = true;
             foreach (string segment in path.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
-                current = current.SelectMany(o => Spread(Step(o, segment))).ToList();
+            {
+                current = (first ? current : current.SelectMany(Spread)).Select(o => Step(o, segment)).ToList();
+                first = false;
+            }
             return current;
         }
 

@@ -255,7 +255,8 @@ namespace Welririx.UI.Web
 
         internal string CurrentPage { get { return ModalPage ?? ViewPage; } }
 
-        /// <summary>Loads the view (user control) into the container of this applet's view.</summary>
+        /// <summary>Loads the view (user control) into the container of this applet's view (at once when
+        /// the view is shown in this request, so that its controls can be found).</summary>
         protected Result SwapView(string containerId, string url)
         {
             string id = PlainId(containerId);
@@ -263,7 +264,7 @@ namespace Welririx.UI.Web
             m_loadedSwaps.Remove(id);
             foreach (VisualApplet child in Children.Where(c => c.ContainerId == id).ToList())
                 child.Remove();
-            return Result.Success;
+            return Preload(id);
         }
 
         protected Result SwapView(string containerId, string url, out CmdSwapView view)
@@ -670,11 +671,12 @@ namespace Welririx.UI.Web
         #endregion
 
         #region Controls of the view
-        /// <summary>The control's id as the page names it (its ClientID), or null when the view has no such control.</summary>
+        /// <summary>The control's id as the page names it (its ClientID), or the id as given when the view
+        /// does not hold it now (controls are found by the last part of their ids).</summary>
         protected string GetDecoratedName(string id)
         {
             Control control = FindControl(id);
-            return control == null ? null : control.ClientID;
+            return control == null ? id : control.ClientID;
         }
 
         protected Control FindControl(string name)

@@ -1,7 +1,8 @@
 // Stand-in for the platform's EditBox: a text box bound to a component path or not, with a data
 // type ("Integer", "Decimal", "DateTime" or text), a required flag, a validation message, an
 // optional lookup button that calls the applet method PopupMethod names, and ChangeMethod called
-// when the text was changed on a post-back.
+// when the text was changed on a post-back. (Rendered without indentation: a text area's text comes
+// back as it was.)
 using System;
 using System.Collections.Specialized;
 using System.Globalization;
@@ -79,7 +80,7 @@ namespace Welririx.UI.Web.Controls
 
         protected override void Render(HtmlTextWriter writer)
         {
-            base.Render(writer);
+            base.Render(new HtmlTextWriter(writer.InnerWriter, ""));
             if (PopupMethod != null && Enabled)
                 writer.Write("<input type=\"submit\" name=\"" + UniqueID + "$popup\" value=\"...\" />");
             if (Required)

@@ -70,7 +70,7 @@ namespace Welririx.UI.Web.Controls
 
         private GridState NewState()
         {
-            return new GridState { ID = ID, CanAdd = CanAdd, CanEdit = CanEdit, CanDelete = CanDelete, Columns = new GridState.ColumnList(m_columns) };
+            return new GridState { ID = ID, CanAdd = CanAdd, CanEdit = CanEdit, CanDelete = CanDelete, Columns = new GridState.ColumnList(m_columns), PrimaryColumn = PrimaryColumn };
         }
 
         /// <summary>The state that shows a bound collection: the rows anew, the selection kept.</summary>
