@@ -25,7 +25,8 @@ namespace Welririx.CDR.Use
         Result Load();
         Result Add();
         Result Update();
-        /// <summary>Stores the relationship, unless it links an application with itself or the two are related already.</summary>
+        /// <summary>Stores the relationship (an application given by its number only is looked up), unless it
+        /// links an application with itself or the two are related already.</summary>
         Result AddParentChildRelationship();
         Result UpdateParentChildRelationship();
     }
@@ -85,6 +86,9 @@ namespace Welririx.CDR.Use
 
         public Result AddParentChildRelationship()
         {
+            foreach (IUseApplication application in new[] { ParentApplication, ChildApplication })
+                if (application.UseApplicationKey <= 1 && application.ApplicationNumber.Length > 0)
+                    application.Load();
             int parent = ParentApplication.UseApplicationKey, child = ChildApplication.UseApplicationKey;
             if (parent <= 1 || child <= 1 || parent == child)
                 return new Result(1, ResultSeverity.Error, "A relationship links two different applications.");

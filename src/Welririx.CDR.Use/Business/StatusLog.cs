@@ -20,6 +20,27 @@ namespace Welririx.CDR.Use
             set { SetValue("Comments", value); }
         }
 
+        /// <summary>The milestone and status the application took, when and by whom (what the viewer's status log shows).</summary>
+        public ApplicationProcessState ToProcessState
+        {
+            get { return Ref<ApplicationProcessState>("ToProcessState"); }
+        }
+
+        public StatusCode ToStatus
+        {
+            get { return Ref<StatusCode>("ToStatus"); }
+        }
+
+        public DateTime ChangeDateTime
+        {
+            get { return GetValue<DateTime>("ChangeDateTime"); }
+        }
+
+        public string ChangedBy
+        {
+            get { return GetValue<string>("ChangedBy"); }
+        }
+
         /// <summary>Fills the log of a change of the application from the milestone and status before it.</summary>
         internal void Write(UseApplication application, int fromProcessState, int fromStatus, int supervisorApproval)
         {

@@ -399,6 +399,12 @@ namespace Welririx.CDR.Use
             get { return Owned<ApplicantCollection>("UseApplication"); }
         }
 
+        /// <summary>The primary applicant (an empty one when the application has none).</summary>
+        public IApplicant PrimaryApplicant
+        {
+            get { return Owned<ApplicantCollection>("UseApplication").Items.FirstOrDefault(a => a.IsPrimaryApplicant) ?? new Applicant(); }
+        }
+
         public ICommonApplicantCollection ContactLinks
         {
             get { return Owned<ApplicantCollection>("UseApplication"); }
@@ -473,6 +479,17 @@ namespace Welririx.CDR.Use
         public IOwnedCollection AssociatedProjectApplications
         {
             get { return Owned<OwnedCollection<Welririx.CDR.Project.ProjectUseApplication>>("UseApplication"); }
+        }
+
+        /// <summary>The application's event log and its log of milestone and status changes.</summary>
+        public IOwnedCollection EventLogs
+        {
+            get { return Owned<OwnedCollection<Log>>("UseApplication"); }
+        }
+
+        public IOwnedCollection StatusLogs
+        {
+            get { return Owned<OwnedCollection<StatusLog>>("UseApplication"); }
         }
 
         public IParentChildRelationshipCollection ParentRelationships
