@@ -127,6 +127,16 @@ namespace Welririx.CDR
             return Result.Success;
         }
 
+        /// <summary>The fees tab: the product's fee view ("Use" viewer: UseApplViewerTabFees.ascx, the billing
+        /// form UseApplViewerTabFeesBilling.ascx with CDR Billing), then the access to the fees area.</summary>
+        public Result Rule_swpFees(params object[] keys)
+        {
+            string product = GetType().Name.Substring(0, GetType().Name.IndexOf("ApplicationViewerApplet"));
+            Result result = FillTab(TabDecorator + "tpApplInfo", (string)keys[0], PagePath + "/" + product + "ApplViewerTabFees" + (UseCDRBilling ? "Billing" : "") + ".ascx");
+            AddTabId("Fees", (string)keys[0], "Rule_swpFees");
+            return result + SetAccessOnFeesArea();
+        }
+
         /// <summary>Deletes the components of the rows deleted from a grid bound to a collection, and stores their holder.</summary>
         protected virtual Result DeleteGridRows(GridState gs)
         {
@@ -155,7 +165,7 @@ namespace Welririx.CDR
 
         protected Result CollapseSearchGB()
         {
-            return ShowControl(GetStateValue<string>("SearchGB") ?? "GBSearch", false);
+            return SetControlAttribute(GetStateValue<string>("SearchGB") ?? "GBSearch", "Collapsed", true);
         }
 
         /// <summary>Shows the bound grids' components anew.</summary>
@@ -199,7 +209,7 @@ namespace Welririx.CDR
             ICommonApplication common = application as ICommonApplication;
             if (common == null || !common.GetPrimaryApplicant(ref holder).IsSuccess || holder == null)
                 return "";
-            return DataStore.Text(PropertyPath.Eval(holder, "Contact.LastName"));
+            return DataStore.Text(PropertyPath.Eval(holder, "Contact.Identity.LastName"));
         }
 
         protected Result ShowHideRespAccountHolderGridColumn(object grid, ICommonApplicationType type, string primaryColumnId, string respAccountHolderColumnId)
