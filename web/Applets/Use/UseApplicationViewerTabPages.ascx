@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<wx:TabPane ID="tpApplInfo" runat="server" />
