@@ -10,6 +10,11 @@
     <li><a href="Start.axd?applet=Welririx.CDR.Use.SearchUseApplicationsApplet">Search Use applications</a></li>
     <li><a href="Start.axd?applet=Welririx.CDR.Use.UseApplicationViewerApplet">Information viewer</a></li>
   </ul>
+  <h2>Panels of other screens</h2>
+  <ul>
+    <li><a href="Start.axd?applet=Welririx.CDR.Applet.MapBrowserApplet&amp;arg=Welririx.CDR.Use.UsePermitBrowserInfoApplet">Map browser: permit panel</a></li>
+    <li><a href="Start.axd?applet=Welririx.Property.AddressInfoApplet&amp;arg=Welririx.CDR.Use.UseAPInfoExternalApplet">Address information: Use applications panel</a></li>
+  </ul>
   <h2>Batch task settings</h2>
   <ul>
     <li><a href="Start.axd?applet=Welririx.Core.BatchProcessing.TaskDefinitionApplet&amp;arg=Welririx.CDR.Use.ProcessNextStateControlApplet">Process next state</a></li>

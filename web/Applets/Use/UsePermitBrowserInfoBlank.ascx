@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<p>You may not view this application.</p>
