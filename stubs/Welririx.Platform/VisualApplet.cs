@@ -871,6 +871,12 @@ namespace Welririx.UI.Web
                 m_views.Add(view);
         }
 
+        /// <summary>Keeps a control's value (as its view shows it now).</summary>
+        internal void KeepValue(string id, object value)
+        {
+            m_controlValues[PlainId(id)] = value;
+        }
+
         /// <summary>A view part the page shows no more.</summary>
         internal void DetachView(Control view)
         {

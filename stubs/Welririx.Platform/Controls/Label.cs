@@ -1,6 +1,6 @@
 // Stand-in for the platform's Label: a label whose text an applet reads and sets (bound to a
-// component path or not); with InfoViewer it is a link that calls that applet method (a zoom),
-// unless InfoViewerEnabled is false.
+// component path or not; a text set is kept as its value); with InfoViewer it is a link that calls
+// that applet method (a zoom), unless InfoViewerEnabled is false.
 using System;
 using System.Web;
 using System.Web.UI;
@@ -16,6 +16,19 @@ namespace Welririx.UI.Web.Controls
 
         public string Bind { get; set; }
         public string InfoViewer { get; set; }
+
+        /// <summary>A text the applet sets is kept as the label's value (it holds when the view is shown again).</summary>
+        public override string Text
+        {
+            get { return base.Text; }
+            set
+            {
+                base.Text = value;
+                VisualApplet owner = Parent == null || ID == null ? null : AppletHost.OwnerOf(this);
+                if (owner != null)
+                    owner.KeepValue(ID, value);
+            }
+        }
         public bool InfoViewerEnabled { get; set; }
         public int ZoomAccessId { get; set; }
 
