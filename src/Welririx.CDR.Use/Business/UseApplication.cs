@@ -481,15 +481,24 @@ namespace Welririx.CDR.Use
             get { return Owned<OwnedCollection<Welririx.CDR.Project.ProjectUseApplication>>("UseApplication"); }
         }
 
-        /// <summary>The application's event log and its log of milestone and status changes.</summary>
+        /// <summary>The application's event log and its log of milestone and status changes, read anew each
+        /// time: their rows are stored by themselves, never with the application.</summary>
         public IOwnedCollection EventLogs
         {
-            get { return Owned<OwnedCollection<Log>>("UseApplication"); }
+            get { return Logged<Log>(); }
         }
 
         public IOwnedCollection StatusLogs
         {
-            get { return Owned<OwnedCollection<StatusLog>>("UseApplication"); }
+            get { return Logged<StatusLog>(); }
+        }
+
+        private OwnedCollection<T> Logged<T>() where T : Component, new()
+        {
+            OwnedCollection<T> rows = new OwnedCollection<T>();
+            if (PrimaryKey > 1)
+                ((IRelatedCollection)rows).LoadWhere("UseApplication", PrimaryKey);
+            return rows;
         }
 
         public IParentChildRelationshipCollection ParentRelationships
