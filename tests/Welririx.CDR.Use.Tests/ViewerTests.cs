@@ -1,0 +1,116 @@
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+
+namespace Welririx.CDR.Use.Tests
+{
+    /// <summary>The information viewer, from the start page: an application found by its number, its
+    /// tabs, its event log and its relationships, and moving through the applications found.</summary>
+    [Collection("web")]
+    public class ViewerTests
+    {
+        private readonly WebApp m_app;
+
+        public ViewerTests(WebApp app)
+        {
+            m_app = app;
+        }
+
+        private Browser Search(string number)
+        {
+            return m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", number);
+        }
+
+        /// <summary>The value a read-only field of the page shows.</summary>
+        internal static string Shown(Browser page, string id)
+        {
+            Match input = Regex.Match(page.Html, "<input[^>]*name=\"[^\"]*\\$" + id + "\"[^>]*>");
+            return HttpUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+        }
+
+        [Fact]
+        public void ShowsAnApplicationFoundByItsNumberWithItsTabs()
+        {
+            Browser page = Search("COM-000004");
+
+            Assert.Contains("Search: 1 application(s) found", page.Text);
+            Assert.Contains("Application COM-000004 Status: ", page.Text);
+            Assert.Equal("COM", Shown(page, "ebApplicationType"));
+            Assert.Equal("Builder", Shown(page, "ebPrimaryApplLastName"));
+            Assert.Contains("Interior fit-out of a shop.", page.Text);
+            Assert.Contains("Builder Bob Acme Electric Professional Yes", page.Click("tab_tpgApplicants").Text);
+        }
+
+        [Fact]
+        public void AddsAndChangesAnEventLogEntry()
+        {
+            Browser page = Search("RES-000002").Click("tab_tpgLogs").Click("gEventLog$add")
+                .Click("btnSave", "ebLogType", "SITE VISIT", "ebLogFromDate", "2024-05-01", "ebTotalTime", "1.5", "HTMLComments1", "Met the owner");
+            Assert.Contains("Event log Event From To Started by Stopped by Total time Comments SITE VISIT 2024-05-01 1.5 Met the owner Status log", page.Text);
+
+            page = page.Check("gEventLog", 0).Click("gEventLog$change");
+            Assert.Equal("SITE VISIT", page.Field("ebLogType"));
+            page = page.Click("btnSave", "ebStoppedBy", "clerk", "HTMLComments1", "Owner away");
+            Assert.Contains("SITE VISIT 2024-05-01 clerk 1.5 Owner away Status log", page.Text);
+        }
+
+        [Fact]
+        public void RefusesAnEventLogEntryWithoutItsKind()
+        {
+            Browser page = Search("COM-000004").Click("tab_tpgLogs").Click("gEventLog$add").Click("btnSave", "ebLogType", "", "ebLogFromDate", "2024-05-01");
+
+            Assert.Contains("Event log entry Event * Required Field", page.Text);
+            Assert.Contains("Event log Event From To Started by Stopped by Total time Comments Status log", page.Click("btnClose").Text);
+        }
+
+        [Fact]
+        public void AddsAParentApplicationAndRefusesItTwice()
+        {
+            Browser page = Search("RES-000003").Click("tab_tpgRelatedRecords").Click("grParents$add")
+                .Click("button1", "ebAppNo", "RES-000002", "HTMLComments1", "Same site");
+            Assert.Contains("Parents Application number Type Status Comments RES-000002 RES", page.Text);
+            Assert.Contains("Same site Children", page.Text);
+
+            page = page.Click("grParents$add").Click("button1", "ebAppNo", "RES-000002");
+            Assert.Contains("Application is already a parent.", page.Text);
+        }
+
+        [Theory]
+        [InlineData("COM-000004", "Cannot make an application a parent or a child of itself.")]
+        [InlineData("XYZ-000009", "No application exists with this number.")]
+        public void RefusesAParentThatIsNotAnotherApplication(string number, string message)
+        {
+            Browser page = Search("COM-000004").Click("tab_tpgRelatedRecords").Click("grParents$add").Click("button1", "ebAppNo", number);
+
+            Assert.Contains("The parent application Application number * " + message, page.Text);
+        }
+
+        [Fact]
+        public void MovesThroughTheApplicationsFoundAndSaysWhereTheyEnd()
+        {
+            Browser page = Search("RES");
+            Assert.Contains("Search: 2 application(s) found", page.Text);
+            Assert.Contains("Application RES-000002", page.Text);
+
+            page = page.Click("btnViewNext");
+            Assert.Contains("Application RES-000003", page.Text);
+            page = page.Click("btnViewNext");
+            Assert.Contains("This is the last application found.", page.Text);
+            Assert.Contains("Application RES-000003", page.Text);
+            page = page.Click("btnViewPrev").Click("btnViewPrev");
+            Assert.Contains("This is the first application found.", page.Text);
+            Assert.Contains("Application RES-000002", page.Text);
+        }
+
+        [Theory]
+        [InlineData("XYZ", "No record found.")]
+        [InlineData("", "Enter an application number, a name or an address to search by.")]
+        public void FindsNothingForAnUnknownNumberOrNoSearchValue(string number, string message)
+        {
+            Browser page = Search(number);
+
+            Assert.Contains(message, page.Text);
+            Assert.DoesNotContain("Application RES", page.Text);
+        }
+    }
+}
