@@ -178,7 +178,7 @@ namespace Welririx.UI.Web
         }
 
         /// <summary>Calls the applet method the markup names for a control's event; a method with one
-        /// parameter gets the value given (e.g. the key of the grid row chosen).</summary>
+        /// parameter (params too) gets the value given (e.g. the key of the grid row chosen).</summary>
         internal static void Raise(Control source, string methodName, object value)
         {
             VisualApplet applet = OwnerOf(source);

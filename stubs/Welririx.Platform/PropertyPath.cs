@@ -32,12 +32,21 @@ namespace Welririx.Core
             return Step(dot < 0 ? source : Eval(source, path.Substring(0, dot)), path.Substring(dot + 1));
         }
 
-        /// <summary>The values at the path: more than one where the path goes through a collection.</summary>
+        /// <summary>The values at the path: more than one where the path goes through or ends at a collection.</summary>
         public static IEnumerable<object> EvalAll(object source, string path)
         {
-            IEnumerable<object> current = new[] { source };
+            return Walk(source, path).SelectMany(Spread).ToList();
+        }
+
+        private static List<object> Walk(object source, string path)
+        {
+            List<object> current = new List<object> { source };
+            bool first = true;
             foreach (string segment in path.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
-                current = current.SelectMany(o => Spread(Step(o, segment))).ToList();
+            {
+                current = (first ? current : current.SelectMany(Spread)).Select(o => Step(o, segment)).ToList();
+                first = false;
+            }
             return current;
         }
 

@@ -255,7 +255,8 @@ namespace Welririx.UI.Web
 
         internal string CurrentPage { get { return ModalPage ?? ViewPage; } }
 
-        /// <summary>Loads the view (user control) into the container of this applet's view; its grids start empty.</summary>
+        /// <summary>Loads the view (user control) into the container of this applet's view (at once when
+        /// the view is shown in this request, so that its controls can be found); its grids start empty.</summary>
         protected Result SwapView(string containerId, string url)
         {
             string id = PlainId(containerId);
@@ -269,7 +270,7 @@ namespace Welririx.UI.Web
             m_loadedSwaps.Remove(id);
             foreach (VisualApplet child in Children.Where(c => c.ContainerId == id).ToList())
                 child.Remove();
-            return Result.Success;
+            return Preload(id);
         }
 
         protected Result SwapView(string containerId, string url, out CmdSwapView view)
@@ -415,6 +416,13 @@ namespace Welririx.UI.Web
             if (method == null)
                 return null;
             return AppletHost.Invoke(target, method, values.Skip(1).ToArray()) ?? Result.Success;
+        }
+
+        /// <summary>The close box of a window: a modal window closes back to the applet's page (nothing
+        /// called); the applet's own window closes the applet.</summary>
+        public Result OnCloseWindow()
+        {
+            return CloseView();
         }
 
         /// <summary>Closes the window this applet's page is in (the stand-in: back to the applet below).</summary>
@@ -712,11 +720,12 @@ namespace Welririx.UI.Web
         #endregion
 
         #region Controls of the view
-        /// <summary>The control's id as the page names it (its ClientID), or null when the view has no such control.</summary>
+        /// <summary>The control's id as the page names it (its ClientID), or the id as given when the view
+        /// does not hold it now (controls are found by the last part of their ids).</summary>
         protected string GetDecoratedName(string id)
         {
             Control control = FindControl(id);
-            return control == null ? null : control.ClientID;
+            return control == null ? id : control.ClientID;
         }
 
         protected Control FindControl(string name)
@@ -846,6 +855,13 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
+        /// <summary>The attributes kept for a control of the view.</summary>
+        internal List<KeyValuePair<string, object>> AttributesOf(string id)
+        {
+            Dictionary<string, object> attributes;
+            return m_attributes.TryGetValue(PlainId(id), out attributes) ? attributes.ToList() : new List<KeyValuePair<string, object>>();
+        }
+
         internal string ValidationMessageOf(string id)
         {
             string message;
@@ -913,7 +929,19 @@ namespace Welririx.UI.Web
                 m_views.Add(view);
         }
 
-        /// <summary>Keeps the values the browser posted (into the bound components too).</summary>
+        /// <summary>Keeps a control's value (as its view shows it now).</summary>
+        internal void KeepValue(string id, object value)
+        {
+            m_controlValues[PlainId(id)] = value;
+        }
+
+        /// <summary>A view part the page shows no more.</summary>
+        internal void DetachView(Control view)
+        {
+            m_views.Remove(view);
+        }
+
+        /// <summary>Keeps the values the browser posted (into the bound components too, but for labels, which only show).</summary>
         internal void CaptureValues(Control root)
         {
             m_messages.Clear();
@@ -922,7 +950,7 @@ namespace Welririx.UI.Web
                 object value = ((IValueControl)control).Value;
                 m_controlValues[control.ID] = value;
                 IBound bound = control as IBound;
-                if (bound != null && bound.Bind != null && !(value is GridState) && BoundComponent(bound.Bind) != null && (!(control is System.Web.UI.WebControls.WebControl) || ((System.Web.UI.WebControls.WebControl)control).Enabled))
+                if (bound != null && bound.Bind != null && !(value is GridState) && !(control is Label) && BoundComponent(bound.Bind) != null && (!(control is System.Web.UI.WebControls.WebControl) || ((System.Web.UI.WebControls.WebControl)control).Enabled))
                     SetComponentProperty(bound.Bind, value);
             }
         }

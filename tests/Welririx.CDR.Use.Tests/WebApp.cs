@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -49,13 +50,21 @@ namespace Welririx.CDR.Use.Tests
             Process.Start(start).WaitForExit();
         }
 
+        private static readonly HashSet<int> s_taken = new HashSet<int>();
+
+        /// <summary>A free port that no other test class's application has taken (they start side by side).</summary>
         private static int FreePort()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            lock (s_taken)
+                while (true)
+                {
+                    var listener = new TcpListener(IPAddress.Loopback, 0);
+                    listener.Start();
+                    int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                    listener.Stop();
+                    if (s_taken.Add(port))
+                        return port;
+                }
         }
     }
 }

@@ -405,6 +405,12 @@ namespace Welririx.CDR.Use
             get { return Owned<ApplicantCollection>("UseApplication"); }
         }
 
+        /// <summary>The primary applicant (an empty one when the application has none).</summary>
+        public IApplicant PrimaryApplicant
+        {
+            get { return Owned<ApplicantCollection>("UseApplication").Items.FirstOrDefault(a => a.IsPrimaryApplicant) ?? new Applicant(); }
+        }
+
         public ICommonApplicantCollection ContactLinks
         {
             get { return Owned<ApplicantCollection>("UseApplication"); }
@@ -479,6 +485,26 @@ namespace Welririx.CDR.Use
         public IOwnedCollection AssociatedProjectApplications
         {
             get { return Owned<OwnedCollection<Welririx.CDR.Project.ProjectUseApplication>>("UseApplication"); }
+        }
+
+        /// <summary>The application's event log and its log of milestone and status changes, read anew each
+        /// time: their rows are stored by themselves, never with the application.</summary>
+        public IOwnedCollection EventLogs
+        {
+            get { return Logged<Log>(); }
+        }
+
+        public IOwnedCollection StatusLogs
+        {
+            get { return Logged<StatusLog>(); }
+        }
+
+        private OwnedCollection<T> Logged<T>() where T : Component, new()
+        {
+            OwnedCollection<T> rows = new OwnedCollection<T>();
+            if (PrimaryKey > 1)
+                ((IRelatedCollection)rows).LoadWhere("UseApplication", PrimaryKey);
+            return rows;
         }
 
         public IParentChildRelationshipCollection ParentRelationships

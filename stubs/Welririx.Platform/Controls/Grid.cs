@@ -4,7 +4,7 @@
 // within the component; the applet may also fill the state itself (AddRow/AddData). The user
 // selects rows with check boxes; the Add, Change and Delete buttons (where the markup names
 // their methods and the state allows them) call the applet's method with the selected key (a
-// method that takes a GridState gets the state). A column with ZoomDelegate shows its cells as
+// method that takes a GridState gets the state; Change does nothing with no row selected). A column with ZoomDelegate shows its cells as
 // links that call that method with the row's key; a column with Zoom opens that applet with the
 // row's key (or the value of its ZoomColumn), and ZoomDelegate is then called when it closes. Under
 // a row show the sub-rows (SubDataSource) that belong to it, under the sub-columns.
