@@ -229,16 +229,17 @@ namespace Welririx.UI.Web
             return SetViewPage(url);
         }
 
-        /// <summary>A window: the stand-in shows it in the same browser window, as this applet's page.</summary>
+        /// <summary>A window: over this applet's own page when it shows one (closing the window returns
+        /// there), else as its page.</summary>
         protected Result OpenWindow(string url, int width, int height)
         {
-            return SetViewPage(url);
+            return ViewPage == null || url == CurrentPage ? SetViewPage(url) : OpenModalWindow(url, width, height, Title);
         }
 
         protected Result OpenWindow(string url, int width, int height, string title)
         {
             Title = title;
-            return SetViewPage(url);
+            return OpenWindow(url, width, height);
         }
 
         /// <summary>A modal window: over this applet's own page (and its modal windows) when it has one, else as its page.</summary>
@@ -941,11 +942,20 @@ namespace Welririx.UI.Web
             m_views.Remove(view);
         }
 
-        /// <summary>Keeps the values the browser posted (into the bound components too, but for labels, which only show).</summary>
+        /// <summary>Keeps the values the browser posted (into the bound components too, but for labels, which
+        /// only show), the controls having first taken the attributes kept for them (their events see them).</summary>
         internal void CaptureValues(Control root)
         {
             m_messages.Clear();
-            foreach (Control control in new[] { root }.Concat(Descendants(root)).Where(c => c is IValueControl && c.ID != null))
+            List<Control> controls = new[] { root }.Concat(Descendants(root)).Where(c => c.ID != null).ToList();
+            foreach (Control control in controls)
+            {
+                Dictionary<string, object> attributes;
+                if (m_attributes.TryGetValue(control.ID, out attributes))
+                    foreach (KeyValuePair<string, object> attribute in attributes)
+                        ApplyAttribute(control, attribute.Key, attribute.Value);
+            }
+            foreach (Control control in controls.Where(c => c is IValueControl))
             {
                 object value = ((IValueControl)control).Value;
                 m_controlValues[control.ID] = value;

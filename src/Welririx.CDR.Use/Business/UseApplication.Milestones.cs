@@ -23,6 +23,7 @@ namespace Welririx.CDR.Use
             public bool Passed;
             public string AssignedTo = "";
             public DateTime DueDate;
+            public string ItemType = "";
         }
 
         #region Milestones
@@ -195,7 +196,8 @@ namespace Welririx.CDR.Use
         /// Fills the table with the status checks of the application's milestone: a row for each
         /// check (key 0: whether it passes) and a row for each thing it looks at (all of them with
         /// showAll, else those that do not pass). Columns: status, title, item description, item
-        /// status, type, key, milestone, milestone key, assigned to, due date, procedure.
+        /// status, type, key, milestone, milestone key, assigned to, due date, procedure, the item's type,
+        /// its series number and whether it is partial.
         /// </summary>
         public Result CheckApplicationStatus(bool showAll, ref DataTable status, ArrayList caseStatuses)
         {
@@ -205,7 +207,7 @@ namespace Welririx.CDR.Use
             status.Columns.Add("Key", typeof(int));
             status.Columns.Add("Milestone", typeof(string));
             status.Columns.Add("ProcessStateKey", typeof(int));
-            foreach (string column in new[] { "AssignedTo", "DueDate", "Sop" })
+            foreach (string column in new[] { "AssignedTo", "DueDate", "Sop", "ItemType", "SeriesNum", "IsPartial" })
                 status.Columns.Add(column, typeof(string));
 
             ApplicationProcessState state = Ref<ApplicationProcessState>("ProcessState");
@@ -223,7 +225,7 @@ namespace Welririx.CDR.Use
                 status.Rows.Add(passed, title, "", passed, type, 0, state.Code, state.PrimaryKey, "", "", sop);
                 foreach (CheckItem item in check.Value.Where(i => showAll || !i.Passed))
                     status.Rows.Add(item.Passed ? "Successful" : "Pending", title, item.Description, item.Status, type, item.Key,
-                        state.Code, state.PrimaryKey, item.AssignedTo, item.DueDate == DateTime.MinValue ? "" : item.DueDate.ToShortDateString(), sop);
+                        state.Code, state.PrimaryKey, item.AssignedTo, item.DueDate == DateTime.MinValue ? "" : item.DueDate.ToShortDateString(), sop, item.ItemType, "", "N");
             }
             return status.Rows.Count == 0 ? Result.NoDataFound : Result.Success;
         }
@@ -271,10 +273,10 @@ namespace Welririx.CDR.Use
                     return fees.Select(f => new CheckItem { Key = f.PrimaryKey, Description = f.Description, Passed = f.Balance <= 0,
                         Status = f.Balance <= 0 ? "Paid" : "Unpaid" }).ToList();
                 case CheckApplication.CheckTypeCode.Inspection:
-                    return Fresh<OwnedCollection<Inspection>>().Select(i => new CheckItem { Key = i.PrimaryKey, Description = i.InspectionType.Code,
+                    return Fresh<OwnedCollection<Inspection>>().Select(i => new CheckItem { Key = i.PrimaryKey, Description = i.InspectionType.Code, ItemType = i.InspectionType.Code,
                         Passed = i.Status == "Passed", Status = i.Status.Length > 0 ? i.Status : "Pending", AssignedTo = i.Inspector, DueDate = i.ScheduledDate }).ToList();
                 case CheckApplication.CheckTypeCode.Review:
-                    return Fresh<OwnedCollection<Review>>().Select(r => new CheckItem { Key = r.PrimaryKey, Description = r.Description,
+                    return Fresh<OwnedCollection<Review>>().Select(r => new CheckItem { Key = r.PrimaryKey, Description = r.Description, ItemType = r.ReviewType.Code,
                         Passed = r.Status == "Passed", Status = r.Status.Length > 0 ? r.Status : "Pending", AssignedTo = r.Reviewer, DueDate = r.DueDate }).ToList();
                 case CheckApplication.CheckTypeCode.Formula:
                     bool filled = !Component.IsEmptyValue(PropertyPath.Eval(this, check.FieldName));
