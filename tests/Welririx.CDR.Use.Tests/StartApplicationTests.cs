@@ -42,6 +42,14 @@ namespace Welririx.CDR.Use.Tests
         }
 
         [Fact]
+        public void ShowsTheProceduresOfTheChosenTypeAndComesBack()
+        {
+            Browser page = Start().Click("tab_tpgApplApplicants", "APTypeEditBox", "RES").Click("btnStartInfo");
+            Assert.Contains("Check the site plan, then route the application to zoning review.", page.Text);
+            Assert.Equal("RES", page.Click("btnClose").Field("APTypeEditBox"));
+        }
+
+        [Fact]
         public void SavesTheApplicationAndShowsItsNumber()
         {
             Browser page = StartAndSave();

@@ -41,6 +41,15 @@ namespace Welririx.CDR.Use.Tests
         }
 
         [Fact]
+        public void ShowsTheProceduresOfTheApplicationsTypeOnlyWhenItHasThem()
+        {
+            Assert.Contains("disabled", Regex.Match(Search("COM-000004").Html, "<input[^>]*btnInformation[^>]*>").Value);
+            Browser page = Search("RES-000002").Click("btnInformation");
+            Assert.Contains("Check the site plan, then route the application to zoning review.", page.Text);
+            Assert.Contains("Application RES-000002", page.Click("btnClose").Text);
+        }
+
+        [Fact]
         public void AddsAndChangesAnEventLogEntry()
         {
             Browser page = Search("RES-000002").Click("tab_tpgLogs").Click("gEventLog$add")
