@@ -14,7 +14,7 @@ if [ "${WX_NO_BUILD:-}" != 1 ]; then
   dotnet build src/Welririx.CDR.Use.csproj -nologo -v q
 fi
 WX_PORT=$PORT bash scripts/stop.sh
-mkdir -p "$RUN"
+rm -rf "$RUN/tmp" && mkdir -p "$RUN/tmp"
 cat > "$RUN/nginx.conf" <<CONF
 daemon on;
 pid $RUN/nginx.pid;
@@ -40,7 +40,8 @@ http {
   }
 }
 CONF
-setsid fastcgi-mono-server4 /applications=/:"$ROOT/web/" /socket=tcp:127.0.0.1:$FCGI_PORT \
+# Each server compiles its views in its own temporary folder (servers side by side do not share one).
+TMPDIR=$RUN/tmp setsid fastcgi-mono-server4 /applications=/:"$ROOT/web/" /socket=tcp:127.0.0.1:$FCGI_PORT \
   > "$RUN/fastcgi.log" 2>&1 < /dev/null &
 echo $! > "$RUN/fastcgi.pid"
 nginx -c "$RUN/nginx.conf"
