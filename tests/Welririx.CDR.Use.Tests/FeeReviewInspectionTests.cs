@@ -5,8 +5,7 @@ using Xunit;
 namespace Welririx.CDR.Use.Tests
 {
     /// <summary>The module's applets for fees, reviews and inspections, detail types and bonds, started
-    /// through Start.axd with what the viewer, search and the after-save page pass them (their views
-    /// are not there yet).</summary>
+    /// through Start.axd with what the viewer, search and the after-save page pass them.</summary>
     public class FeeReviewInspectionTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
@@ -27,12 +26,6 @@ namespace Welririx.CDR.Use.Tests
         {
             Browser page = m_app.Browser().Open(Start("UseViewTransactionApplet", 4));
             return Regex.Matches(page.Text, @"Payment Payment (\d+)").Cast<Match>().Max(m => int.Parse(m.Groups[1].Value));
-        }
-
-        /// <summary>The key of the first review or inspection whose viewer shows the text.</summary>
-        private int FindKey(string viewer, string text)
-        {
-            return Enumerable.Range(2, 40).First(k => m_app.Browser().Open(Start(viewer, k)).Text.Contains(text));
         }
 
         [Fact]
@@ -71,21 +64,20 @@ namespace Welririx.CDR.Use.Tests
             Assert.Contains("Only a payment in paid status can be reversed.", page.Text);
         }
 
+        /// <summary>From the viewer's reviews and inspections tabs: created, then their results recorded.</summary>
         [Fact]
         public void ReviewsAndInspectionsAreCreatedAndTheirResultsRecorded()
         {
-            Browser page = m_app.Browser().Open(Start("CreateUseReviewApplet", "COM-000004"))
-                .Click("btnSave", "ddbReviewType", "ZONING", "ebReviewer", "Rita T18");
-            page.Open(Start("CreateUseInspectionApplet", "COM-000004")).Click("btnSave", "ebInspectionType", "FIRE");
+            Browser page = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", "COM-000004")
+                .Click("tab_tpgReviews").Click("gReviews$add").Click("btnSave", "ddbReviewType", "ZONING", "ebReviewer", "Rita T18");
+            page.Check("gReviews", 0).Click("lbRecordReviewResults").Click("btnSave", "ddbResult", "Failed", "hcComments", "Setback short");
+            Assert.Contains("Zoning review Rita T18 Failed", page.Text);
+
+            page.Click("tab_tpgInspections").Click("gInspections$add").Click("btnSave", "ebInspectionType", "FIRE");
             Assert.Contains("Inspection type FIRE is not an inspection type of application COM-000004.", page.Text);
             page.Click("btnSave", "ebInspectionType", "GREASE", "ebInspector", "Ivan T18");
-
-            int review = FindKey("UseReviewViewerApplet", "Rita T18"), inspection = FindKey("UseInspectionViewerApplet", "Ivan T18");
-            page.Open(Start("UseReviewRecordResultApplet", review)).Click("btnSave", "ddbResult", "Failed", "hcComments", "Setback short");
-            page.Open(Start("UseInspectionRecordResultApplet", inspection)).Click("btnSave", "ddbResult", "Passed");
-
-            Assert.Matches("Zoning review .* Result Failed .* Comments Setback short", page.Open(Start("UseReviewViewerApplet", review)).Text);
-            Assert.Matches("Grease trap .* Result Passed", page.Open(Start("UseInspectionViewerApplet", inspection)).Text);
+            page.Check("gInspections", 0).Click("lbRecordInspectionResults").Click("btnSave", "ddbResult", "Passed");
+            Assert.Contains("GREASE Ivan T18 Passed", page.Text);
         }
 
         [Fact]

@@ -66,6 +66,7 @@ namespace Welririx.CDR.Use.Tests
             Assert.Contains("Plan review fee 2024-04-02 250 250 0 Permit fee 2024-04-02 400 0 400", page.Text);
 
             Assert.Contains("Payments Payment Date Status Amount 30 2024-04-03 Paid 250", page.Click("labelReviewAllPayments").Text);
+            Assert.Contains("Only a payment awaiting confirmation can be voided.", page.Click("labelVoidLastPaymentLink").Text);
         }
     }
 }

@@ -8,8 +8,8 @@ namespace Welririx.CDR.Use.Tests
 {
     /// <summary>Application status: check status (what keeps an application at its milestone; Refresh
     /// moves it on when nothing does), the status page shown after a change, the supervisor override,
-    /// and with them the rules of UseApplication.ProcessNextState. Until the viewer and search hold
-    /// them, the jobs are started as their callers start them (Start.axd with the same arguments).
+    /// and with them the rules of UseApplication.ProcessNextState. Check status is also opened from the
+    /// viewer; the other jobs are started as their callers start them (Start.axd with the same arguments).
     /// Sample data: RES-000003 is at REVIEW, kept there by its unapproved front setback condition.</summary>
     public class StatusTests : IClassFixture<WebApp>
     {
@@ -54,6 +54,19 @@ namespace Welririx.CDR.Use.Tests
             page.Click("btRefresh");
             Assert.Equal("REVIEW", Shown(page, "ebProcessState"));
             Assert.Single(Regex.Matches(page.Text, "Front setback survey").Cast<Match>());
+        }
+
+        /// <summary>From the viewer: a pending review of COM-000004 (at REVIEW, which checks reviews) opens from its sub-row.</summary>
+        [Fact]
+        public void CheckStatusOpensAPendingReviewFromItsRow()
+        {
+            Browser page = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", "COM-000004")
+                .Click("tab_tpgReviews").Click("gReviews$add").Click("btnSave", "ddbReviewType", "ZONING", "ebReviewer", "Rex T10").Click("btnCheckStatus");
+            Assert.Contains("Reviews passed Pending ZONING Zoning review Rex T10 Pending", page.Text);
+
+            string zoom = page.Html.Substring(page.Html.IndexOf("grevStatus$subzoom_"), 30).Split('"')[0];
+            Assert.Contains("Review Zoning review Due Reviewer Rex T10", page.Click(zoom).Text);
+            Assert.Contains("Reviews passed Pending ZONING Zoning review Rex T10 Pending", page.Click("btnClose").Text);
         }
 
         [Fact]

@@ -7,7 +7,7 @@
 // method that takes a GridState gets the state; Change does nothing with no row selected). A column with ZoomDelegate shows its cells as
 // links that call that method with the row's key; a column with Zoom opens that applet with the
 // row's key (or the value of its ZoomColumn), and ZoomDelegate is then called when it closes. Under
-// a row show the sub-rows (SubDataSource) that belong to it, under the sub-columns.
+// a row show the sub-rows (SubDataSource) that belong to it, under the sub-columns (whose Zoom works the same).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -148,6 +148,15 @@ namespace Welririx.UI.Web.Controls
                     AppletHost.Raise(this, column.ZoomDelegate, state.Rows[index].Key);
                 return;
             }
+            if (m_action.StartsWith("subzoom_"))
+            {
+                int index;
+                string[] parts = m_action.Split('_');
+                GridColumn column = state.SubColumns == null ? null : state.SubColumns.Columns.OfType<GridColumn>().FirstOrDefault(c => c.ID == parts[1]);
+                if (column != null && int.TryParse(parts[2], out index) && index < state.SubDataSource.Rows.Count)
+                    AppletHost.Zoom(this, column.Zoom, column.ZoomDelegate, state.SubDataSource.Rows[index][column.ZoomColumn ?? column.Bind]);
+                return;
+            }
             if (m_action == "delete")
             {
                 state.DeletedKeys = new ArrayList(state.SelectedRows.Select(r => r.Key).ToList());
@@ -198,15 +207,29 @@ namespace Welririx.UI.Web.Controls
             WriteButton(writer, "delete", "Delete", DeleteMethod != null && state.CanDelete);
         }
 
-        /// <summary>The rows of the SubDataSource that belong to the row (the same value in the sub-columns' PrimaryColumn), under the sub-columns.</summary>
+        /// <summary>The rows of the SubDataSource that belong to the row (the same value in the sub-columns' PrimaryColumn), under the
+        /// sub-columns; a sub-column with Zoom shows its cells as links that open that applet.</summary>
         private void WriteSubRows(HtmlTextWriter writer, GridState.GridRow row)
         {
-            GridSubColumnBind sub = m_columns.OfType<GridSubColumnBind>().FirstOrDefault();
+            GridSubColumnBind sub = m_columns.OfType<GridSubColumnBind>().FirstOrDefault() ?? State.SubColumns;
             if (sub == null || State.SubDataSource == null)
                 return;
-            foreach (DataRow child in State.SubDataSource.Rows.Cast<DataRow>().Where(c => DataStore.Text(c[sub.PrimaryColumn]) == DataStore.Text(row[sub.PrimaryColumn])))
-                writer.Write("<tr class=\"wx-subrow\"><td></td>" + string.Concat(sub.Columns.OfType<GridColumn>().Where(c => !c.HideAlways)
-                    .Select(c => "<td>" + HttpUtility.HtmlEncode(Format(child[c.Bind])) + "</td>")) + "</tr>");
+            State.SubColumns = sub;
+            DataRowCollection rows = State.SubDataSource.Rows;
+            for (int i = 0; i < rows.Count; i++)
+            {
+                if (DataStore.Text(rows[i][sub.PrimaryColumn]) != DataStore.Text(row[sub.PrimaryColumn]))
+                    continue;
+                writer.Write("<tr class=\"wx-subrow\"><td></td>");
+                foreach (GridColumn column in sub.Columns.OfType<GridColumn>().Where(c => !c.HideAlways))
+                {
+                    string text = Format(rows[i][column.Bind]);
+                    writer.Write("<td>" + (column.Zoom != null && text.Length > 0
+                        ? "<input type=\"submit\" class=\"wx-link\" name=\"" + UniqueID + "$subzoom_" + column.ID + "_" + i + "\" value=\"" + HttpUtility.HtmlAttributeEncode(text) + "\" />"
+                        : HttpUtility.HtmlEncode(text)) + "</td>");
+                }
+                writer.Write("</tr>");
+            }
         }
 
         private void WriteButton(HtmlTextWriter writer, string action, string text, bool shown)

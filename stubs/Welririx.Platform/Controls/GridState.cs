@@ -31,6 +31,8 @@ namespace Welririx.UI.Web.Controls
         /// <summary>The column whose value is a row's key when rows come from a data table.</summary>
         public string PrimaryColumn { get; set; }
         public DataTable SubDataSource { get; set; }
+        /// <summary>The sub-columns the sub-rows were last shown under (their zooms work on the next request).</summary>
+        internal GridSubColumnBind SubColumns { get; set; }
         /// <summary>The component collection the grid is bound to, if any.</summary>
         public object DataSource { get { return Source; } }
         internal object Source { get; set; }
@@ -91,9 +93,11 @@ namespace Welririx.UI.Web.Controls
             return Result.Success;
         }
 
-        /// <summary>Adds a row per row of the table (cells by the column names); the key is the primary column's value.</summary>
+        /// <summary>Shows the table: a row per row of the table (cells by the column names), in place of the rows
+        /// shown before; the key is the primary column's value.</summary>
         public Result AddData(DataTable table)
         {
+            Rows.Clear();
             foreach (DataRow data in table.Rows)
             {
                 GridRow row = new GridRow();
