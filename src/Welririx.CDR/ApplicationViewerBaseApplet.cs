@@ -137,7 +137,8 @@ namespace Welririx.CDR
             return result + SetAccessOnFeesArea();
         }
 
-        /// <summary>Deletes the components of the rows deleted from a grid bound to a collection, and stores their holder.</summary>
+        /// <summary>Deletes the components of the rows deleted from a grid bound to a collection (those deleted already are
+        /// passed over: an override may call this once per deleted key).</summary>
         protected virtual Result DeleteGridRows(GridState gs)
         {
             Result result = Result.Success;
@@ -152,7 +153,6 @@ namespace Welririx.CDR
             }
             foreach (object key in gs.DeletedKeys)
                 collection.RemoveByKey(Converter.CastToInt(key));
-            gs.DeletedKeys.Clear();
             return result;
         }
 

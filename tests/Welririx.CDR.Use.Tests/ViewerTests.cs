@@ -50,6 +50,17 @@ namespace Welririx.CDR.Use.Tests
         }
 
         [Fact]
+        public void ChangesAnApplicationDetailThroughItsZoomAndDeletesIt()
+        {
+            Browser page = Search("RES-000002").Click("tab_tpgApplDetails").Click("gridApplicationDetails$zoom_Description_0")
+                .Click("btnSaveClose", "ebValue", "Pier footings");
+            Assert.Contains("Application details Detail Value Comments Pier footings", page.Text);
+
+            page = page.Check("gridApplicationDetails", 0).Click("gridApplicationDetails$delete");
+            Assert.DoesNotContain("Pier footings", Search("RES-000002").Click("tab_tpgApplDetails").Text);
+        }
+
+        [Fact]
         public void AddsAndChangesAnEventLogEntry()
         {
             Browser page = Search("RES-000002").Click("tab_tpgLogs").Click("gEventLog$add")
