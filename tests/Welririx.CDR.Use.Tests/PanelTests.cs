@@ -67,6 +67,7 @@ namespace Welririx.CDR.Use.Tests
 
             Assert.Contains("Payments Payment Date Status Amount 30 2024-04-03 Paid 250", page.Click("labelReviewAllPayments").Text);
             Assert.Contains("Only a payment awaiting confirmation can be voided.", page.Click("labelVoidLastPaymentLink").Text);
+            Assert.Contains("2024-04-02 Fee Permit fee 400 2024-04-03 Payment Payment 30 -250", page.Click("gTransactionsOf$zoom_gcTransactionsOf_0").Text);
         }
     }
 }

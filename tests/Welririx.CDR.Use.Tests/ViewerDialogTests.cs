@@ -66,5 +66,20 @@ namespace Welririx.CDR.Use.Tests
             Assert.Contains("Comments changed from '' to 'After the soil report'", page.Text);
             Assert.Equal(2, Regex.Matches(page.Text, "changed from").Count);
         }
+
+        /// <summary>From the viewer's inspections tab: RES-000002's fire inspections get a schedule, which is then
+        /// changed; pool inspections have no schedule set up.</summary>
+        [Fact]
+        public void PeriodicInspectionSchedulesAreAddedWhereSetUpAndChanged()
+        {
+            Browser page = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", "RES-000002")
+                .Click("tab_tpgInspections").Click("gInspectionSchedules$add")
+                .Click("btnSave", "ebInspectionType", "POOL", "ebStartingDate", "2027-01-04", "ebRecurrenceDays", "30");
+            Assert.Contains("No Periodic Inspection Schedule defined for this inspection type", page.Text);
+
+            Assert.Contains("FIRE 2027-01-04 30 2027-01-04", page.Click("btnSave", "ebInspectionType", "FIRE").Text);
+            page.Check("gInspectionSchedules", 0).Click("gInspectionSchedules$change").Click("btnSave", "ebRecurrenceDays", "14");
+            Assert.Contains("FIRE 2027-01-04 14 2027-01-04", page.Text);
+        }
     }
 }

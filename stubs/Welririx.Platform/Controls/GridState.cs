@@ -74,10 +74,10 @@ namespace Welririx.UI.Web.Controls
             get { return Rows.Where(r => r.Selected).Select(r => r.Key).FirstOrDefault(); }
         }
 
-        /// <summary>Shows the bound collection's components anew, keeping the selection.</summary>
+        /// <summary>Shows the bound collection's components anew (a component bound alone is one row), keeping the selection.</summary>
         public Result Refresh(bool keepSelection)
         {
-            IEnumerable items = Source as IEnumerable;
+            IEnumerable items = Source as IEnumerable ?? (Source is Component ? new[] { Source } : null);
             if (items == null || Source is string)
                 return Result.Success;
             HashSet<string> selected = new HashSet<string>(Rows.Where(r => r.Selected).Select(r => DataStore.Text(r.Key)));

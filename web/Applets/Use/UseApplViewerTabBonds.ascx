@@ -5,3 +5,4 @@
     <wx:GridColumn ID="gcBondAmount" Title="Amount" Bind="Amount" />
   </Columns>
 </wx:Grid>
+<p>Bond <wx:EditBox ID="ebBond" runat="server" PopupMethod="OnBondPopup" /></p>

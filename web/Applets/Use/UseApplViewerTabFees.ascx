@@ -13,6 +13,9 @@
     <wx:GridColumn ID="gcBalance" Title="Balance" Bind="Balance" />
   </Columns>
 </wx:Grid>
+<wx:Grid ID="gTransactionsOf" runat="server" Bind="UseApplication" Title="Fee transactions">
+  <Columns><wx:GridColumn ID="gcTransactionsOf" Title="Of the application" Bind="ApplicationNumber" Zoom="Welririx.CDR.Use.UseViewTransactionApplet" /></Columns>
+</wx:Grid>
 <wx:GroupArea ID="GBFeePayments" runat="server">
   <wx:TextTemplate ID="ttReverseLastPaymentLink" runat="server"><wx:Label ID="labelReverseLastPaymentLink" runat="server" Text="Reverse the last payment" InfoViewer="OnReverseLastPayment" /></wx:TextTemplate>
   <wx:TextTemplate ID="ttVoidLastPaymentLink" runat="server"><wx:Label ID="labelVoidLastPaymentLink" runat="server" Text="Void the last payment" InfoViewer="OnVoidLastPayment" /></wx:TextTemplate>

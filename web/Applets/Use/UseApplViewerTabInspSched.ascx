@@ -1,5 +1,5 @@
 <%@ Control Language="C#" Inherits="Welririx.CDR.UseApplViewerTabInspSched" %>
-<wx:Grid ID="gridInspectionSchedules" runat="server" Bind="UseApplication.PeriodicInspections" Title="Periodic inspection schedules"
+<wx:Grid ID="gInspectionSchedules" runat="server" Bind="UseApplication.PeriodicInspections" Title="Periodic inspection schedules"
   AddMethod="OnAddInspectionSchedule" ChangeMethod="OnEditInspectionSchedule">
   <Columns>
     <wx:GridColumn ID="gcInspectionType" Bind="InspectionType.Code" Title="Inspection type" />

@@ -1,4 +1,5 @@
 <%@ Control Language="C#" %>
+<%@ Register TagPrefix="use" TagName="InspectionSchedules" Src="UseApplViewerTabInspSched.ascx" %>
 <wx:GroupBox ID="gbInspections" runat="server" GroupBoxTitle="Inspections">
   <wx:Grid ID="gInspections" runat="server" Bind="UseApplication.Inspections" AddMethod="OnCreateInspection">
     <Columns>
@@ -11,11 +12,4 @@
   </wx:Grid>
   <wx:Label ID="lbRecordInspectionResults" runat="server" Text="Record results" />
 </wx:GroupBox>
-<wx:GroupBox ID="gbInspectionSchedules" runat="server" GroupBoxTitle="Periodic inspection schedules">
-  <wx:Grid ID="gInspectionSchedules" runat="server" Bind="UseApplication.PeriodicInspections" AddMethod="OnAddInspectionSchedule" ChangeMethod="OnEditInspectionSchedule">
-    <Columns>
-      <wx:GridColumn ID="gcScheduleInspectionType" Title="Inspection" Bind="InspectionType.Code" />
-      <wx:GridColumn ID="gcScheduleNext" Title="Next" Bind="NextScheduled" />
-    </Columns>
-  </wx:Grid>
-</wx:GroupBox>
+<use:InspectionSchedules ID="uccInspSched" runat="server" />
