@@ -65,55 +65,55 @@ namespace Welririx.CDR
 
         public IFeeCollection Fees
         {
-            get { return Owned<FeeCollection>("Application"); }
+            get { return Related<FeeCollection>("Application"); }
         }
 
         public IEnumerable<IFeePayment> FeePayments
         {
-            get { return Owned<ComponentCollection<FeePayment>>("Application"); }
+            get { return Related<ComponentCollection<FeePayment>>("Application"); }
         }
 
         /// <summary>What the fees of the application still ask to be paid.</summary>
         public decimal TotalUnpaidFees
         {
-            get { return Owned<FeeCollection>("Application").Sum(f => f.Balance); }
+            get { return Related<FeeCollection>("Application").Sum(f => f.Balance); }
         }
 
         /// <summary>The entries of the application's fee account, in the order they were made.</summary>
         public IEnumerable<FeeTransaction> FeeTransactions
         {
-            get { return Owned<ComponentCollection<FeeTransaction>>("Application").OrderBy(t => t.PrimaryKey); }
+            get { return Related<ComponentCollection<FeeTransaction>>("Application").OrderBy(t => t.PrimaryKey); }
         }
 
         public IEnumerable<DepositAccount> DepositAccounts
         {
-            get { return Owned<ComponentCollection<DepositAccount>>("Application"); }
+            get { return Related<ComponentCollection<DepositAccount>>("Application"); }
         }
 
         public IPlanCopyCollection PlanCopies
         {
-            get { return Owned<PlanCopyCollection>("Application"); }
+            get { return Related<PlanCopyCollection>("Application"); }
         }
 
         public IApplicationPropertyCollection ApplicationProperties
         {
-            get { return Owned<ApplicationPropertyCollection>("Application"); }
+            get { return Related<ApplicationPropertyCollection>("Application"); }
         }
 
         public IComponentCollection ApplicationAttachments
         {
-            get { return Owned<ComponentCollection<ApplicationAttachment>>("Application"); }
+            get { return Related<ComponentCollection<ApplicationAttachment>>("Application"); }
         }
 
         public IComponentCollection BondApplications
         {
-            get { return Owned<ComponentCollection<BondApplication>>("Application"); }
+            get { return Related<ComponentCollection<BondApplication>>("Application"); }
         }
 
         /// <summary>The links of the application to the application groups it is in.</summary>
         public IComponentCollection ApplicationGroupLinks
         {
-            get { return Owned<ComponentCollection<ApplicationGroupLink>>("Application"); }
+            get { return Related<ComponentCollection<ApplicationGroupLink>>("Application"); }
         }
 
         /// <summary>Deletes the record with the plan copies, properties, attachments and bonds it holds.</summary>
@@ -141,7 +141,7 @@ namespace Welririx.CDR
 
         public Result PayFees(string comments)
         {
-            List<Fee> unpaid = Owned<FeeCollection>("Application").Where(f => f.Balance > 0).ToList();
+            List<Fee> unpaid = Related<FeeCollection>("Application").Where(f => f.Balance > 0).ToList();
             if (unpaid.Count == 0)
                 return new Result(1, ResultSeverity.Error, "The application has no unpaid fees.");
             FeePayment payment = new FeePayment
@@ -171,7 +171,7 @@ namespace Welririx.CDR
             payment.Comments = comments;
             Result result = BeginTransaction("ReversePayment");
             result += payment.Update();
-            foreach (Fee fee in Owned<FeeCollection>("Application").Where(f => f.FeePayment == paymentKey))
+            foreach (Fee fee in Related<FeeCollection>("Application").Where(f => f.FeePayment == paymentKey))
             {
                 fee.PaidBy(0);
                 result += fee.Update();
@@ -198,9 +198,9 @@ namespace Welririx.CDR
             transactions.Columns.Add("TransactionType", typeof(string));
             transactions.Columns.Add("Description", typeof(string));
             transactions.Columns.Add("Amount", typeof(decimal));
-            foreach (Fee fee in Owned<FeeCollection>("Application"))
+            foreach (Fee fee in Related<FeeCollection>("Application"))
                 transactions.Rows.Add(fee.AssessedDate, "Fee", fee.Description, fee.Amount);
-            foreach (FeePayment payment in Owned<ComponentCollection<FeePayment>>("Application"))
+            foreach (FeePayment payment in Related<ComponentCollection<FeePayment>>("Application"))
                 transactions.Rows.Add(payment.PaymentDate, "Payment", payment.PaymentStatus.ToString(), -payment.Amount);
             transactions.DefaultView.Sort = "TransactionDate";
             transactions = transactions.DefaultView.ToTable();

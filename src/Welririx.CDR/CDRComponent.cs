@@ -5,20 +5,10 @@ namespace Welririx.CDR
 {
     /// <summary>
     /// A component of the CDR product: a Component which can take another one's values with or
-    /// without its key, which holds collections of the components that refer to it, and whose
-    /// references may be set by code.
+    /// without its key, and whose references may be set by code.
     /// </summary>
     public abstract class CDRComponent : Component
     {
-        /// <summary>
-        /// The components of the collection's kind whose field refers to this one (loaded when
-        /// first read); Add and Update store them, Delete deletes them.
-        /// </summary>
-        protected TCollection Owned<TCollection>(string field) where TCollection : IRelatedCollection, new()
-        {
-            return Related<TCollection>(field);
-        }
-
         /// <summary>Takes the values of another component of this kind; its key too when withKey.</summary>
         public Result CopyFrom(object other, bool withKey)
         {

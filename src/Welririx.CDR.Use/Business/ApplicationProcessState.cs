@@ -70,7 +70,7 @@ namespace Welririx.CDR.Use
 
         public IEnumerable<IProcessStateStatusCheck> ProcessStateStatusChecks
         {
-            get { return Owned<ProcessStateStatusCheckCollection>("ProcessState"); }
+            get { return Related<ProcessStateStatusCheckCollection>("ProcessState"); }
         }
 
         public override Result Load()

@@ -97,22 +97,22 @@ namespace Welririx.CDR.Use
 
         public IEnumerable<IInspectionType> InspectionTypes
         {
-            get { return Owned<ComponentCollection<InspectionType>>("ApplicationType"); }
+            get { return Related<ComponentCollection<InspectionType>>("ApplicationType"); }
         }
 
         public IEnumerable<IApplicationDetailType> ApplicationDetailTypes
         {
-            get { return Owned<ComponentCollection<ApplicationDetailType>>("ApplicationType"); }
+            get { return Related<ComponentCollection<ApplicationDetailType>>("ApplicationType"); }
         }
 
         public IEnumerable<IPeriodicInspectionScheduleSetup> PeriodicInspectionScheduleSetups
         {
-            get { return Owned<ComponentCollection<PeriodicInspectionScheduleSetup>>("ApplicationType"); }
+            get { return Related<ComponentCollection<PeriodicInspectionScheduleSetup>>("ApplicationType"); }
         }
 
         public IEnumerable<IApplicationProcessState> ProcessStates
         {
-            get { return Owned<ComponentCollection<ApplicationProcessState>>("ApplicationType").OrderBy(s => s.Sequence); }
+            get { return Related<ComponentCollection<ApplicationProcessState>>("ApplicationType").OrderBy(s => s.Sequence); }
         }
 
         /// <summary>Loads the type of the code set in ApplicationType.</summary>

@@ -42,7 +42,7 @@ namespace Welririx.CDR.Use
         public Result CopyEstimatedValuationDetails(IUseApplication application)
         {
             Result result = Result.Success;
-            foreach (EstimatedValuationDetail detail in Owned<ComponentCollection<EstimatedValuationDetail>>("EstimatedValuation"))
+            foreach (EstimatedValuationDetail detail in Related<ComponentCollection<EstimatedValuationDetail>>("EstimatedValuation"))
             {
                 Valuation valuation = new Valuation();
                 valuation.ValuationSetup = detail.ValuationSetup;

@@ -4,17 +4,12 @@ using Welririx.Core;
 namespace Welririx.CDR.Use
 {
     /// <summary>An inspection of a Use application's work: its type, when it is due, who does it and its result.</summary>
-    public class Inspection : CDRComponent
+    public class Inspection : ResultItem
     {
         public int InspectionKey
         {
             get { return PrimaryKey; }
             set { PrimaryKey = value; }
-        }
-
-        public UseApplication UseApplication
-        {
-            get { return Ref<UseApplication>("UseApplication"); }
         }
 
         public IInspectionType InspectionType
@@ -34,22 +29,6 @@ namespace Welririx.CDR.Use
             set { SetValue("Inspector", value); }
         }
 
-        /// <summary>The result: "Passed", "Failed" or blank while it is pending.</summary>
-        public string Status
-        {
-            get { return GetValue<string>("Status"); }
-        }
-
-        public DateTime ResultDate
-        {
-            get { return GetValue<DateTime>("ResultDate"); }
-        }
-
-        public string Comments
-        {
-            get { return GetValue<string>("Comments"); }
-        }
-
         /// <summary>Adds a pending inspection of the inspection type (its code set) to the application:
         /// the code must be one of the application type's inspection types.</summary>
         public Result AddInspection(IUseApplication application)
@@ -63,12 +42,6 @@ namespace Welririx.CDR.Use
             SetValue("Status", "");
             PrimaryKey = 0;
             return Add();
-        }
-
-        /// <summary>Stores the result ("Passed" or "Failed") of the inspection.</summary>
-        public Result RecordResult(string status, DateTime resultDate, string comments)
-        {
-            return Recorded.Store(this, status, resultDate, comments, SetValue);
         }
     }
 }

@@ -59,7 +59,7 @@ namespace Welririx.CDR.Use
 
         public IEnumerable<IProcessStateCaseStatusCheck> ProcessStateCaseStatusChecks
         {
-            get { return Owned<ComponentCollection<ProcessStateCaseStatusCheck>>("ProcessStateStatusCheck"); }
+            get { return Related<ComponentCollection<ProcessStateCaseStatusCheck>>("ProcessStateStatusCheck"); }
         }
     }
 

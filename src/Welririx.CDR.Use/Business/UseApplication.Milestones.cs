@@ -165,7 +165,7 @@ namespace Welririx.CDR.Use
 
         private Result AddDetails(IEnumerable<ApplicationDetailType> types, bool store)
         {
-            ApplicationDetailCollection details = Owned<ApplicationDetailCollection>("UseApplication");
+            ApplicationDetailCollection details = Related<ApplicationDetailCollection>("UseApplication");
             Result result = Result.Success;
             foreach (ApplicationDetailType type in types.Where(t => t.IsEffective && FormulaHolds(t)).ToList())
             {

@@ -36,7 +36,7 @@ namespace Welririx.CDR.Use
                 target.XCoordinate = XCoordinate;
                 target.YCoordinate = YCoordinate;
             }
-            foreach (AssociatedProperty site in Owned<AssociatedPropertyCollection>("UseApplication"))
+            foreach (AssociatedProperty site in Related<AssociatedPropertyCollection>("UseApplication"))
             {
                 AssociatedProperty copy = new AssociatedProperty();
                 result += copy.CopyFrom(site);
@@ -48,7 +48,7 @@ namespace Welririx.CDR.Use
 
         public Result isAssocPropADuplicate(IAssociatedProperty site)
         {
-            bool duplicate = Owned<AssociatedPropertyCollection>("UseApplication").Items
+            bool duplicate = Related<AssociatedPropertyCollection>("UseApplication").Items
                 .Any(p => p.PrimaryKey != site.AssociatedPropertyKey && p.IsSameSite(site));
             return duplicate ? Result.Success : Result.NoDataFound;
         }
@@ -67,7 +67,7 @@ namespace Welririx.CDR.Use
         /// <summary>Replaces the linked locations by the locations linked to the primary site now.</summary>
         public Result FillLinkedProperties()
         {
-            AssociatedPropertyCollection sites = Owned<AssociatedPropertyCollection>("UseApplication");
+            AssociatedPropertyCollection sites = Related<AssociatedPropertyCollection>("UseApplication");
             foreach (AssociatedProperty linked in sites.Items.Where(p => p.isLinkedLocation).ToList())
                 sites.Remove(linked);
             return AddLinkedLocations(true);
@@ -76,7 +76,7 @@ namespace Welririx.CDR.Use
         /// <summary>The addresses of a primary parcel and the parcels of a primary address.</summary>
         private Result AddLinkedLocations(bool asLinked)
         {
-            AssociatedPropertyCollection sites = Owned<AssociatedPropertyCollection>("UseApplication");
+            AssociatedPropertyCollection sites = Related<AssociatedPropertyCollection>("UseApplication");
             List<AssociatedProperty> found = new List<AssociatedProperty>();
             if (Address.AddressKey > 1)
                 foreach (IAddressParcelLink link in Address.AddressParcelLinks)
@@ -113,7 +113,7 @@ namespace Welririx.CDR.Use
         /// </summary>
         public Result FillPrimarySiteCurrentOwners(ApplicationSiteOption siteOption, int siteKey)
         {
-            ApplicantCollection applicants = Owned<ApplicantCollection>("UseApplication");
+            ApplicantCollection applicants = Related<ApplicantCollection>("UseApplication");
             foreach (Applicant filled in applicants.Items.Where(a => a.IsAutoPopulated).ToList())
                 applicants.Remove(filled);
 

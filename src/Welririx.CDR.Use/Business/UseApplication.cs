@@ -402,18 +402,18 @@ namespace Welririx.CDR.Use
         #region Collections
         public IApplicantCollection Applicants
         {
-            get { return Owned<ApplicantCollection>("UseApplication"); }
+            get { return Related<ApplicantCollection>("UseApplication"); }
         }
 
         /// <summary>The primary applicant (an empty one when the application has none).</summary>
         public IApplicant PrimaryApplicant
         {
-            get { return Owned<ApplicantCollection>("UseApplication").Items.FirstOrDefault(a => a.IsPrimaryApplicant) ?? new Applicant(); }
+            get { return Related<ApplicantCollection>("UseApplication").Items.FirstOrDefault(a => a.IsPrimaryApplicant) ?? new Applicant(); }
         }
 
         public ICommonApplicantCollection ContactLinks
         {
-            get { return Owned<ApplicantCollection>("UseApplication"); }
+            get { return Related<ApplicantCollection>("UseApplication"); }
         }
 
         public IApplicantCollection OtherApplicants
@@ -421,7 +421,7 @@ namespace Welririx.CDR.Use
             get
             {
                 ApplicantCollection others = new ApplicantCollection();
-                foreach (Applicant applicant in Owned<ApplicantCollection>("UseApplication").Items.Where(a => !a.IsPrimaryApplicant))
+                foreach (Applicant applicant in Related<ApplicantCollection>("UseApplication").Items.Where(a => !a.IsPrimaryApplicant))
                     others.Add(applicant);
                 return others;
             }
@@ -429,7 +429,7 @@ namespace Welririx.CDR.Use
 
         public IAssociatedPropertyCollection AssociatedProperties
         {
-            get { return Owned<AssociatedPropertyCollection>("UseApplication"); }
+            get { return Related<AssociatedPropertyCollection>("UseApplication"); }
         }
 
         public IAssociatedPropertyCollection AssociatedSites
@@ -444,47 +444,47 @@ namespace Welririx.CDR.Use
 
         public IApplicationDetailCollection ApplicationDetails
         {
-            get { return Owned<ApplicationDetailCollection>("UseApplication"); }
+            get { return Related<ApplicationDetailCollection>("UseApplication"); }
         }
 
         public IConditionCollection Conditions
         {
-            get { return Owned<ConditionCollection>("UseApplication"); }
+            get { return Related<ConditionCollection>("UseApplication"); }
         }
 
         public IOwnedCollection Valuations
         {
-            get { return Owned<OwnedCollection<Valuation>>("UseApplication"); }
+            get { return Related<OwnedCollection<Valuation>>("UseApplication"); }
         }
 
         public IOwnedCollection PeriodicInspections
         {
-            get { return Owned<OwnedCollection<PeriodicInspectionSchedule>>("UseApplication"); }
+            get { return Related<OwnedCollection<PeriodicInspectionSchedule>>("UseApplication"); }
         }
 
         public IOwnedCollection Inspections
         {
-            get { return Owned<OwnedCollection<Inspection>>("UseApplication"); }
+            get { return Related<OwnedCollection<Inspection>>("UseApplication"); }
         }
 
         public IOwnedCollection Reviews
         {
-            get { return Owned<OwnedCollection<Review>>("UseApplication"); }
+            get { return Related<OwnedCollection<Review>>("UseApplication"); }
         }
 
         public IOwnedCollection ApplicantLicenseChecks
         {
-            get { return Owned<OwnedCollection<ApplicantLicenseCheck>>("UseApplication"); }
+            get { return Related<OwnedCollection<ApplicantLicenseCheck>>("UseApplication"); }
         }
 
         public IOwnedCollection WorkApplications
         {
-            get { return Owned<OwnedCollection<WorkApplication>>("UseApplication"); }
+            get { return Related<OwnedCollection<WorkApplication>>("UseApplication"); }
         }
 
         public IOwnedCollection AssociatedProjectApplications
         {
-            get { return Owned<OwnedCollection<Welririx.CDR.Project.ProjectUseApplication>>("UseApplication"); }
+            get { return Related<OwnedCollection<Welririx.CDR.Project.ProjectUseApplication>>("UseApplication"); }
         }
 
         /// <summary>The application's event log and its log of milestone and status changes, read anew each
@@ -509,12 +509,12 @@ namespace Welririx.CDR.Use
 
         public IParentChildRelationshipCollection ParentRelationships
         {
-            get { return Owned<ParentChildRelationshipCollection>("ChildApplication"); }
+            get { return Related<ParentChildRelationshipCollection>("ChildApplication"); }
         }
 
         public IParentChildRelationshipCollection ChildrenRelationships
         {
-            get { return Owned<ParentChildRelationshipCollection>("ParentApplication"); }
+            get { return Related<ParentChildRelationshipCollection>("ParentApplication"); }
         }
 
         /// <summary>The collections of rows that belong to the application (deleted with it, new with a new one).</summary>
@@ -531,7 +531,7 @@ namespace Welririx.CDR.Use
         private AssociatedPropertyCollection Sites(bool linked)
         {
             AssociatedPropertyCollection sites = new AssociatedPropertyCollection();
-            foreach (AssociatedProperty site in Owned<AssociatedPropertyCollection>("UseApplication").Items.Where(p => p.isLinkedLocation == linked))
+            foreach (AssociatedProperty site in Related<AssociatedPropertyCollection>("UseApplication").Items.Where(p => p.isLinkedLocation == linked))
                 sites.Add(site);
             return sites;
         }
@@ -546,7 +546,7 @@ namespace Welririx.CDR.Use
         /// <summary>The primary applicant (left null when the application has none).</summary>
         public Result GetPrimaryApplicant(ref ICommonApplicant primaryApplicant)
         {
-            Applicant primary = Owned<ApplicantCollection>("UseApplication").Items.FirstOrDefault(a => a.IsPrimaryApplicant);
+            Applicant primary = Related<ApplicantCollection>("UseApplication").Items.FirstOrDefault(a => a.IsPrimaryApplicant);
             if (primary == null)
                 return Result.NoDataFound;
             primaryApplicant = primary;
@@ -741,14 +741,14 @@ namespace Welririx.CDR.Use
         public Result DeleteCondition(ICondition condition)
         {
             Result result = ((Condition)condition).Delete();
-            Owned<ConditionCollection>("UseApplication").RemoveByKey(condition.ConditionKey);
+            Related<ConditionCollection>("UseApplication").RemoveByKey(condition.ConditionKey);
             return result;
         }
 
         /// <summary>Takes off the valuations (those of a job estimation) and their totals.</summary>
         public Result ClearEstimatedValuation()
         {
-            OwnedCollection<Valuation> valuations = Owned<OwnedCollection<Valuation>>("UseApplication");
+            OwnedCollection<Valuation> valuations = Related<OwnedCollection<Valuation>>("UseApplication");
             foreach (Valuation valuation in valuations)
                 valuations.Remove(valuation);
             CalculatedValuation = 0M;
