@@ -1,8 +1,8 @@
 namespace Welririx.CDR
 {
     /// <summary>
-    /// The kind of site an application is for. The code names some kinds in two casings; the
-    /// second stands for the first.
+    /// The kind of site an application is for. The code names some kinds twice (in two casings,
+    /// or as Base_Property and Physical_Asset); the second name stands for the first.
     /// </summary>
     public enum ApplicationSiteOption
     {
@@ -10,10 +10,10 @@ namespace Welririx.CDR
         Address,
         Parcel,
         Property,
-        Base_Property,
         Asset,
-        Physical_Asset,
         PhysicalLocation,
+        Base_Property = Property,
+        Physical_Asset = Asset,
         address = Address,
         parcel = Parcel,
         property = Property,

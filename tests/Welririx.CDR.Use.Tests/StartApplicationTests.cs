@@ -49,15 +49,25 @@ namespace Welririx.CDR.Use.Tests
             Assert.Equal("RES", page.Click("btnClose").Field("APTypeEditBox"));
         }
 
+        /// <summary>Parcel P-1003 changed to P-1002 (whose owner is filled in), an associated property, a
+        /// contractor as the primary applicant and an agent: saved, and the viewer shows them.</summary>
         [Fact]
         public void SavesTheApplicationAndShowsItsNumber()
         {
-            Browser page = StartAndSave();
+            Browser page = Start().Click("tab_tpgApplSites", "APTypeEditBox", "RES").Click("tab_tpgApplSites", "ddbSiteType", "parcel")
+                .Click("tab_tpgApplSites", "ebParcelID", "P-1003").Click("tab_tpgApplSites", "ebParcelID", "P-1002")
+                .Click("grAssocProp$add").Click("btnSelect", "ddbSiteType", "Property", "ebPropertyID", "PR-5002").Click("tab_tpgApplApplicants");
+            AddApplicant(page, "ddbApplicantType", "Professional", "ebFirstName", "Cody", "ebLastName", "Cole", "PrimaryApplCheckBox", "on").Click("button1");
+            AddApplicant(page, "ddbApplicantType", "Other", "ebFirstName", "Andy", "ebLastName", "Agent", "ebCapacityType", "AGENT");
+            page.Click("tab_tpgApplJobDescription").Click("btnSave", "WorkTypeEditBox", "NEW", "OccupancyTypeEditBox", "R3", "NoOfPlanEditBox", "1");
 
             Assert.Contains("UseApplicationAfterSave.aspx", page.Html);
             string number = Number(page);
             Assert.Matches("^RES-[0-9]{6}$", number);
-            Assert.Contains(number + " RES Archer deck NEW OPEN INTAKE 12 Elm Street", Applications(m_app).Text);
+            Browser viewer = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", number);
+            Assert.Contains("Jones Mary Owner No Agent Andy Other AGENT No Cole Cody Professional Yes", viewer.Click("tab_tpgApplicants").Text);
+            Assert.DoesNotContain("Green", viewer.Text);
+            Assert.Contains("PR-5002", viewer.Click("tab_tpgSites").Text);
         }
 
         /// <summary>The lookup of the stored applications: number, type, name, work type, status, milestone, site, first applicant.</summary>

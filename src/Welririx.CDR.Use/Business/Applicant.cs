@@ -60,6 +60,15 @@ namespace Welririx.CDR.Use
             return CopyFrom(other, withKey);
         }
 
+        /// <summary>Takes the other applicant's values, its capacity looked up by the code typed.</summary>
+        public override Result CopyFrom(object other)
+        {
+            Applicant applicant = other as Applicant;
+            if (applicant != null)
+                applicant.ResolveCode<Capacity>("Capacity");
+            return base.CopyFrom(other);
+        }
+
         public int ApplicantKey
         {
             get { return PrimaryKey; }

@@ -98,57 +98,59 @@ namespace Welririx.CDR.Use
 
         public Result FillPrimarySiteCurrentOwners()
         {
-            if (Address.AddressKey > 1)
-                return FillPrimarySiteCurrentOwners(ApplicationSiteOption.Address, Address.AddressKey);
-            if (Parcel.ParcelKey > 1)
-                return FillPrimarySiteCurrentOwners(ApplicationSiteOption.Parcel, Parcel.ParcelKey);
-            if (Property.PropertyKey > 1)
-                return FillPrimarySiteCurrentOwners(ApplicationSiteOption.Property, Property.PropertyKey);
             return FillPrimarySiteCurrentOwners(ApplicationSiteOption.Unknown, 0);
         }
 
         /// <summary>
-        /// Replaces the applicants filled in from a site before by the current owners of the site
-        /// (as owners; the site's primary owner becomes the primary applicant when there is none).
+        /// Replaces the applicants filled in from the site entered before (siteOption, siteKey) by the
+        /// current owners of the application's primary site now (as owners; the site's primary owner
+        /// becomes the primary applicant when there is none).
         /// </summary>
         public Result FillPrimarySiteCurrentOwners(ApplicationSiteOption siteOption, int siteKey)
         {
             ApplicantCollection applicants = Related<ApplicantCollection>("UseApplication");
-            foreach (Applicant filled in applicants.Items.Where(a => a.IsAutoPopulated).ToList())
-                applicants.Remove(filled);
+            bool hasPrimary = false;
+            foreach (Applicant applicant in applicants)
+            {
+                if (applicant.IsAutoPopulated)
+                    applicants.Remove(applicant);
+                else if (applicant.IsPrimaryApplicant)
+                    hasPrimary = true;
+            }
 
             ArrayList owners = new ArrayList();
             int primaryOwner = 0;
-            if (siteKey > 1)
-                switch (siteOption)
-                {
-                    case ApplicationSiteOption.Address:
-                        new AddressContactLinkCollection().GetCurrentOwners(owners, siteKey);
-                        break;
-                    case ApplicationSiteOption.Parcel:
-                        new ParcelContactLinkCollection().GetCurrentOwners(owners, siteKey, ref primaryOwner);
-                        break;
-                    case ApplicationSiteOption.Property:
-                    case ApplicationSiteOption.Base_Property:
-                        new PropertyInformationContactCollection().GetCurrentOwners(owners, siteKey, ref primaryOwner);
-                        break;
-                }
+            if (Address.AddressKey > 1)
+                new AddressContactLinkCollection().GetCurrentOwners(owners, Address.AddressKey);
+            else if (Parcel.ParcelKey > 1)
+                new ParcelContactLinkCollection().GetCurrentOwners(owners, Parcel.ParcelKey, ref primaryOwner);
+            else if (Property.PropertyKey > 1)
+                new PropertyInformationContactCollection().GetCurrentOwners(owners, Property.PropertyKey, ref primaryOwner);
 
-            Result result = Result.Success;
-            bool hasPrimary = applicants.Items.Any(a => a.IsPrimaryApplicant);
-            foreach (int contactKey in owners.Cast<object>().Select(Convert.ToInt32).Distinct())
+            Result oResult = Result.Success;
+            foreach (object owner in owners)
             {
-                if (applicants.Items.Any(a => a.Contact.ContactKey == contactKey))
+                int contactKey = Convert.ToInt32(owner);
+                if (IsApplicant(contactKey))
                     continue;
-                Applicant owner = new Applicant { ApplicantType = UseApplicantType.Owner, IsAutoPopulated = true };
-                owner.Contact.ContactKey = contactKey;
-                owner.Contact.LoadByKey();
-                owner.UseApplication = this;
+                Applicant oOwner = new Applicant { ApplicantType = UseApplicantType.Owner, IsAutoPopulated = true };
+                oOwner.Contact.ContactKey = contactKey;
+                oOwner.Contact.LoadByKey();
+                oOwner.UseApplication = this;
                 if (!hasPrimary && contactKey == primaryOwner)
-                    owner.IsPrimaryApplicant = hasPrimary = true;
-                result += applicants.Add(owner);
+                    oOwner.IsPrimaryApplicant = hasPrimary = true;
+                oResult += applicants.Add(oOwner);
             }
-            return result;
+            return oResult;
+        }
+
+        /// <summary>Whether the contact is an applicant of this application already.</summary>
+        private bool IsApplicant(int contactKey)
+        {
+            foreach (Applicant applicant in Related<ApplicantCollection>("UseApplication"))
+                if (applicant.Contact.ContactKey == contactKey)
+                    return true;
+            return false;
         }
     }
 }

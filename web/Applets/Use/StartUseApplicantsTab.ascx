@@ -4,7 +4,9 @@
   <p>Applicant type
     <wx:DropDownBox ID="ddbApplicantType" runat="server" Bind="PrimaryApplicant.ApplicantType" ChangeMethod="OnSelectApplicantType">
       <wx:DropDownItem ID="ddiPropertyOwner" Value="Owner" Text="Property owner" />
-      <wx:DropDownItem ID="ddiContractor" Value="Licensed" Text="Licensed contact" />
+      <wx:DropDownItem ID="ddiContractor" Value="Professional" Text="Contractor" />
+      <wx:DropDownItem ID="ddiSubcontractor" Value="Consultant" Text="Subcontractor" />
+      <wx:DropDownItem ID="ddiLicensed" Value="Licensed" Text="Licensed contact" />
       <wx:DropDownItem ID="ddiOtherContact" Value="Other" Text="Other contact" />
     </wx:DropDownBox>
     Capacity <wx:EditBox ID="ebCapacityType" runat="server" Bind="PrimaryApplicant.Capacity.Code" />

@@ -6,6 +6,7 @@
       <wx:GridColumn ID="gcAssocHouseNumber" Title="House number" Bind="Address.HouseNumber" />
       <wx:GridColumn ID="gcAssocStreet" Title="Street" Bind="Address.StreetName" />
       <wx:GridColumn ID="gcAssocParcel" Title="Parcel" Bind="Parcel.ParcelID" />
+      <wx:GridColumn ID="gcAssocProperty" Title="Property" Bind="Property.PropertyID" />
       <wx:GridColumn ID="gcAssocRelationship" Title="Relationship" Bind="SiteRelationship.Code" />
       <wx:GridColumn ID="gcAssocComments" Title="Comments" Bind="Comments" />
     </Columns>
