@@ -2,10 +2,10 @@ namespace Welririx.CDR
 {
     /// <summary>
     /// The product families of CDR. A family's number is the key of its rows (template setup,
-    /// application groups ...). The code names some families in more than one way; the later
-    /// name stands for the first.
+    /// application groups ...), stored as a smallint. The code names some families in more than
+    /// one way; the later name stands for the first.
     /// </summary>
-    public enum CDRProductFamily
+    public enum CDRProductFamily : short
     {
         Unknown = 0,
         Use = 2,

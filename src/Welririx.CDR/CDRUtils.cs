@@ -12,12 +12,13 @@ namespace Welririx.CDR
     {
         /// <summary>
         /// Whether the filter codes of the family link the two codes in the group (e.g. the
-        /// application type RES and the work type NEW in ApplicationTypesWorkTypes).
+        /// application type RES and the work type NEW in ApplicationTypesWorkTypes); with no first
+        /// code there is nothing to filter by.
         /// </summary>
         public static bool ValidateFilterCode(CDRProductFamily family, CDRFilterCodeGroupType group, object code1, object code2, object user)
         {
             string first = Convert.ToString(code1).Trim(), second = Convert.ToString(code2).Trim();
-            return Component.Select<FilterCode>(null).Any(f => f.ProductFamily == family && f.GroupType == group
+            return first.Length == 0 || Component.Select<FilterCode>(null).Any(f => f.ProductFamily == family && f.GroupType == group
                 && string.Equals(f.Code1, first, StringComparison.OrdinalIgnoreCase)
                 && string.Equals(f.Code2, second, StringComparison.OrdinalIgnoreCase));
         }

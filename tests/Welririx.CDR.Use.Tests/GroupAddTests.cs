@@ -15,11 +15,15 @@ namespace Welririx.CDR.Use.Tests
             m_app = app;
         }
 
-        /// <summary>Saves a RES application named as given at 5 Birch Street with Ann Archer as primary applicant, and opens Group Add.</summary>
-        private Browser OpenGroupAdd(string name)
+        /// <summary>Saves a RES application named as given at 5 Birch Street (with the parcel as associated site, if one is
+        /// given) with Ann Archer as primary applicant, and opens Group Add.</summary>
+        private Browser OpenGroupAdd(string name, string associatedParcel = null)
         {
             Browser page = m_app.Browser().Open("Default.aspx").Follow("New Use application")
-                .Click("tab_tpgApplApplicants", "APTypeEditBox", "RES", "ebHouseNumber", "5", "ebStreetName", "Birch Street");
+                .Click("tab_tpgApplSites", "APTypeEditBox", "RES", "ebHouseNumber", "5", "ebStreetName", "Birch Street");
+            if (associatedParcel != null)
+                page.Click("grAssocProp$add").Click("btnSelect", "ddbSiteType", "Parcel", "ebParcelID", associatedParcel);
+            page.Click("tab_tpgApplApplicants");
             page.Click("gUseApplicantGrid$add").Click("button1", "ebFirstName", "Ann", "ebLastName", "Archer", "PrimaryApplCheckBox", "on");
             return page.Click("tab_tpgApplJobDescription").Click("btnSave", "WorkTypeEditBox", "NEW", "APNameEditBox", name, "NoOfPlanEditBox", "2")
                 .Click("lbGroupAdd");
@@ -40,35 +44,43 @@ namespace Welririx.CDR.Use.Tests
                 .Where(row => (row + " ").Contains(" " + street + " ")).ToArray();
         }
 
+        /// <summary>Two addresses and a parcel, the data, applicants and associated sites copied: each application at its own
+        /// site with the copied work type, applicant and associated site, each listed on the after-save page and opened from it.</summary>
         [Fact]
         public void CreatesOneApplicationPerSiteAsTheGroup()
         {
-            Browser page = AddSites(OpenGroupAdd("Birch shed"), "Group Lane", 3)
-                .Click("btnCreate", "cbApData", "on", "cbApplicants", "on", "cbDetails", "on", "cbCreateAsGroup", "on", "ebApGroupName", "North");
+            Browser page = AddSites(OpenGroupAdd("Birch shed", "P-1003"), "Group Lane", 2)
+                .Click("grAddressProperties$add").Click("btnSelect", "ddbSiteType", "Parcel", "ebParcelID", "P-1001")
+                .Click("btnCreate", "cbApData", "on", "cbApplicants", "on", "cbAssociated", "on", "cbDetails", "on", "cbCreateAsGroup", "on", "ebApGroupName", "North");
 
             Assert.Contains("Successfully created 3 RES application(s).", page.Text);
             Assert.Contains("UseApplicationAfterSave.aspx", page.Html);
-            string[] created = ApplicationsAt("Group Lane");
+            string[] created = ApplicationsAt("Birch shed").Skip(1).ToArray();
             Assert.Equal(3, created.Length);
+            string[] sites = { "1 Group Lane", "2 Group Lane", "P-1001" };
             for (int i = 0; i < 3; i++)
-                Assert.Matches("Birch shed .* " + (i + 1) + " Group Lane Archer$", created[i]);
+            {
+                Assert.Matches("Birch shed NEW .* " + sites[i] + " Archer$", created[i]);
+                page.Click("gdApplication$zoom_gcApProdKey_" + i);
+                Assert.Contains("Application " + created[i].Split(' ')[0] + " ", page.Text);
+                Assert.Contains("P-1003", page.Click("tab_tpgSites").Text);
+                page.Click("btnClose");
+            }
         }
 
         [Fact]
-        public void CopiesNeitherDataNorApplicantsUnlessChosen()
+        public void CopiesThePrimarySiteButNeitherDataNorApplicantsUnlessChosen()
         {
-            AddSites(OpenGroupAdd("Birch fence"), "Plain Lane", 2).Click("btnCreate");
+            OpenGroupAdd("Birch fence").Click("btnCreate", "ddbSite", "CopyPrimarySite", "ebNumberToCreate", "2");
 
-            string[] created = ApplicationsAt("Plain Lane");
-            Assert.Equal(2, created.Length);
-            Assert.All(created, a => Assert.DoesNotContain("Birch fence", a));
-            Assert.All(created, a => Assert.DoesNotContain("Archer", a));
+            // no name, work type or applicant: "RES-000040 RES OPEN INTAKE 5 Birch Street"
+            Assert.Equal(2, ApplicationsAt("Birch Street").Count(a => a.EndsWith(" RES OPEN INTAKE 5 Birch Street")));
         }
 
         [Fact]
-        public void NeedsASite()
+        public void NeedsASiteOrANumber()
         {
-            Browser page = OpenGroupAdd("Birch wall").Click("btnCreate");
+            Browser page = OpenGroupAdd("Birch wall").Click("btnCreate", "ddbSite", "CopyPrimarySite");
 
             Assert.Contains("Enter at least one site, or a number of applications to create.", page.Text);
             Assert.Contains("UseBulkAdd.aspx", page.Html);

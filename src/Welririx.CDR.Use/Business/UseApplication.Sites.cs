@@ -15,13 +15,14 @@ namespace Welririx.CDR.Use
             return CopySites(target, copySites, false);
         }
 
-        /// <summary>Gives the target this application's primary site (unless associatedOnly) and copies of its associated sites.</summary>
+        /// <summary>
+        /// Gives the target this application's primary site, where it has one (unless associatedOnly),
+        /// and, when copySites, copies of its associated sites.
+        /// </summary>
         public Result CopySites(IUseApplication target, bool copySites, bool associatedOnly)
         {
-            if (!copySites)
-                return Result.Success;
             Result result = Result.Success;
-            if (!associatedOnly)
+            if (!associatedOnly && (Address.AddressKey > 1 || Parcel.ParcelKey > 1 || Property.PropertyKey > 1 || Asset.AssetKey > 1))
             {
                 target.Address.AddressKey = Address.AddressKey;
                 target.Parcel.ParcelKey = Parcel.ParcelKey;
@@ -36,6 +37,8 @@ namespace Welririx.CDR.Use
                 target.XCoordinate = XCoordinate;
                 target.YCoordinate = YCoordinate;
             }
+            if (!copySites)
+                return result;
             foreach (AssociatedProperty site in Related<AssociatedPropertyCollection>("UseApplication"))
             {
                 AssociatedProperty copy = new AssociatedProperty();

@@ -20,7 +20,8 @@ namespace Welririx.UI.Web.Controls
         public string ChangeMethod { get; set; }
         public string ValidationMessage { get; set; }
 
-        /// <summary>The text, or the number or date for a box of that type (null when empty, the text when it is none).</summary>
+        /// <summary>The text, or the number or date for a box of that type (0 for an empty number box, null for an
+        /// empty box of another type, the text when it is none).</summary>
         public virtual object Value
         {
             get
@@ -32,7 +33,7 @@ namespace Welririx.UI.Web.Controls
                 if (DataType == null || DataType == "String")
                     return Text;
                 if (text.Length == 0)
-                    return null;
+                    return DataType == "Integer" ? (object)0 : null;
                 if (DataType == "Integer")
                     return int.TryParse(text, out number) ? (object)number : Text;
                 if (DataType == "Decimal")

@@ -5,7 +5,7 @@
 // selects rows with check boxes; the Add, Change and Delete buttons (where the markup names
 // their methods and the state allows them) call the applet's method with the selected key (a
 // method that takes a GridState gets the state; Change does nothing with no row selected). A column with ZoomDelegate shows its cells as
-// links that call that method with the row's key; a column with Zoom opens that applet with the
+// links that select the row and call that method with the row's key; a column with Zoom opens that applet with the
 // row's key (or the value of its ZoomColumn), and ZoomDelegate is then called when it closes. Under
 // a row show the sub-rows (SubDataSource) that belong to it, under the sub-columns (whose Zoom works the same).
 using System;
@@ -142,6 +142,8 @@ namespace Welririx.UI.Web.Controls
                 int index;
                 string[] parts = m_action.Split('_');
                 GridColumn column = m_columns.FirstOrDefault(c => c.ID == parts[1]);
+                for (int i = 0; i < state.Rows.Count; i++)
+                    state.Rows[i].Selected = parts[2] == i.ToString();
                 if (column != null && int.TryParse(parts[2], out index) && index < state.Rows.Count && column.Zoom != null)
                     AppletHost.Zoom(this, column.Zoom, column.ZoomDelegate, column.ZoomColumn == null ? state.Rows[index].Key : state.Rows[index][column.ZoomColumn]);
                 else if (column != null && int.TryParse(parts[2], out index) && index < state.Rows.Count)

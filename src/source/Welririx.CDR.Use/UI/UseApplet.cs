@@ -119,7 +119,7 @@ namespace Welririx.CDR.Use
             //  Add the Applications in the IApplicationRelatedLinkCollection Component
             if (enumAppType != CDRProductFamily.Unknown && appRelLinkCol != null)
             {
-                for (int i = 1; i < obj.Length - 1; i++)
+                for (int i = 1; i < obj.Length; i++)
                 {
                     appRelLinkCol.Add((int)obj[i], enumAppType);
                 }
