@@ -38,11 +38,10 @@ namespace Welririx.UI.Web
             return InitViewEx(key, (UserControlContainer)null);
         }
 
-        /// <summary>Opened by a container (AddChildAppletEx, or its AppletMoniker): the bound component is its key.</summary>
+        /// <summary>Opened by a container (AddChildAppletEx, or its AppletMoniker): the value it is bound to is its key.</summary>
         internal override Result OpenInContainer(object component, object[] args)
         {
-            NeedsInitialLoad = true;
-            return LoadPrimaryComponent();
+            return InitViewEx(BoundValue, ContainerId);
         }
 
         protected virtual Result LoadPrimaryComponent()

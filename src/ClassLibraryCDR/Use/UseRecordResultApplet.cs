@@ -7,7 +7,8 @@ namespace Welririx.CDR.Use
 {
     /// <summary>
     /// Records the result (passed or failed, date, comments) of reviews or inspections: of the one of the
-    /// key, or one result for several at once (the Group forms). Closes with true when the results were stored.
+    /// key, or one result for several at once (the Group forms), beside the conditions of the (first) item's
+    /// application. Closes with true when the results were stored.
     /// </summary>
     public abstract class UseRecordResultApplet<T> : ChildVisualApplet where T : ResultItem, new()
     {
@@ -33,6 +34,9 @@ namespace Welririx.CDR.Use
                 if (ItemOf(key).LoadByKey().IsNoDataFound)
                     return new Result(1, ResultSeverity.Error, "There is no " + Kind.ToLower() + " " + key + ".");
             SaveStateValue("Keys", keys);
+            T first = ItemOf(keys[0]);
+            first.LoadByKey();
+            CompList.Add(first.UseApplication, "UseApplication");
             return OpenModalWindow(PageUrl, 600, 400, "Record " + Kind + " Result");
         }
 

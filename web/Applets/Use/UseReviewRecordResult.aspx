@@ -17,6 +17,7 @@
       <tr><td>Date</td><td><wx:EditBox ID="ebResultDate" runat="server" DataType="DateTime" Required="true" /></td></tr>
       <tr><td>Comments</td><td><wx:HTMLComments ID="hcComments" runat="server" /></td></tr>
     </table>
+    <wx:UserControlContainer ID="uccConditionGrid" runat="server" AppletMoniker="Welririx.CDR.Use.UseConditionGridApplet" Bind="UseApplication.UseApplicationKey" />
     <p>
       <wx:Button ID="btnSave" runat="server" Text="Save" Method="OnSaveResult" />
       <wx:Button ID="btnClose" runat="server" Text="Close" Method="CloseWindow" />
