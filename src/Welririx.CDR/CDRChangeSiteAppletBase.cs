@@ -9,9 +9,6 @@ namespace Welririx.CDR
     /// </summary>
     public class CDRChangeSiteAppletBase : ChildVisualApplet
     {
-        /// <summary>The result code of a change of the billing account that waits for the user.</summary>
-        protected const int AccountChangePending = 2290988;
-
         protected string MainComponent
         {
             get { return GetStateValue<string>("MainComponent"); }

@@ -162,8 +162,6 @@ namespace Welririx.CDR.Use
 
 			oTransaction.CommitTransaction(sTransaction);
 			return CloseView(true, "Save");
-
-			return oResult;
 		}
 
 		public Result OnChangeAPInfoCancel()
