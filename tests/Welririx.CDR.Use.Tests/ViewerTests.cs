@@ -49,6 +49,18 @@ namespace Welririx.CDR.Use.Tests
             Assert.Contains("Application RES-000002", page.Click("btnClose").Text);
         }
 
+        /// <summary>Saving RES-000021's job description moves it on to REVIEW; what was saved stays.</summary>
+        [Fact]
+        public void AChangeOfTheJobDescriptionStaysWhenTheMilestoneMovesOn()
+        {
+            Search("RES-000021").Click("mcChangeApplicationInfo")
+                .Click("button1", "APNameEditBox", "Lee porch and steps", "NoOfPlanEditBox", "3", "SquareFtEditBox", "120");
+
+            Browser page = Search("RES-000021");
+            Assert.Contains("Milestone: REVIEW", page.Text);
+            Assert.Equal("Lee porch and steps 3 120", Shown(page, "ebApplicationName") + " " + Shown(page, "ebNoOfPlans") + " " + Shown(page, "ebUseArea"));
+        }
+
         [Fact]
         public void ChangesAnApplicationDetailThroughItsZoomAndDeletesIt()
         {

@@ -118,7 +118,10 @@ namespace Welririx.CDR.Use
         {
             int fromState = GetValue<int>("ProcessState"), fromStatus = GetValue<int>("UseApplicationStatus");
             EnterMilestone(next);
-            Result result = base.Update();
+            UseApplication stored = new UseApplication { UseApplicationKey = PrimaryKey };
+            Result result = stored.LoadByKey();
+            stored.EnterMilestone(next);
+            result += stored.Update();
             if (result.IsSuccess)
                 result += AddMilestoneDetails(next);
             if (result.IsSuccess)
