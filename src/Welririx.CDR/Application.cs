@@ -73,10 +73,18 @@ namespace Welririx.CDR
             get { return Related<ComponentCollection<FeePayment>>("Application"); }
         }
 
-        /// <summary>What the fees of the application still ask to be paid.</summary>
+        /// <summary>What the stored fees of the application still ask to be paid (read anew each time).</summary>
         public decimal TotalUnpaidFees
         {
-            get { return Related<FeeCollection>("Application").Sum(f => f.Balance); }
+            get
+            {
+                decimal unpaid = 0M;
+                FeeCollection fees = new FeeCollection { Application = PrimaryKey };
+                fees.Load();
+                foreach (Fee fee in fees)
+                    unpaid += fee.Balance;
+                return unpaid;
+            }
         }
 
         /// <summary>The entries of the application's fee account, in the order they were made.</summary>
