@@ -482,9 +482,16 @@ namespace Welririx.CDR.Use
             get { return Related<OwnedCollection<WorkApplication>>("UseApplication"); }
         }
 
+        /// <summary>The application's projects, read anew each time once it is stored (the project editor stores them by themselves).</summary>
         public IOwnedCollection AssociatedProjectApplications
         {
-            get { return Related<OwnedCollection<Welririx.CDR.Project.ProjectUseApplication>>("UseApplication"); }
+            get
+            {
+                IRelatedCollection projects = Related<OwnedCollection<Welririx.CDR.Project.ProjectUseApplication>>("UseApplication");
+                if (PrimaryKey > 1)
+                    projects.LoadWhere("UseApplication", PrimaryKey);
+                return (IOwnedCollection)projects;
+            }
         }
 
         /// <summary>The application's event log and its log of milestone and status changes, read anew each
