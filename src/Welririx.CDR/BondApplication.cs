@@ -3,7 +3,7 @@ using Welririx.Core;
 namespace Welririx.CDR
 {
     /// <summary>
-    /// A bond posted for an application.
+    /// A bond posted for an application: the application's key and the bond.
     /// </summary>
     public interface IBondApplication
     {
@@ -18,6 +18,17 @@ namespace Welririx.CDR
         {
             get { return PrimaryKey; }
             set { PrimaryKey = value; }
+        }
+
+        public int Application
+        {
+            get { return GetValue<int>("Application"); }
+            set { SetValue("Application", value); }
+        }
+
+        public Bond Bond
+        {
+            get { return Ref<Bond>("Bond"); }
         }
 
         public Result DeleteBondApplication()

@@ -19,6 +19,11 @@ namespace Welririx.CDR.Use.Tests
             return "Start.axd?applet=Welririx.CDR.Use." + applet + string.Concat(System.Array.ConvertAll(args, a => "&arg=" + a));
         }
 
+        private Browser Viewer(string number)
+        {
+            return m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", number);
+        }
+
         /// <summary>RES-000003 has no valuations: a valuation of 1000 sq ft of R-3, V-B, STD (125.50 a
         /// sq ft) comes to 125500; one of 200 sq ft on hillside (x 1.15) to 28865; the application's
         /// valuation is their sum.</summary>
@@ -72,14 +77,27 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void PeriodicInspectionSchedulesAreAddedWhereSetUpAndChanged()
         {
-            Browser page = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", "RES-000002")
-                .Click("tab_tpgInspections").Click("gInspectionSchedules$add")
+            Browser page = Viewer("RES-000002").Click("tab_tpgInspections").Click("gInspectionSchedules$add")
                 .Click("btnSave", "ebInspectionType", "POOL", "ebStartingDate", "2027-01-04", "ebRecurrenceDays", "30");
             Assert.Contains("No Periodic Inspection Schedule defined for this inspection type", page.Text);
 
             Assert.Contains("FIRE 2027-01-04 30 2027-01-04", page.Click("btnSave", "ebInspectionType", "FIRE").Text);
             page.Check("gInspectionSchedules", 0).Click("gInspectionSchedules$change").Click("btnSave", "ebRecurrenceDays", "14");
             Assert.Contains("FIRE 2027-01-04 14 2027-01-04", page.Text);
+        }
+
+        /// <summary>From the viewer's bonds tab: bond B-1002, picked in the Bond box's lookup, is added to COM-000004's
+        /// bonds as a row of the grid, is listed when the viewer opens again, and is removed.</summary>
+        [Fact]
+        public void ABondPickedInTheLookupIsAddedAndRemoved()
+        {
+            Viewer("COM-000004").Click("tab_tpgBonds").Click("ebBond$popup").Click("btnSearch", "ebBondNumber", "B-1002")
+                .Check("gdSearch", 0).Click("btnSelect").Click("grBonds$add");
+
+            Browser page = Viewer("COM-000004").Click("tab_tpgBonds");
+            Assert.Contains("Bonds Bond Amount B-1002 25000", page.Text);
+            Assert.DoesNotContain("B-1002", page.Check("grBonds", 0).Click("grBonds$delete").Text);
+            Assert.DoesNotContain("B-1002", Viewer("COM-000004").Click("tab_tpgBonds").Text);
         }
     }
 }

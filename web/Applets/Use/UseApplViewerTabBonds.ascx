@@ -1,8 +1,8 @@
 <%@ Control Language="C#" %>
-<wx:Grid ID="grBonds" runat="server" Bind="UseApplication.Application.BondApplications" Title="Bonds" DeleteMethod="OnRemoveBond">
+<wx:Grid ID="grBonds" runat="server" Bind="UseApplication.Application.BondApplications" Title="Bonds" AddMethod="OnAddBond" DeleteMethod="OnRemoveBond">
   <Columns>
-    <wx:GridColumn ID="gcBondNumber" Title="Bond" Bind="BondNumber" />
-    <wx:GridColumn ID="gcBondAmount" Title="Amount" Bind="Amount" />
+    <wx:GridColumn ID="gcBondNumber" Title="Bond" Bind="Bond.BondNumber" />
+    <wx:GridColumn ID="gcBondAmount" Title="Amount" Bind="Bond.Amount" />
   </Columns>
 </wx:Grid>
-<p>Bond <wx:EditBox ID="ebBond" runat="server" PopupMethod="OnBondPopup" /></p>
+<p>Bond <wx:EditBox ID="ebBond" runat="server" Bind="BondApplication.Bond.BondKey" PopupMethod="OnBondPopup" /></p>
