@@ -41,6 +41,8 @@ namespace Welririx.CDR.Use.Tests
         [InlineData("ebStreetName=Park Lane;ddbLocationType=N", "COM-000025", "RES-000023 RES-000024")]
         [InlineData("ebParcel=P-2001;ddbLocationType=Y", "RES-000026", "COM-000025 RES-000023")]
         [InlineData("ebParcel=P-2001;ddbLocationType=N", "COM-000025", "RES-000026")]
+        [InlineData("ddbApplStatus=OPEN;ebStreetName=Park Lane;ddbLocationType=Y", "RES-000023 COM-000025", "RES-000024")]
+        [InlineData("ddbApplicantType=4;ebParcel=P-2001;ddbLocationType=Y", "RES-000026", "COM-000025")]
         public void EachCriterionNarrowsTheSearch(string criteria, string expected, string excluded)
         {
             string[] values = criteria.Split(';').SelectMany(c => c.Split('=')).ToArray();

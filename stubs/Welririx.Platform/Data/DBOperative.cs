@@ -31,7 +31,7 @@ namespace Welririx.Core.Data
         public abstract bool Matches(object component);
     }
 
-    public class IDOperativeByCommonID : DBOperative
+    public class IDOperativeByCommonID : IDOperative
     {
         public IDOperativeByCommonID(string product, string qualifiedCommonID, ComparisonOperator comparison, object value)
             : this(product, qualifiedCommonID, comparison, value, Concatinator.And)
@@ -45,6 +45,7 @@ namespace Welririx.Core.Data
         }
 
         public IDOperativeByCommonID(string product, string qualifiedCommonID, ComparisonOperator comparison, object value, Concatinator concatinator)
+            : base(product, qualifiedCommonID)
         {
             QualifiedCommonID = qualifiedCommonID;
             Comparison = comparison;
@@ -132,7 +133,7 @@ namespace Welririx.Core.Data
         }
     }
 
-    /// <summary>A sort column of a query (the store keeps its order).</summary>
+    /// <summary>A column of a query: a sort column (the store keeps its order), or the base of a condition on it.</summary>
     public class IDOperative : DBOperative
     {
         public IDOperative(string product, string column)
