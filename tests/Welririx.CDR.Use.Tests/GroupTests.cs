@@ -46,6 +46,19 @@ namespace Welririx.CDR.Use.Tests
             Assert.Contains("Cannot set Application #RES-000024 as a parent because it is already associated as a child to Application #COM-000025.", page.Text);
         }
 
+        [Fact]
+        public void SetsTheParentTypedAfterARefusedOne()
+        {
+            Browser page = SearchPage.Open(m_app).Click("button1", "ebApplicationName", "Lee", "ebApplType", "RES");
+            page = page.Check("gdSearch", 0, 1).Click("mcSetParent").Click("button1", "ebAppNo", "RES-000021");
+            Assert.Contains("Cannot set the parent relationship with itself. (Application #RES-000021)", page.Text);
+            page.Click("button1", "ebAppNo", "RES-000026");
+
+            page = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", "RES-000021");
+            Assert.Contains("Parents Application number Type Status Comments RES-000026 RES APPROVED Children Application number Type Status Comments Projects",
+                page.Click("tab_tpgRelatedRecords").Text);
+        }
+
         [Theory]
         [InlineData("RES-000026", "Cannot set the parent relationship with itself. (Application #RES-000026)")]
         [InlineData("RES-999999", "Application does not exist.")]

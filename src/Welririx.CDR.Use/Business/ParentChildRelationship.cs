@@ -121,12 +121,15 @@ namespace Welririx.CDR.Use
             return base.Update();
         }
 
-        /// <summary>An application given by its number only (as the parent typed on a page) is found by it.</summary>
+        /// <summary>An application given by its number (as the parent typed on a page) is found by it, whatever key it held.</summary>
         private void ResolveApplication(string field)
         {
             UseApplication application = Ref<UseApplication>(field);
-            if (application.PrimaryKey <= 1 && application.ApplicationNumber.Trim().Length > 0)
+            if (application.ApplicationNumber.Trim().Length > 0)
+            {
+                application.PrimaryKey = 0;
                 application.Load();
+            }
         }
     }
 
