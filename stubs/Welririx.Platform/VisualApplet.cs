@@ -779,7 +779,7 @@ namespace Welririx.UI.Web
         }
 
         /// <summary>Sets a control's value (into the component it is bound to, also while another page is shown).</summary>
-        protected Result SetControlValue(string name, object value)
+        protected internal Result SetControlValue(string name, object value)
         {
             if (name == null)
                 return Result.Success;

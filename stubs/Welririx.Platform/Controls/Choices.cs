@@ -84,6 +84,8 @@ namespace Welririx.UI.Web.Controls
             set
             {
                 Fill();
+                if (value == null)
+                    ClearSelection();
                 string text = value == null ? "" : DataStore.Text(value);
                 ListItem item = base.Items.FindByValue(text);
                 if (item != null)

@@ -149,12 +149,16 @@ namespace Welririx.Search
             return gridState.AddData(table.Table);
         }
 
-        /// <summary>Empties the view's search fields and the grid (but those the subclass took care of).</summary>
+        /// <summary>Empties the view's search fields and the grid (but those the subclass took care of), and the
+        /// fields of the applets its containers show (an address search's).</summary>
         public virtual Result ClearForm()
         {
             foreach (Control control in ViewControls().Where(c => c is IValueControl && c.ID != null))
                 if (!OnClearingControlValue(control.ID, ((IValueControl)control).Value))
                     SetControlValue(control.ID, control is Grid ? (object)new GridState() : control is Welririx.UI.Web.Controls.CheckBox ? (object)false : null);
+            foreach (VisualApplet child in Children.Where(c => c.ContainerId != null))
+                foreach (EditBox field in child.ViewControls().OfType<EditBox>())
+                    child.SetControlValue(field.ID, null);
             return Result.Success;
         }
 
