@@ -1,2 +1,2 @@
 <%@ Control Language="C#" %>
-<p>Parcel ID <wx:EditBox ID="ebParcelID" runat="server" Bind="UseApplication.Parcel.ParcelID" ChangeMethod="OnParcelIDChanged" /></p>
+<p>Parcel ID <wx:EditBox ID="ebParcelID" runat="server" Bind="UseApplication.Parcel.ParcelID" ChangeMethod="OnParcelIDChanged" PopupMethod="OnParcelPopup" /></p>

@@ -6,7 +6,7 @@
   <form runat="server">
     <h1>Change Application Type and Sites</h1>
     <wx:GroupBox ID="GroupBox1" runat="server" GroupBoxTitle="Application Type">
-      <wx:EditBox ID="APTypeEditBox" runat="server" Bind="UseApplication.ApplicationType.ApplicationType" />
+      <wx:EditBox ID="APTypeEditBox" runat="server" Bind="UseApplication.ApplicationType.ApplicationType" PopupMethod="APTypePopupSearch" />
     </wx:GroupBox>
     <h2>Primary Site</h2>
     <p>Site Type:
