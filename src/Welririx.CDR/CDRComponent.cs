@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Welririx.Core;
 
 namespace Welririx.CDR
@@ -20,13 +21,17 @@ namespace Welririx.CDR
 
         /// <summary>
         /// Points the reference at the row its component means now: its key or its code may have
-        /// been set without the other (see CodeLookup.Resolve).
+        /// been set without the other (see CodeLookup.Resolve). A code that names no row points it
+        /// at none, and the result refuses it ("XYZ is an invalid value for Application Type").
         /// </summary>
-        protected void ResolveCode<T>(string field) where T : CodeLookup, new()
+        protected Result ResolveCode<T>(string field) where T : CodeLookup, new()
         {
             T lookup = Ref<T>(field);
             lookup.Resolve();
             SetRef(field, lookup);
+            if (lookup.PrimaryKey <= 1 && lookup.Code.Trim().Length > 0)
+                return new Result(1, ResultSeverity.Error, lookup.Code + " is an invalid value for " + Regex.Replace(field, "\\B([A-Z])", " $1"));
+            return Result.Success;
         }
 
         /// <summary>Whether today lies between the row's EffectiveDate and ExpireDate (either may be open).</summary>

@@ -90,6 +90,15 @@ namespace Welririx.CDR.Use.Tests
             Assert.Contains(Rows(page, "grLinkSite"), r => r.Contains("P-1002"));
         }
 
+        [Fact]
+        public void RefusesAnUnknownApplicationTypeAndStoresNothing()
+        {
+            Browser page = m_app.Browser().Open(Sites + "4").Click("button1", "APTypeEditBox", "XYZ");
+            Assert.Contains("XYZ is an invalid value for Application Type", page.Text);
+
+            Assert.Equal("COM", m_app.Browser().Open(Sites + "4").Field("APTypeEditBox"));
+        }
+
         /// <summary>RES-000002 is at RES INTAKE, whose constraint requires an associated site.</summary>
         [Fact]
         public void RequiresAnAssociatedSiteWhereTheMilestoneSaysSo()

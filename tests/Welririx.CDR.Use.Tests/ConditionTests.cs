@@ -37,7 +37,9 @@ namespace Welririx.CDR.Use.Tests
             page.Click("btSave", "ebConditionType", "FENCE");
             Assert.Contains("FENCE Pool fence Clerk", page.Text);
 
-            page.Check("gConditions", RowOf(page, "Pool fence")).Click("gConditions$change").Click("btSave", "ebApproval", "WAIVED");
+            page.Check("gConditions", RowOf(page, "Pool fence")).Click("gConditions$change").Click("btSave", "ebApproval", "ZZZ");
+            Assert.Contains("ZZZ is an invalid value for Approval Code", page.Text);
+            page.Click("btSave", "ebApproval", "WAIVED");
             Assert.Contains("FENCE Pool fence WAIVED Clerk", page.Text);
 
             page.Check("gConditions", RowOf(page, "Pool fence")).Click("gConditions$delete");

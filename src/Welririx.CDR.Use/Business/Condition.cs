@@ -122,20 +122,20 @@ namespace Welririx.CDR.Use
 
         public override Result Add()
         {
-            ResolveReferences();
-            return base.Add();
+            Result result = ResolveReferences();
+            return result.IsSuccess ? base.Add() : result;
         }
 
         public override Result Update()
         {
-            ResolveReferences();
-            return base.Update();
+            Result result = ResolveReferences();
+            return result.IsSuccess ? base.Update() : result;
         }
 
         /// <summary>The code and employee ids may have been set without the keys: find their rows.</summary>
-        private void ResolveReferences()
+        private Result ResolveReferences()
         {
-            ResolveCode<ApprovalCode>("ApprovalCode");
+            Result result = ResolveCode<ApprovalCode>("ApprovalCode");
             ConditionType type = Ref<ConditionType>("ConditionType");
             if (type.PrimaryKey <= 1 && type.Code.Trim().Length > 0)
             {
@@ -149,6 +149,7 @@ namespace Welririx.CDR.Use
                 SetRef(field, string.IsNullOrWhiteSpace(employeeId) ? null
                     : Component.Select<Employee>(null).FirstOrDefault(e => e.EmployeeID == employeeId));
             }
+            return result;
         }
     }
 

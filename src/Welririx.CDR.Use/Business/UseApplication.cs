@@ -568,8 +568,8 @@ namespace Welririx.CDR.Use
 
         public override Result Update()
         {
-            ResolveCodes();
-            return base.Update();
+            Result result = ResolveCodes();
+            return result.IsSuccess ? base.Update() : result;
         }
 
         /// <summary>
@@ -699,9 +699,9 @@ namespace Welririx.CDR.Use
         /// their rows. When the type changed, the milestone becomes the new type's milestone of
         /// the same code, or else the new type's first one.
         /// </summary>
-        private void ResolveCodes()
+        private Result ResolveCodes()
         {
-            ResolveCode<ApplicationType>("ApplicationType");
+            Result result = ResolveCode<ApplicationType>("ApplicationType");
             ResolveCode<WorkType>("WorkType");
             ResolveCode<OccupancyType>("OccupancyType");
             ResolveCode<Priority>("Priority");
@@ -719,6 +719,7 @@ namespace Welririx.CDR.Use
                 if (first != null)
                     EnterMilestone(first);
             }
+            return result;
         }
         #endregion
 
