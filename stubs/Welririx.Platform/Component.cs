@@ -209,10 +209,11 @@ namespace Welririx.Core
             return Result.Success;
         }
 
+        /// <summary>Takes the keys of the referenced components; one set to none (1 or less) since it was loaded clears the reference.</summary>
         private void TakeRefKeys()
         {
             foreach (KeyValuePair<string, Component> reference in m_refs)
-                if (reference.Value != null && reference.Value.PrimaryKey > 1)
+                if (reference.Value != null && (reference.Value.PrimaryKey > 1 || reference.Value.PrimaryKey != reference.Value.m_loadedKey))
                     m_values[reference.Key] = reference.Value.PrimaryKey;
         }
 

@@ -91,6 +91,16 @@ namespace Welririx.CDR.Use.Tests
         }
 
         [Fact]
+        public void ChangesThePrimarySiteFromAnAddressToAParcel()
+        {
+            m_app.Browser().Open(Sites + "25").Click("btFill", "ddbSiteType", "parcel").Click("button1", "ebParcelID", "P-2003");
+
+            Browser page = m_app.Browser().Open(Sites + "25");
+            Assert.DoesNotContain("more than one Primary Site", page.Text);
+            Assert.Equal("P-2003", page.Field("ebParcelID"));
+        }
+
+        [Fact]
         public void RefusesAnUnknownApplicationTypeAndStoresNothing()
         {
             Browser page = m_app.Browser().Open(Sites + "4").Click("button1", "APTypeEditBox", "XYZ");

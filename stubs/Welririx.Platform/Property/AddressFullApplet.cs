@@ -49,6 +49,16 @@ namespace Welririx.Property
             return Result.Success;
         }
 
+        /// <summary>Empties the form: no address entered.</summary>
+        public Result ClearAddress()
+        {
+            PrimaryKey = 1;
+            SetControlValue("ebHouseNumber", "");
+            SetControlValue("ebStreetName", "");
+            SetControlValue("ebCity", "");
+            return Result.Success;
+        }
+
         /// <summary>Finds the stored address of the values entered, or stores a new one.</summary>
         public override Result OnValidate()
         {
