@@ -623,7 +623,7 @@ namespace Welririx.CDR.Use
 						if ( bDup )
 						{
 							oResult = CheckAddress();
-							if(oResult.Severity != ResultSeverity.Warning)
+							if(!oResult.IsSuccess)
 							{
 								return Result.Success;
 							}

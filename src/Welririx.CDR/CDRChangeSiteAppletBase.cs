@@ -64,13 +64,6 @@ namespace Welririx.CDR
             return SitesChecked(result);
         }
 
-        /// <summary>Calls a method of a site applet; a success of its check (OnValidate) is a Warning as above.</summary>
-        protected new Result CallChildApplet(VisualDelegate child, string method, params object[] args)
-        {
-            Result result = base.CallChildApplet(child, method, args);
-            return method == "OnValidate" && result.IsSuccess ? SitesChecked(result) : result;
-        }
-
         private static Result SitesChecked(Result result)
         {
             return new Result(result.Code, ResultSeverity.Warning, result.Description);
