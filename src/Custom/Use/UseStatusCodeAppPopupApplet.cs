@@ -234,7 +234,7 @@ namespace Welririx.CDR.Use
                     {
                         int applTypeKey = (int)VContext.Session[SessionApplTypeKey];
                         if (applTypeKey > 1)
-                            wheres.Add(new IDOperativeByCommonID("CDR.Use", "StatusCodeLink.UseTypeKey.ApplicationTypeKey", ComparisonOperator.GreaterThan, applTypeKey));
+                            wheres.Add(new IDOperativeByCommonID("CDR.Use", "StatusCodeLink.UseTypeKey.ApplicationTypeKey", ComparisonOperator.EqualTo, applTypeKey));
 
                     }
                     DBOperativeCollection dboEffective = new DBOperativeCollection();
