@@ -75,7 +75,8 @@ namespace Welririx.UI.Web.Controls
 
         public void RaisePostBackEvent(string eventArgument)
         {
-            AppletHost.Raise(this, PopupMethod, Value);
+            if (PopupMethod != null)
+                AppletHost.Raise(this, PopupMethod, Value);
         }
 
         /// <summary>A multi-line box's text is written without the writer's indentation (Mono's writer
