@@ -210,10 +210,12 @@ namespace Welririx.UI.Web
             GoNext();
         }
 
+        /// <summary>Shows each line of the text on the next page, but a line shown there already.</summary>
         public static void AddMessage(string text)
         {
-            if (!string.IsNullOrEmpty(text))
-                Messages.Add(text);
+            foreach (string line in (text ?? "").Split('\n'))
+                if (line.Trim().Length > 0 && !Messages.Contains(line))
+                    Messages.Add(line);
         }
 
         internal static List<string> Messages
