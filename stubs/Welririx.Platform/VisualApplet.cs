@@ -134,7 +134,7 @@ namespace Welririx.UI.Web
         #endregion
 
         #region State values (in the session)
-        protected object GetStateValue(string name)
+        protected internal object GetStateValue(string name)
         {
             return VContext.Session[VContext.InstanceId + "." + name];
         }

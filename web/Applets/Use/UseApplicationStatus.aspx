@@ -7,7 +7,7 @@
     <wx:GroupBox ID="GroupBox1" runat="server" GroupBoxTitle="Use Application Status">
       <p>
         <wx:TextButton ID="tbBeginMsg" runat="server" />
-        <wx:TextButton ID="tbZoomMsg" runat="server" />
+        <wx:TextButton ID="tbZoomMsg" runat="server" Zoom="ZoomMoniker" ZoomKey="ZoomKey" />
         <wx:TextButton ID="tbEndMsg" runat="server" />
       </p>
       <table>
