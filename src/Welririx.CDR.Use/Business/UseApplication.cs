@@ -575,8 +575,8 @@ namespace Welririx.CDR.Use
 
         public override Result Update()
         {
-            ResolveCodes();
-            return base.Update();
+            Result result = ResolveCodes();
+            return result.IsSuccess ? base.Update() : result;
         }
 
         /// <summary>
@@ -706,9 +706,9 @@ namespace Welririx.CDR.Use
         /// their rows. When the type changed, the milestone becomes the new type's milestone of
         /// the same code, or else the new type's first one.
         /// </summary>
-        private void ResolveCodes()
+        private Result ResolveCodes()
         {
-            ResolveCode<ApplicationType>("ApplicationType");
+            Result result = ResolveCode<ApplicationType>("ApplicationType");
             ResolveCode<WorkType>("WorkType");
             ResolveCode<OccupancyType>("OccupancyType");
             ResolveCode<Priority>("Priority");
@@ -726,6 +726,7 @@ namespace Welririx.CDR.Use
                 if (first != null)
                     EnterMilestone(first);
             }
+            return result;
         }
         #endregion
 
