@@ -89,18 +89,13 @@ namespace Welririx.UI.Web
         }
 
         /// <summary>Whether the argument fits the parameter type (Start.axd gives text: a whole number
-        /// is a key where an object is asked for, and a list "2,3" the keys of an ArrayList).</summary>
+        /// is a key where an object is asked for).</summary>
         private static bool Fit(object arg, Type type, out object value)
         {
             value = arg;
             int key;
             if (arg is string && type == typeof(object) && int.TryParse((string)arg, out key))
                 value = key;
-            if (arg is string && ((string)arg).Contains(",") && type == typeof(System.Collections.ArrayList))
-            {
-                value = new System.Collections.ArrayList(((string)arg).Split(',').Select(k => int.TryParse(k, out key) ? (object)key : k).ToArray());
-                return true;
-            }
             if (arg == null || type.IsInstanceOfType(arg))
                 return arg != null || !type.IsValueType;
             try

@@ -36,6 +36,20 @@ namespace Welririx.CDR.Use.Tests
             return Read(m_client.GetAsync(new Uri(m_url, path)).Result);
         }
 
+        /// <summary>Starts the applet (of the module, unless the name is qualified) with the arguments its caller gives.</summary>
+        public Browser Start(string applet, params object[] args)
+        {
+            return Open("Start.axd?applet=" + (applet.Contains(".") ? applet : "Welririx.CDR.Use." + applet)
+                + string.Concat(args.Select(a => "&arg=" + Uri.EscapeDataString(a.ToString()))));
+        }
+
+        /// <summary>The value a read-only edit box of the page shows.</summary>
+        public string Shown(string id)
+        {
+            Match input = Regex.Match(Html, "<input[^>]*name=\"([^\"]*\\$)?" + id + "\"[^>]*>");
+            return HttpUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+        }
+
         public Browser Follow(string linkText)
         {
             Match link = Regex.Match(Html, "<a href=\"([^\"]*)\">" + Regex.Escape(linkText) + "</a>");

@@ -2,8 +2,8 @@ using Xunit;
 
 namespace Welririx.CDR.Use.Tests
 {
-    /// <summary>Changing the applicants of an application, or of several at once (StartSelection.aspx
-    /// stands for several rows checked in search). RES-000003 is at RES REVIEW, whose constraint makes
+    /// <summary>Changing the applicants of an application, or of several at once (the rows ticked in
+    /// search). RES-000003 is at RES REVIEW, whose constraint makes
     /// the applicants display-only.</summary>
     public class ChangeApplicantsTests : IClassFixture<WebApp>
     {
@@ -44,7 +44,7 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void AddsAContractorToSeveralApplicationsAndListsTheDisplayOnlyOneAsFailed()
         {
-            Browser page = m_app.Browser().Open("Platform/StartSelection.aspx?applet=Welririx.CDR.Use.UseChangeApplicantsApplet&key=2&key=3&key=4")
+            Browser page = SearchPage.Act(m_app, "mcChangeApplicants", "RES-000002", "RES-000003", "COM-000004")
                 .Click("button1", "ddbChangeType", "Add", "ebFirstName", "Sam", "ebLastName", "Spark", "ebOrganization", "Spark Electric");
             Assert.StartsWith("RES-000003", Assert.Single(ChangeApplicationTests.Rows(page, "gApplicants")));
             page.Click("button1");

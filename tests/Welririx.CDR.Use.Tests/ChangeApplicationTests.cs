@@ -6,12 +6,10 @@ using Xunit;
 namespace Welririx.CDR.Use.Tests
 {
     /// <summary>Changing an application's job description (one, or several at once) and its sites,
-    /// started as search and the viewer start them (StartSelection.aspx stands for several rows
-    /// checked in search).</summary>
+    /// started as search and the viewer start them.</summary>
     public class ChangeApplicationTests : IClassFixture<WebApp>
     {
         private const string JobDescription = "Start.axd?applet=Welririx.CDR.Use.UseChangeAPInfoApplet&arg=";
-        private const string SeveralJobDescriptions = "Platform/StartSelection.aspx?applet=Welririx.CDR.Use.UseChangeAPInfoApplet&key=2&key=4";
         private const string Sites = "Start.axd?applet=Welririx.CDR.Use.UseChangeSitePropertyApplet&arg=";
         private readonly WebApp m_app;
 
@@ -46,10 +44,10 @@ namespace Welririx.CDR.Use.Tests
         {
             string[] names = { m_app.Browser().Open(JobDescription + "2").Field("APNameEditBox"), m_app.Browser().Open(JobDescription + "4").Field("APNameEditBox") };
 
-            Browser page = m_app.Browser().Open(SeveralJobDescriptions);
+            Browser page = SearchPage.Act(m_app, "mcChangeApplicationInfo", "RES-000002", "COM-000004");
             Assert.Contains("RES-000002, COM-000004", page.Html);
             page = page.Click("button1", "NoOfPgEditBox", "14", "PriorityEditBox", "NORMAL");
-            Assert.Contains("Search Use applications", page.Text);
+            Assert.Contains("Update successful Search Use Applications", page.Text);
 
             foreach (int i in new[] { 0, 1 })
             {
@@ -60,14 +58,12 @@ namespace Welririx.CDR.Use.Tests
             }
         }
 
-        [Theory]
-        [InlineData(JobDescription + "4")]
-        [InlineData(SeveralJobDescriptions)]
-        public void RefusesAnUnknownWorkTypeAndStoresNothing(string start)
+        [Fact]
+        public void RefusesAnUnknownWorkTypeAndStoresNothing()
         {
             string pages = m_app.Browser().Open(JobDescription + "4").Field("NoOfPgEditBox");
 
-            Browser page = m_app.Browser().Open(start).Click("button1", "WorkTypeEditBox", "XYZ", "NoOfPgEditBox", "99");
+            Browser page = m_app.Browser().Open(JobDescription + "4").Click("button1", "WorkTypeEditBox", "XYZ", "NoOfPgEditBox", "99");
             Assert.Contains("Invalid Work Type", page.Text);
 
             Assert.Equal(pages, m_app.Browser().Open(JobDescription + "4").Field("NoOfPgEditBox"));

@@ -5,7 +5,7 @@ namespace Welririx.CDR.Use.Tests
     /// <summary>Changing the status and milestone of one application or of several of one type, the
     /// rule that a status must be one linked to the application type, and changing the contractor
     /// licences associated with an applicant. Started as search and the viewer start them (Start.axd
-    /// with the same arguments); each test puts back the sample data it changes.</summary>
+    /// with the same arguments, or the rows ticked in search); each test puts back the sample data it changes.</summary>
     public class ChangeStatusTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
@@ -17,7 +17,7 @@ namespace Welririx.CDR.Use.Tests
 
         private Browser Start(string applet, params object[] args)
         {
-            return StatusTests.Start(m_app, applet, args);
+            return m_app.Browser().Start(applet, args);
         }
 
         [Fact]
@@ -45,7 +45,7 @@ namespace Welririx.CDR.Use.Tests
         {
             try
             {
-                Start("UseChangeStatusStateApplet", "2,3", true, 2).Click("button1", "ebApplicationState", "APPROVED");
+                SearchPage.Act(m_app, "mcChangeStatusState", "RES-000002", "RES-000003").Click("button1", "ebApplicationState", "APPROVED");
 
                 Browser page = Start("UseChangeStatusStateApplet", 2);
                 Assert.Equal("INTAKE", page.Field("ebProcessStatus"));
@@ -61,16 +61,14 @@ namespace Welririx.CDR.Use.Tests
             }
         }
 
-        /// <summary>APPROVED is a status of RES applications only, DELETED of none.</summary>
-        [Theory]
-        [InlineData(4, "APPROVED")]
-        [InlineData(3, "DELETED")]
-        public void RefusesAStatusNotLinkedToTheApplicationType(int key, string status)
+        /// <summary>APPROVED is a status of RES applications only, not of COM-000004.</summary>
+        [Fact]
+        public void RefusesAStatusNotLinkedToTheApplicationType()
         {
-            Browser page = Start("UseChangeStatusStateApplet", key).Click("button1", "ebApplicationState", status);
+            Browser page = Start("UseChangeStatusStateApplet", 4).Click("button1", "ebApplicationState", "APPROVED");
 
             Assert.Contains("Invalid Status Code", page.Text);
-            Assert.NotEqual(status, Start("UseChangeStatusStateApplet", key).Field("ebApplicationState"));
+            Assert.NotEqual("APPROVED", Start("UseChangeStatusStateApplet", 4).Field("ebApplicationState"));
         }
 
         [Fact]

@@ -3,11 +3,10 @@ using Xunit;
 
 namespace Welririx.CDR.Use.Tests
 {
-    /// <summary>Conditions of an application: the conditions grid with the condition page behind its
-    /// Add and Change, and approving several conditions at once with a supervisor's approval. Until
-    /// the viewer's conditions tab holds the grid, a stand-in window holds it for RES-000003, and the
-    /// approval is started as the viewer starts it (Start.axd with the condition keys). The fence
-    /// conditions 4 and 5 of RES-000003 need a supervisor's approval.</summary>
+    /// <summary>Conditions of an application, from the viewer of RES-000003: the conditions grid that
+    /// recording a review's result shows, with the condition page behind its Add and Change, and
+    /// approving several conditions at once from the conditions tab with a supervisor's approval. Its
+    /// fence conditions need a supervisor's approval.</summary>
     public class ConditionTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
@@ -17,9 +16,9 @@ namespace Welririx.CDR.Use.Tests
             m_app = app;
         }
 
-        private Browser ConditionsOfRes3()
+        private Browser ConditionsTabOfRes3()
         {
-            return m_app.Browser().Open("Start.axd?applet=Welririx.UI.Web.ContainedAppletHostApplet&arg=Welririx.CDR.Use.UseConditionGridApplet&arg=3");
+            return m_app.Viewer("RES-000003").Click("tab_tpgConditions");
         }
 
         /// <summary>The index of the grid's row that shows the text.</summary>
@@ -29,9 +28,10 @@ namespace Welririx.CDR.Use.Tests
         }
 
         [Fact]
-        public void AddsChangesAndDeletesAConditionOfATypeOfTheApplicationType()
+        public void RecordingAReviewsResultAddsChangesAndDeletesConditionsOfATypeOfTheApplicationType()
         {
-            Browser page = ConditionsOfRes3().Click("gConditions$add").Click("btSave", "ebConditionType", "PARKING", "hcComments", "Pool fence");
+            Browser page = m_app.Viewer("RES-000003").Click("tab_tpgReviews").Click("gReviews$add").Click("btnSave", "ddbReviewType", "ZONING", "ebReviewer", "Rex");
+            page.Check("gReviews", 0).Click("lbRecordReviewResults").Click("gConditions$add").Click("btSave", "ebConditionType", "PARKING", "hcComments", "Pool fence");
             Assert.Contains("Condition Type is not defined for the specified Application Type", page.Text);
 
             page.Click("btSave", "ebConditionType", "FENCE");
@@ -41,33 +41,41 @@ namespace Welririx.CDR.Use.Tests
             Assert.Contains("ZZZ is an invalid value for Approval Code", page.Text);
             page.Click("btSave", "ebApproval", "WAIVED");
             Assert.Contains("FENCE Pool fence WAIVED Clerk", page.Text);
+            Assert.Matches("FENCE Fence height WAIVED .* Pool fence", page.Click("btnClose").Click("tab_tpgConditions").Text);
 
+            page.Click("tab_tpgReviews").Check("gReviews", 0).Click("lbRecordReviewResults");
             page.Check("gConditions", RowOf(page, "Pool fence")).Click("gConditions$delete");
             Assert.DoesNotContain("Pool fence", page.Text);
-            Assert.DoesNotContain("Pool fence", ConditionsOfRes3().Text);
+            Assert.DoesNotContain("Pool fence", ConditionsTabOfRes3().Text);
+        }
+
+        /// <summary>The conditions tab's approval of the two fence conditions, with the approval code given.</summary>
+        private Browser ApproveTheFences(string approval)
+        {
+            Browser page = ConditionsTabOfRes3();
+            return page.Check("gConditions", RowOf(page, "Fence height at most"), RowOf(page, "Gate opens inward")).Click("lbApprove")
+                .Click("btSave", "ebApproval", approval);
         }
 
         [Fact]
         public void ApprovesSeveralConditionsAtOnceWithASupervisor()
         {
-            Browser page = StatusTests.Start(m_app, "UseConditionMultiApprovalApplet", "4,5", 3).Click("btSave", "ebApproval", "MET");
-            page.Click("btOK", "ebUserName", "super", "ebPassword", "super").Click("btClose");
+            ApproveTheFences("MET").Click("btOK", "ebUserName", "super", "ebPassword", "super").Click("btClose");
 
-            page = ConditionsOfRes3();
-            Assert.Contains("Fence height at most 6 ft MET Super", page.Text);
-            Assert.Contains("Gate opens inward MET Super", page.Text);
-            Assert.Contains("SETBACK Front setback survey Clerk", page.Text);
+            string conditions = ConditionsTabOfRes3().Text;
+            Assert.Equal(2, Regex.Matches(conditions, "FENCE Fence height MET").Count);
+            Assert.Contains("SETBACK Setback survey 2024-03-04 Front setback survey", conditions);
         }
 
         [Fact]
         public void SupervisorApprovalRefusesAnEmptyNameANonSupervisorAndAWrongPassword()
         {
-            Browser page = StatusTests.Start(m_app, "UseConditionMultiApprovalApplet", "4,5", 3).Click("btSave", "ebApproval", "WAIVED");
+            Browser page = ApproveTheFences("WAIVED");
 
             Assert.Contains("Supervisor user name is required", page.Click("btOK").Text);
             Assert.Contains("This user name does not belong to a supervisor", page.Click("btOK", "ebUserName", "staff", "ebPassword", "staff").Text);
             Assert.Contains("Invalid Password", page.Click("btOK", "ebUserName", "super", "ebPassword", "wrong").Text);
-            Assert.DoesNotContain("WAIVED", ConditionsOfRes3().Text);
+            Assert.DoesNotContain("Fence height WAIVED", ConditionsTabOfRes3().Text);
         }
     }
 }

@@ -15,34 +15,28 @@ namespace Welririx.CDR.Use.Tests
             m_app = app;
         }
 
-        private static string Start(string applet, params object[] args)
-        {
-            return "Start.axd?applet=" + (applet.Contains(".") ? applet : "Welririx.CDR.Use." + applet)
-                + string.Concat(args.Select(a => "&arg=" + a));
-        }
-
         /// <summary>The number of the last payment of COM-000004, as its fee transactions name it.</summary>
         private int LastPayment()
         {
-            Browser page = m_app.Browser().Open(Start("UseViewTransactionApplet", 4));
+            Browser page = m_app.Browser().Start("UseViewTransactionApplet", 4);
             return Regex.Matches(page.Text, @"Payment Payment (\d+)").Cast<Match>().Max(m => int.Parse(m.Groups[1].Value));
         }
 
         [Fact]
         public void FeesAreAddedAndPaidAsOnePayment()
         {
-            Browser page = m_app.Browser().Open(Start("UseFeeCreateApplet", 4)).Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "0");
+            Browser page = m_app.Browser().Start("UseFeeCreateApplet", 4).Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "0");
             Assert.Contains("The amount of a fee must be more than 0.", page.Text);
             page.Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "150");
-            page.Open(Start("UseFeeCreateApplet", 4)).Click("btnSave", "ddbFeeCode", "PLANREV", "ebAmount", "75.50");
+            page.Start("UseFeeCreateApplet", 4).Click("btnSave", "ddbFeeCode", "PLANREV", "ebAmount", "75.50");
 
-            page.Open(Start("UseFeePayApplet", 4));
+            page.Start("UseFeePayApplet", 4);
             Assert.Contains("Permit fee 150 0 150 Plan review fee 75.50 0 75.50", page.Text);
             page.Click("btnPay", "ebComments", "Acme Ltd");
 
-            page.Open(Start("UseViewTransactionApplet", 4));
+            page.Start("UseViewTransactionApplet", 4);
             Assert.Contains("Payment Payment " + LastPayment() + ": Acme Ltd -", page.Text);
-            page.Open(Start("UseFeePayApplet", 4)).Click("btnPay");
+            page.Start("UseFeePayApplet", 4).Click("btnPay");
             Assert.Contains("The application has no unpaid fees.", page.Text);
         }
 
@@ -50,17 +44,17 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void OnlyAPaymentInPaidStatusIsReversed()
         {
-            Browser page = m_app.Browser().Open(Start("UseFeeCreateApplet", 4)).Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "20");
-            page.Open(Start("UseFeePayApplet", 4)).Click("btnPay");
+            Browser page = m_app.Browser().Start("UseFeeCreateApplet", 4).Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "20");
+            page.Start("UseFeePayApplet", 4).Click("btnPay");
             int payment = LastPayment();
 
-            page.Open(Start("UseFeeReverseApplet", 4, payment)).Click("btnReverse", "ebComments", "Cheque bounced");
-            page.Open(Start("UseViewTransactionApplet", 4));
+            page.Start("UseFeeReverseApplet", 4, payment).Click("btnReverse", "ebComments", "Cheque bounced");
+            page.Start("UseViewTransactionApplet", 4);
             Assert.Contains("Reversal Payment " + payment + " reversed: Cheque bounced", page.Text);
-            page.Open(Start("UseFeePayApplet", 4));
+            page.Start("UseFeePayApplet", 4);
             Assert.Contains("Permit fee 20 0 20", page.Text);
 
-            page.Open(Start("UseFeeReverseApplet", 4, payment)).Click("btnReverse", "ebComments", "Again");
+            page.Start("UseFeeReverseApplet", 4, payment).Click("btnReverse", "ebComments", "Again");
             Assert.Contains("Only a payment in paid status can be reversed.", page.Text);
         }
 
@@ -68,7 +62,7 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void ReviewsAndInspectionsAreCreatedAndTheirResultsRecorded()
         {
-            Browser page = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", "COM-000004")
+            Browser page = m_app.Viewer("COM-000004")
                 .Click("tab_tpgReviews").Click("gReviews$add").Click("btnSave", "ddbReviewType", "ZONING", "ebReviewer", "Rita T18");
             page.Check("gReviews", 0).Click("lbRecordReviewResults").Click("btnSave", "ddbResult", "Failed", "hcComments", "Setback short");
             Assert.Contains("Zoning review Rita T18 Failed", page.Text);
@@ -83,11 +77,11 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void DetailTypesOfTheApplicationTypeAndBondsAreLookedUp()
         {
-            Browser page = m_app.Browser().Open(Start("UseApplicationDetailsPopupApplet", 2, true));
+            Browser page = m_app.Browser().Start("UseApplicationDetailsPopupApplet", 2, true);
             Assert.Contains("Building details Final inspection notes", page.Text);
             Assert.DoesNotContain("Tenant details", page.Text);
 
-            page.Open(Start("Welririx.CDR.BondLookupApplet", true, true)).Click("btnSearch", "ebBondNumber", "B-1002");
+            page.Start("Welririx.CDR.BondLookupApplet", true, true).Click("btnSearch", "ebBondNumber", "B-1002");
             Assert.Contains("B-1002 Northern Bonding 25000", page.Text);
             Assert.DoesNotContain("B-1001", page.Text);
         }

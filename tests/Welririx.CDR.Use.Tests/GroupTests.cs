@@ -54,7 +54,7 @@ namespace Welririx.CDR.Use.Tests
             Assert.Contains("Cannot set the parent relationship with itself. (Application #RES-000021)", page.Text);
             page.Click("button1", "ebAppNo", "RES-000026");
 
-            page = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", "RES-000021");
+            page = m_app.Viewer("RES-000021");
             Assert.Contains("Parents Application number Type Status Comments RES-000026 RES APPROVED Children Application number Type Status Comments Projects",
                 page.Click("tab_tpgRelatedRecords").Text);
         }

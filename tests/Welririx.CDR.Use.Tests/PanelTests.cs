@@ -22,7 +22,7 @@ namespace Welririx.CDR.Use.Tests
         public void PermitPanelShowsTheApplicationAndOpensTheViewer()
         {
             Browser page = MapBrowser().Click("btnShow", "ebKey", "4", "ebAction", "1");
-            Assert.Equal("COM-000004", ViewerTests.Shown(page, "ebAPNo"));
+            Assert.Equal("COM-000004", page.Shown("ebAPNo"));
             Assert.Contains("Type COM - Commercial use Primary applicant Bob Builder", page.Text);
 
             page = page.Click("lbUseApplViewer");
@@ -37,7 +37,7 @@ namespace Welririx.CDR.Use.Tests
         {
             Browser page = MapBrowser().Click(button, "ebKey", key, "ebAction", action);
 
-            Assert.Equal(number, ViewerTests.Shown(page, "ebAPNo"));
+            Assert.Equal(number, page.Shown("ebAPNo"));
         }
 
         [Fact]
@@ -61,8 +61,8 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void FeesTabShowsTheFeesAndThePayments()
         {
-            Browser page = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", "COM-000030").Click("tab_tpgFees");
-            Assert.Equal("400", ViewerTests.Shown(page, "ebUnpaidFees"));
+            Browser page = m_app.Viewer("COM-000030").Click("tab_tpgFees");
+            Assert.Equal("400", page.Shown("ebUnpaidFees"));
             Assert.Contains("Plan review fee 2024-04-02 250 250 0 Permit fee 2024-04-02 400 0 400", page.Text);
 
             Assert.Contains("Payments Payment Date Status Amount 30 2024-04-03 Paid 250", page.Click("labelReviewAllPayments").Text);

@@ -104,6 +104,13 @@ namespace Welririx.CDR.Use.Tests
             return app.Browser().Open("Default.aspx").Follow("Search Use applications");
         }
 
+        /// <summary>Lists every application, ticks those of the numbers and clicks the action menu's command.</summary>
+        public static Browser Act(WebApp app, string command, params string[] numbers)
+        {
+            Browser page = Open(app).Click("button1");
+            return page.Check("gdSearch", numbers.Select(n => Index(page, n)).ToArray()).Click(command);
+        }
+
         /// <summary>The application numbers in the result grid, in its order.</summary>
         public static string[] Found(Browser page)
         {

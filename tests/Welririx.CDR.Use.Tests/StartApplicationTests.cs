@@ -64,7 +64,7 @@ namespace Welririx.CDR.Use.Tests
             Assert.Contains("UseApplicationAfterSave.aspx", page.Html);
             string number = Number(page);
             Assert.Matches("^RES-[0-9]{6}$", number);
-            Browser viewer = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", number);
+            Browser viewer = m_app.Viewer(number);
             Assert.Contains("Jones Mary Owner No Agent Andy Other AGENT No Cole Cody Professional Yes", viewer.Click("tab_tpgApplicants").Text);
             Assert.DoesNotContain("Green", viewer.Text);
             Assert.Contains("PR-5002", viewer.Click("tab_tpgSites").Text);

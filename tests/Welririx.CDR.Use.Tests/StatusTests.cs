@@ -20,31 +20,18 @@ namespace Welririx.CDR.Use.Tests
             m_app = app;
         }
 
-        /// <summary>Starts the module's applet with the arguments its caller gives.</summary>
-        internal static Browser Start(WebApp app, string applet, params object[] args)
-        {
-            return app.Browser().Open("Start.axd?applet=Welririx.CDR.Use." + applet
-                + string.Concat(args.Select(a => "&arg=" + Uri.EscapeDataString(a.ToString()))));
-        }
-
-        /// <summary>The value a read-only edit box of the page shows.</summary>
-        internal static string Shown(Browser page, string id)
-        {
-            return WebUtility.HtmlDecode(Regex.Match(page.Html, "<input[^>]* value=\"([^\"]*)\"[^>]* name=\"([^\"]*\\$)?" + id + "\"").Groups[1].Value);
-        }
-
         /// <summary>Puts the application back at the milestone (its status follows) with the change-status page.</summary>
         internal static void Restore(WebApp app, int key, string milestone)
         {
-            Start(app, "UseChangeStatusStateApplet", key).Click("button1", "ebProcessStatus", milestone);
+            app.Browser().Start("UseChangeStatusStateApplet", key).Click("button1", "ebProcessStatus", milestone);
         }
 
         [Fact]
         public void CheckStatusListsWhatKeepsTheApplicationAtItsMilestone()
         {
-            Browser page = Start(m_app, "UseCheckApplicationStatusApplet", false, 3);
+            Browser page = m_app.Browser().Start("UseCheckApplicationStatusApplet", false, 3);
 
-            Assert.Equal("REVIEW", Shown(page, "ebProcessState"));
+            Assert.Equal("REVIEW", page.Shown("ebProcessState"));
             Assert.Contains("Mandatory conditions approved Pending SETBACK Front setback survey Not Approved", page.Text);
             Assert.DoesNotContain("Rear setback survey", page.Text);
 
@@ -52,7 +39,7 @@ namespace Welririx.CDR.Use.Tests
             Assert.Contains("SETBACK Front setback survey Not Approved SETBACK Rear setback survey Approved", page.Text);
 
             page.Click("btRefresh");
-            Assert.Equal("REVIEW", Shown(page, "ebProcessState"));
+            Assert.Equal("REVIEW", page.Shown("ebProcessState"));
             Assert.Single(Regex.Matches(page.Text, "Front setback survey").Cast<Match>());
         }
 
@@ -60,7 +47,7 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void CheckStatusOpensAPendingReviewFromItsRow()
         {
-            Browser page = m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", "COM-000004")
+            Browser page = m_app.Viewer("COM-000004")
                 .Click("tab_tpgReviews").Click("gReviews$add").Click("btnSave", "ddbReviewType", "ZONING", "ebReviewer", "Rex T10").Click("btnCheckStatus");
             Assert.Contains("Reviews passed Pending ZONING Zoning review Rex T10 Pending", page.Text);
 
@@ -74,18 +61,18 @@ namespace Welririx.CDR.Use.Tests
         {
             try
             {
-                Browser page = Start(m_app, "UseCheckApplicationStatusApplet", false, 2);
-                Assert.Equal("REVIEW", Shown(page, "ebProcessState"));
-                Assert.Equal("INREVIEW", Shown(page, "ebStatus"));
+                Browser page = m_app.Browser().Start("UseCheckApplicationStatusApplet", false, 2);
+                Assert.Equal("REVIEW", page.Shown("ebProcessState"));
+                Assert.Equal("INREVIEW", page.Shown("ebStatus"));
                 Assert.Contains("Mandatory conditions approved Successful", page.Text);
 
                 page.Click("btRefresh");
-                Assert.Equal("APPROVAL", Shown(page, "ebProcessState"));
-                Assert.Equal("APPROVED", Shown(page, "ebStatus"));
+                Assert.Equal("APPROVAL", page.Shown("ebProcessState"));
+                Assert.Equal("APPROVED", page.Shown("ebStatus"));
 
                 page.Click("btRefresh").Click("btRefresh");
-                Assert.Equal("ISSUANCE", Shown(page, "ebProcessState"));
-                Assert.Equal("ISSUED", Shown(page, "ebStatus"));
+                Assert.Equal("ISSUANCE", page.Shown("ebProcessState"));
+                Assert.Equal("ISSUED", page.Shown("ebStatus"));
             }
             finally
             {
@@ -96,14 +83,14 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void StatusPageShowsTheChangeAndOpensCheckStatus()
         {
-            Browser page = Start(m_app, "UseApplicationStatusApplet", true, true, 3,
+            Browser page = m_app.Browser().Start("UseApplicationStatusApplet", true, true, 3,
                 "Successfully changed the Application Status and Process State for Application #RES-000003", "", "",
                 "Welririx.CDR.Use.UseApplicationViewerApplet", 3);
             Assert.Contains("Successfully changed the Application Status and Process State for Application #RES-000003", page.Text);
-            Assert.Equal("REVIEW", Shown(page, "ebProcessState"));
+            Assert.Equal("REVIEW", page.Shown("ebProcessState"));
 
             page.Click("btCheckStatus");
-            Assert.Equal("RES-000003", Shown(page, "ebAPNo"));
+            Assert.Equal("RES-000003", page.Shown("ebAPNo"));
             Assert.Contains("Mandatory conditions approved Pending", page.Text);
         }
 
@@ -112,12 +99,12 @@ namespace Welririx.CDR.Use.Tests
         {
             try
             {
-                Browser page = Start(m_app, "UseSupervisorOverrideApplet", 3);
-                Assert.Equal("REVIEW", Shown(page, "ebMilestoneFrom"));
-                Assert.Equal("APPROVAL", Shown(page, "ebMilestoneTo"));
+                Browser page = m_app.Browser().Start("UseSupervisorOverrideApplet", 3);
+                Assert.Equal("REVIEW", page.Shown("ebMilestoneFrom"));
+                Assert.Equal("APPROVAL", page.Shown("ebMilestoneTo"));
 
                 page.Click("btSave");
-                page = Start(m_app, "UseChangeStatusStateApplet", 3);
+                page = m_app.Browser().Start("UseChangeStatusStateApplet", 3);
                 Assert.Equal("APPROVAL", page.Field("ebProcessStatus"));
                 Assert.Equal("APPROVED", page.Field("ebApplicationState"));
             }

@@ -3,8 +3,8 @@ using Xunit;
 
 namespace Welririx.CDR.Use.Tests
 {
-    /// <summary>The viewer's dialogs, started through Start.axd as the viewer starts them (the viewer's
-    /// views are not there yet): valuations, deposits, fee transactions, and a detail with its log.</summary>
+    /// <summary>The viewer's dialogs, started through Start.axd as the viewer starts them: valuations,
+    /// deposits, fee transactions, and a detail with its log.</summary>
     public class ViewerDialogTests : IClassFixture<WebApp>
     {
         private readonly WebApp m_app;
@@ -14,43 +14,33 @@ namespace Welririx.CDR.Use.Tests
             m_app = app;
         }
 
-        private static string Start(string applet, params object[] args)
-        {
-            return "Start.axd?applet=Welririx.CDR.Use." + applet + string.Concat(System.Array.ConvertAll(args, a => "&arg=" + a));
-        }
-
-        private Browser Viewer(string number)
-        {
-            return m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", number);
-        }
-
         /// <summary>RES-000003 has no valuations: a valuation of 1000 sq ft of R-3, V-B, STD (125.50 a
         /// sq ft) comes to 125500; one of 200 sq ft on hillside (x 1.15) to 28865; the application's
         /// valuation is their sum.</summary>
         [Fact]
         public void ValuationsAddUpToTheApplicationsValuation()
         {
-            Browser page = m_app.Browser().Open(Start("UseValuationApplet", 1, 3, "Add")).Click("EBUseGroup$popup");
+            Browser page = m_app.Browser().Start("UseValuationApplet", 1, 3, "Add").Click("EBUseGroup$popup");
             page.Check("gdSearch", 0).Click("btnSelect");
             Assert.Equal("R-3", page.Field("EBUseGroup"));
             page.Click("btnSave", "EBUseArea", "1000", "ebDescription", "House");
 
-            page = m_app.Browser().Open(Start("UseValuationApplet", 1, 3, "Add"));
+            page = m_app.Browser().Start("UseValuationApplet", 1, 3, "Add");
             Assert.Contains("Application valuation: 125500.0", page.Text);
             page.Click("btnSave", "EBUseGroup", "R-3", "EBConstructionType", "V-B", "EBModifier", "HILL", "EBUseArea", "200");
 
-            page = m_app.Browser().Open(Start("UseValuationApplet", 1, 3, "Add"));
+            page = m_app.Browser().Start("UseValuationApplet", 1, 3, "Add");
             Assert.Contains("Application valuation: 154365.0", page.Text);
         }
 
         [Fact]
         public void DepositsAndFeeTransactionsOfAnApplication()
         {
-            Browser page = m_app.Browser().Open(Start("UseViewDepositsApplet", 4));
+            Browser page = m_app.Browser().Start("UseViewDepositsApplet", 4);
             Assert.Contains("Plan check deposit 2024-03-01 500 120 380", page.Text);
 
-            page.Open(Start("UseFeeCreateApplet", 3)).Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "42");
-            page.Open(Start("UseViewTransactionApplet", 3));
+            page.Start("UseFeeCreateApplet", 3).Click("btnSave", "ddbFeeCode", "PERMIT", "ebAmount", "42");
+            page.Start("UseViewTransactionApplet", 3);
             Assert.Contains("Fee Permit fee 42 ", page.Text);
         }
 
@@ -59,14 +49,14 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void ChangesOfADetailAreWrittenToItsLog()
         {
-            Browser page = m_app.Browser().Open(Start("UseApplicationViewerDetailApplet", 60));
+            Browser page = m_app.Browser().Start("UseApplicationViewerDetailApplet", 60);
             Assert.Contains("RES-000002 Detail Building details", page.Text);
             page.Click("btSaveOnNav", "ebValue", "Crawl space").Click("tpViewerDetail$tab_tbComment");
             page.Click("btnSaveClose", "hcComments", "After the soil report");
 
-            page = m_app.Browser().Open(Start("UseApplicationViewerDetailApplet", 60)).Click("btSaveOnNav");
+            page = m_app.Browser().Start("UseApplicationViewerDetailApplet", 60).Click("btSaveOnNav");
 
-            page = m_app.Browser().Open(Start("UseApplicationDetailLogApplet", 60));
+            page = m_app.Browser().Start("UseApplicationDetailLogApplet", 60);
             Assert.Contains("Value changed from 'Slab on grade' to 'Crawl space'", page.Text);
             Assert.Contains("Comments changed from '' to 'After the soil report'", page.Text);
             Assert.Equal(2, Regex.Matches(page.Text, "changed from").Count);
@@ -77,7 +67,7 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void PeriodicInspectionSchedulesAreAddedWhereSetUpAndChanged()
         {
-            Browser page = Viewer("RES-000002").Click("tab_tpgInspections").Click("gInspectionSchedules$add")
+            Browser page = m_app.Viewer("RES-000002").Click("tab_tpgInspections").Click("gInspectionSchedules$add")
                 .Click("btnSave", "ebInspectionType", "POOL", "ebStartingDate", "2027-01-04", "ebRecurrenceDays", "30");
             Assert.Contains("No Periodic Inspection Schedule defined for this inspection type", page.Text);
 
@@ -91,13 +81,13 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void ABondPickedInTheLookupIsAddedAndRemoved()
         {
-            Viewer("COM-000004").Click("tab_tpgBonds").Click("ebBond$popup").Click("btnSearch", "ebBondNumber", "B-1002")
+            m_app.Viewer("COM-000004").Click("tab_tpgBonds").Click("ebBond$popup").Click("btnSearch", "ebBondNumber", "B-1002")
                 .Check("gdSearch", 0).Click("btnSelect").Click("grBonds$add");
 
-            Browser page = Viewer("COM-000004").Click("tab_tpgBonds");
+            Browser page = m_app.Viewer("COM-000004").Click("tab_tpgBonds");
             Assert.Contains("Bonds Bond Amount B-1002 25000", page.Text);
             Assert.DoesNotContain("B-1002", page.Check("grBonds", 0).Click("grBonds$delete").Text);
-            Assert.DoesNotContain("B-1002", Viewer("COM-000004").Click("tab_tpgBonds").Text);
+            Assert.DoesNotContain("B-1002", m_app.Viewer("COM-000004").Click("tab_tpgBonds").Text);
         }
     }
 }

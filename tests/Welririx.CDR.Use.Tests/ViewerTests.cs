@@ -15,27 +15,15 @@ namespace Welririx.CDR.Use.Tests
             m_app = app;
         }
 
-        private Browser Search(string number)
-        {
-            return m_app.Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", number);
-        }
-
-        /// <summary>The value a read-only field of the page shows.</summary>
-        internal static string Shown(Browser page, string id)
-        {
-            Match input = Regex.Match(page.Html, "<input[^>]*name=\"[^\"]*\\$" + id + "\"[^>]*>");
-            return HttpUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
-        }
-
         [Fact]
         public void ShowsAnApplicationFoundByItsNumberWithItsTabs()
         {
-            Browser page = Search("COM-000004");
+            Browser page = m_app.Viewer("COM-000004");
 
             Assert.Contains("Search: 1 application(s) found", page.Text);
             Assert.Contains("Application COM-000004 Status: ", page.Text);
-            Assert.Equal("COM", Shown(page, "ebApplicationType"));
-            Assert.Equal("Builder", Shown(page, "ebPrimaryApplLastName"));
+            Assert.Equal("COM", page.Shown("ebApplicationType"));
+            Assert.Equal("Builder", page.Shown("ebPrimaryApplLastName"));
             Assert.Contains("Interior fit-out of a shop.", page.Text);
             Assert.Contains("Builder Bob Acme Electric Professional Yes", page.Click("tab_tpgApplicants").Text);
         }
@@ -43,8 +31,8 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void ShowsTheProceduresOfTheApplicationsTypeOnlyWhenItHasThem()
         {
-            Assert.Contains("disabled", Regex.Match(Search("COM-000004").Html, "<input[^>]*btnInformation[^>]*>").Value);
-            Browser page = Search("RES-000002").Click("btnInformation");
+            Assert.Contains("disabled", Regex.Match(m_app.Viewer("COM-000004").Html, "<input[^>]*btnInformation[^>]*>").Value);
+            Browser page = m_app.Viewer("RES-000002").Click("btnInformation");
             Assert.Contains("Check the site plan, then route the application to zoning review.", page.Text);
             Assert.Contains("Application RES-000002", page.Click("btnClose").Text);
         }
@@ -53,29 +41,29 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void AChangeOfTheJobDescriptionStaysWhenTheMilestoneMovesOn()
         {
-            Search("RES-000021").Click("mcChangeApplicationInfo")
+            m_app.Viewer("RES-000021").Click("mcChangeApplicationInfo")
                 .Click("button1", "APNameEditBox", "Lee porch and steps", "NoOfPlanEditBox", "3", "SquareFtEditBox", "120");
 
-            Browser page = Search("RES-000021");
+            Browser page = m_app.Viewer("RES-000021");
             Assert.Contains("Milestone: REVIEW", page.Text);
-            Assert.Equal("Lee porch and steps 3 120", Shown(page, "ebApplicationName") + " " + Shown(page, "ebNoOfPlans") + " " + Shown(page, "ebUseArea"));
+            Assert.Equal("Lee porch and steps 3 120", page.Shown("ebApplicationName") + " " + page.Shown("ebNoOfPlans") + " " + page.Shown("ebUseArea"));
         }
 
         [Fact]
         public void ChangesAnApplicationDetailThroughItsZoomAndDeletesIt()
         {
-            Browser page = Search("RES-000002").Click("tab_tpgApplDetails").Click("gridApplicationDetails$zoom_Description_0")
+            Browser page = m_app.Viewer("RES-000002").Click("tab_tpgApplDetails").Click("gridApplicationDetails$zoom_Description_0")
                 .Click("btnSaveClose", "ebValue", "Pier footings");
             Assert.Contains("Application details Detail Value Comments Pier footings", page.Text);
 
             page = page.Check("gridApplicationDetails", 0).Click("gridApplicationDetails$delete");
-            Assert.DoesNotContain("Pier footings", Search("RES-000002").Click("tab_tpgApplDetails").Text);
+            Assert.DoesNotContain("Pier footings", m_app.Viewer("RES-000002").Click("tab_tpgApplDetails").Text);
         }
 
         [Fact]
         public void AddsAndChangesAnEventLogEntry()
         {
-            Browser page = Search("RES-000002").Click("tab_tpgLogs").Click("gEventLog$add")
+            Browser page = m_app.Viewer("RES-000002").Click("tab_tpgLogs").Click("gEventLog$add")
                 .Click("btnSave", "ebLogType", "SITE VISIT", "ebLogFromDate", "2024-05-01", "ebTotalTime", "1.5", "HTMLComments1", "Met the owner");
             Assert.Contains("Event log Event From To Started by Stopped by Total time Comments SITE VISIT 2024-05-01 1.5 Met the owner Status log", page.Text);
 
@@ -88,7 +76,7 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void RefusesAnEventLogEntryWithoutItsKind()
         {
-            Browser page = Search("COM-000004").Click("tab_tpgLogs").Click("gEventLog$add").Click("btnSave", "ebLogType", "", "ebLogFromDate", "2024-05-01");
+            Browser page = m_app.Viewer("COM-000004").Click("tab_tpgLogs").Click("gEventLog$add").Click("btnSave", "ebLogType", "", "ebLogFromDate", "2024-05-01");
 
             Assert.Contains("Event log entry Event * Required Field", page.Text);
             Assert.Contains("Event log Event From To Started by Stopped by Total time Comments Status log", page.Click("btnClose").Text);
@@ -97,7 +85,7 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void AddsAParentApplicationAndRefusesItTwice()
         {
-            Browser page = Search("RES-000003").Click("tab_tpgRelatedRecords").Click("grParents$add")
+            Browser page = m_app.Viewer("RES-000003").Click("tab_tpgRelatedRecords").Click("grParents$add")
                 .Click("button1", "ebAppNo", "RES-000002", "HTMLComments1", "Same site");
             Assert.Contains("Parents Application number Type Status Comments RES-000002 RES", page.Text);
             Assert.Contains("Same site Children", page.Text);
@@ -111,7 +99,7 @@ namespace Welririx.CDR.Use.Tests
         [InlineData("XYZ-000009", "No application exists with this number.")]
         public void RefusesAParentThatIsNotAnotherApplication(string number, string message)
         {
-            Browser page = Search("COM-000004").Click("tab_tpgRelatedRecords").Click("grParents$add").Click("button1", "ebAppNo", number);
+            Browser page = m_app.Viewer("COM-000004").Click("tab_tpgRelatedRecords").Click("grParents$add").Click("button1", "ebAppNo", number);
 
             Assert.Contains("The parent application Application number * " + message, page.Text);
         }
@@ -119,7 +107,7 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void MovesThroughTheApplicationsFoundAndSaysWhereTheyEnd()
         {
-            Browser page = Search("RES-00000");
+            Browser page = m_app.Viewer("RES-00000");
             Assert.Contains("Search: 2 application(s) found", page.Text);
             Assert.Contains("Application RES-000002", page.Text);
 
@@ -138,7 +126,7 @@ namespace Welririx.CDR.Use.Tests
         [InlineData("", "Enter an application number, a name or an address to search by.")]
         public void FindsNothingForAnUnknownNumberOrNoSearchValue(string number, string message)
         {
-            Browser page = Search(number);
+            Browser page = m_app.Viewer(number);
 
             Assert.Contains(message, page.Text);
             Assert.DoesNotContain("Application RES", page.Text);

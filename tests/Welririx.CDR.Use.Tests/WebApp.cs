@@ -36,6 +36,12 @@ namespace Welririx.CDR.Use.Tests
 
         public Browser Browser() { return new Browser(BaseUrl); }
 
+        /// <summary>The information viewer of the application, from the start page.</summary>
+        public Browser Viewer(string number)
+        {
+            return Browser().Open("Default.aspx").Follow("Information viewer").Click("btnSearch", "EBApplicationNumber", number);
+        }
+
         public void Dispose() { Script("stop.sh"); }
 
         private void Script(string name)
