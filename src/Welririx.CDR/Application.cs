@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data;
-using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 
@@ -37,6 +36,7 @@ namespace Welririx.CDR
 
     public class Application : CDRComponent, IApplication
     {
+        #region Properties
         public int ApplicationKey
         {
             get { return PrimaryKey; }
@@ -90,7 +90,7 @@ namespace Welririx.CDR
         /// <summary>The entries of the application's fee account, in the order they were made.</summary>
         public IEnumerable<FeeTransaction> FeeTransactions
         {
-            get { return Related<ComponentCollection<FeeTransaction>>("Application").OrderBy(t => t.PrimaryKey); }
+            get { return CDRUtils.Sorted(Related<ComponentCollection<FeeTransaction>>("Application"), ByKey); }
         }
 
         public IEnumerable<DepositAccount> DepositAccounts
@@ -123,7 +123,9 @@ namespace Welririx.CDR
         {
             get { return Related<ComponentCollection<ApplicationGroupLink>>("Application"); }
         }
+        #endregion
 
+        #region Methods
         /// <summary>Deletes the record with the plan copies, properties, attachments and bonds it holds.</summary>
         public override Result Delete()
         {
@@ -149,12 +151,19 @@ namespace Welririx.CDR
 
         public Result PayFees(string comments)
         {
-            List<Fee> unpaid = Related<FeeCollection>("Application").Where(f => f.Balance > 0).ToList();
+            List<Fee> unpaid = new List<Fee>();
+            decimal amount = 0M;
+            foreach (Fee fee in Related<FeeCollection>("Application"))
+                if (fee.Balance > 0)
+                {
+                    unpaid.Add(fee);
+                    amount += fee.Balance;
+                }
             if (unpaid.Count == 0)
                 return new Result(1, ResultSeverity.Error, "The application has no unpaid fees.");
             FeePayment payment = new FeePayment
             {
-                Application = PrimaryKey, Amount = unpaid.Sum(f => f.Balance), PaymentDate = ServerApplication.GetDateNow(),
+                Application = PrimaryKey, Amount = amount, PaymentDate = ServerApplication.GetDateNow(),
                 PaymentStatus = PaymentStatus.Paid, Comments = comments
             };
             Result result = BeginTransaction("PayFees");
@@ -179,11 +188,12 @@ namespace Welririx.CDR
             payment.Comments = comments;
             Result result = BeginTransaction("ReversePayment");
             result += payment.Update();
-            foreach (Fee fee in Related<FeeCollection>("Application").Where(f => f.FeePayment == paymentKey))
-            {
-                fee.PaidBy(0);
-                result += fee.Update();
-            }
+            foreach (Fee fee in Related<FeeCollection>("Application"))
+                if (fee.FeePayment == paymentKey)
+                {
+                    fee.PaidBy(0);
+                    result += fee.Update();
+                }
             result += FeeTransaction.Write(PrimaryKey, "Reversal", "Payment " + paymentKey + " reversed" + (comments.Trim().Length > 0 ? ": " + comments : ""), payment.Amount);
             return Finish("ReversePayment", result);
         }
@@ -196,6 +206,11 @@ namespace Welririx.CDR
             else
                 RollBackTransaction(transaction);
             return result + LoadByKey();
+        }
+
+        private static int ByKey(FeeTransaction x, FeeTransaction y)
+        {
+            return x.PrimaryKey.CompareTo(y.PrimaryKey);
         }
 
         /// <summary>The fees and payments of the application, in the order they were made.</summary>
@@ -238,5 +253,6 @@ namespace Welririx.CDR
             }
             return Update();
         }
+        #endregion
     }
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using Welririx.Core;
 
 namespace Welririx.CDR
@@ -35,8 +34,10 @@ namespace Welririx.CDR
         public bool CheckForDuplicate()
         {
             int application = Application.ApplicationKey, group = ApplicationGroup.ApplicationGroupKey;
-            return Component.Select<ApplicationGroupLink>(null).Any(l => l.PrimaryKey != PrimaryKey
-                && l.GetValue<int>("Application") == application && l.GetValue<int>("ApplicationGroup") == group);
+            foreach (ApplicationGroupLink link in Component.Select<ApplicationGroupLink>(null))
+                if (link.PrimaryKey != PrimaryKey && link.GetValue<int>("Application") == application && link.GetValue<int>("ApplicationGroup") == group)
+                    return true;
+            return false;
         }
 
         public Result AddApplicationGroupLink()

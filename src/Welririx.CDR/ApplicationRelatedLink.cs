@@ -1,4 +1,3 @@
-using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Data;
 
@@ -42,8 +41,9 @@ namespace Welririx.CDR
         public Result AddLink()
         {
             int first = Linked("Application1").ApplicationKey, second = Linked("Application2").ApplicationKey;
-            if (Component.Select<ApplicationRelatedLink>(null).Any(l => Same(l, first, second) || Same(l, second, first)))
-                return Result.Success;
+            foreach (ApplicationRelatedLink link in Component.Select<ApplicationRelatedLink>(null))
+                if (Same(link, first, second) || Same(link, second, first))
+                    return Result.Success;
             return Add();
         }
 

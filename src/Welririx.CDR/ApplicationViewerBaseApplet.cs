@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Specialized;
-using System.Linq;
 using Welririx.Core;
 using Welririx.CDR.Use;
 using Welririx.UI.Web;
@@ -16,6 +15,7 @@ namespace Welririx.CDR
     /// </summary>
     public class ApplicationViewerBaseApplet : InfoViewerApplet
     {
+        #region Properties
         protected bool HasViewAccess
         {
             get { return GetStateValue<bool>("HasViewAccess"); }
@@ -66,7 +66,9 @@ namespace Welririx.CDR
             get { return GetStateValue<bool>("UseCDRBilling"); }
             set { SaveStateValue("UseCDRBilling", value); }
         }
+        #endregion
 
+        #region Methods
         protected Result AddTabId(string name, string clientId, string rule)
         {
             TabIds[name] = new TabStruct { ClientId = clientId, Rule = rule };
@@ -105,8 +107,8 @@ namespace Welririx.CDR
         public virtual Result OnApplicationReload(params object[] keys)
         {
             Result result = Result.Success;
-            foreach (DictionaryEntry tab in TabIds.Cast<DictionaryEntry>().ToList())
-                result += CallEventProc(VContext, ((TabStruct)tab.Value).Rule, null, ((TabStruct)tab.Value).ClientId);
+            foreach (TabStruct tab in new ArrayList(TabIds.Values))
+                result += CallEventProc(VContext, tab.Rule, null, tab.ClientId);
             return result;
         }
 
@@ -146,11 +148,12 @@ namespace Welririx.CDR
             if (collection == null)
                 return result;
             foreach (object key in gs.DeletedKeys)
-            {
-                Component item = collection.OfType<Component>().FirstOrDefault(c => c.PrimaryKey == Converter.CastToInt(key));
-                if (item != null)
-                    result += item.Delete();
-            }
+                foreach (object item in collection)
+                    if (item is Component && ((Component)item).PrimaryKey == Converter.CastToInt(key))
+                    {
+                        result += ((Component)item).Delete();
+                        break;
+                    }
             foreach (object key in gs.DeletedKeys)
                 collection.RemoveByKey(Converter.CastToInt(key));
             return result;
@@ -180,8 +183,9 @@ namespace Welririx.CDR
         protected Result RefreshFeeGrids()
         {
             Result result = Result.Success;
-            foreach (Grid grid in ViewGrids().Where(g => g.ID.IndexOf("Fee", StringComparison.OrdinalIgnoreCase) >= 0 || g.ID.IndexOf("Payment", StringComparison.OrdinalIgnoreCase) >= 0))
-                result += grid.State.Refresh(true);
+            foreach (Grid grid in ViewGrids())
+                if (grid.ID.IndexOf("Fee", StringComparison.OrdinalIgnoreCase) >= 0 || grid.ID.IndexOf("Payment", StringComparison.OrdinalIgnoreCase) >= 0)
+                    result += grid.State.Refresh(true);
             return result;
         }
 
@@ -226,9 +230,14 @@ namespace Welririx.CDR
             return constraints;
         }
 
-        private System.Collections.Generic.IEnumerable<Grid> ViewGrids()
+        private ArrayList ViewGrids()
         {
-            return ViewControls().OfType<Grid>();
+            ArrayList grids = new ArrayList();
+            foreach (object control in ViewControls())
+                if (control is Grid)
+                    grids.Add(control);
+            return grids;
         }
+        #endregion
     }
 }

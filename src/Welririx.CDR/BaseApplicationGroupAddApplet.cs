@@ -1,4 +1,3 @@
-using System.Linq;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.CDR.Use;
@@ -68,14 +67,13 @@ namespace Welririx.CDR
         {
             Result result = Result.Success;
             foreach (IApplicationDetail detail in target)
-            {
-                IApplicationDetail from = source.Cast<IApplicationDetail>().FirstOrDefault(d => d.ApplicationDetailType.ApplicationDetailTypeKey == detail.ApplicationDetailType.ApplicationDetailTypeKey);
-                if (from != null)
-                {
-                    detail.Value = from.Value;
-                    result += detail.UpdateApplicationDetail();
-                }
-            }
+                foreach (IApplicationDetail from in source)
+                    if (from.ApplicationDetailType.ApplicationDetailTypeKey == detail.ApplicationDetailType.ApplicationDetailTypeKey)
+                    {
+                        detail.Value = from.Value;
+                        result += detail.UpdateApplicationDetail();
+                        break;
+                    }
             return result;
         }
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.UI.Web;
@@ -141,8 +140,9 @@ namespace Welririx.CDR
 
         protected Result OnPrimaryCheckYesClick(ICommonApplication application, ICommonApplicant applicant)
         {
-            foreach (ICommonApplicant other in application.ContactLinks.Cast<ICommonApplicant>().Where(a => !a.CompareApplicant(applicant)))
-                other.IsPrimary = false;
+            foreach (ICommonApplicant other in application.ContactLinks)
+                if (!other.CompareApplicant(applicant))
+                    other.IsPrimary = false;
             applicant.IsPrimary = true;
             return AddOrUpdateContactLinkInformation();
         }
@@ -163,8 +163,9 @@ namespace Welririx.CDR
 
         protected Result OnRespAccountCheckYesClick(ICommonApplication application, ICommonApplicant applicant, short accountType)
         {
-            foreach (ICommonApplicant other in application.ContactLinks.Cast<ICommonApplicant>().Where(a => !a.CompareApplicant(applicant)))
-                other.IsRespAccountHolder = false;
+            foreach (ICommonApplicant other in application.ContactLinks)
+                if (!other.CompareApplicant(applicant))
+                    other.IsRespAccountHolder = false;
             applicant.IsRespAccountHolder = true;
             return AddOrUpdateContactLinkInformation();
         }
@@ -205,8 +206,9 @@ namespace Welririx.CDR
         {
             Result result = ValidateChildApplets();
             if (result.IsSuccess)
-                foreach (VisualDelegate child in ChildDelegates.Cast<VisualDelegate>().Where(c => c.Bind != null))
-                    SetComponentProperty(child.Bind, GetDelegateProperty(child, "PrimaryKey"));
+                foreach (VisualDelegate child in ChildDelegates)
+                    if (child.Bind != null)
+                        SetComponentProperty(child.Bind, GetDelegateProperty(child, "PrimaryKey"));
             return result;
         }
 
@@ -234,10 +236,14 @@ namespace Welririx.CDR
             if (application == null || applicant == null)
                 return new Result(1, ResultSeverity.Error, "No application or applicant.");
             if (applicant.IsPrimary)
-                foreach (ICommonApplicant other in application.ContactLinks.Cast<ICommonApplicant>().Where(a => !ReferenceEquals(a, applicant)))
-                    other.IsPrimary = false;
-            ICommonApplicant known = application.ContactLinks.Cast<ICommonApplicant>().FirstOrDefault(a => ReferenceEquals(a, applicant)
-                || (Converter.CastToInt(a.PrimaryKey) > 1 && Converter.CastToInt(a.PrimaryKey) == Converter.CastToInt(applicant.PrimaryKey)));
+                foreach (ICommonApplicant other in application.ContactLinks)
+                    if (!ReferenceEquals(other, applicant))
+                        other.IsPrimary = false;
+            ICommonApplicant known = null;
+            foreach (ICommonApplicant link in application.ContactLinks)
+                if (known == null && (ReferenceEquals(link, applicant)
+                    || (Converter.CastToInt(link.PrimaryKey) > 1 && Converter.CastToInt(link.PrimaryKey) == Converter.CastToInt(applicant.PrimaryKey))))
+                    known = link;
             if (known == null)
             {
                 applicant.CommonApplication = application;
@@ -285,8 +291,11 @@ namespace Welririx.CDR
             {
                 ICommonApplication application = NewComponent<T>();
                 application.PrimaryKey = key;
-                Result loaded = application.LoadByKey();
-                ICommonApplicant link = loaded.IsSuccess ? application.ContactLinks.Cast<ICommonApplicant>().FirstOrDefault(a => a.CompareApplicant(applicant)) : null;
+                ICommonApplicant link = null;
+                if (application.LoadByKey().IsSuccess)
+                    foreach (ICommonApplicant other in application.ContactLinks)
+                        if (link == null && other.CompareApplicant(applicant))
+                            link = other;
                 Result removed = link == null ? new Result(1, ResultSeverity.Error, "Not an applicant.") : CheckApplicantsMayChange(application);
                 if (removed.IsSuccess)
                     removed += application.ContactLinks.RemoveByKey(Converter.CastToInt(link.PrimaryKey));
@@ -305,13 +314,21 @@ namespace Welririx.CDR
         {
             GridState state = GetControlValue(gridId) as GridState;
             ArrayList keys = state == null ? new ArrayList()
-                : state.DeletedKeys.Count > 0 ? state.DeletedKeys : new ArrayList(state.SelectedRows.Select(r => r.Key).ToList());
+                : state.DeletedKeys.Count > 0 ? state.DeletedKeys : SelectedKeys(state);
             if (keys.Count == 0)
                 return new Result(1, ResultSeverity.Fatal, "Select a row from the grid.");
             foreach (object key in keys)
                 applicants.RemoveByKey(Converter.CastToInt(key));
             state.DeletedKeys.Clear();
             return ((Component)ChangedApplication).Update() + state.Refresh(false);
+        }
+
+        private static ArrayList SelectedKeys(GridState state)
+        {
+            ArrayList keys = new ArrayList();
+            foreach (GridState.GridRow row in state.SelectedRows)
+                keys.Add(row.Key);
+            return keys;
         }
 
         /// <summary>Shows or hides the check boxes of the responsible account holder by the application type.</summary>

@@ -1,4 +1,3 @@
-using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.UI.Web;

@@ -1,5 +1,5 @@
 using System;
-using System.Linq;
+using System.Collections.Generic;
 using Welririx.Core;
 
 namespace Welririx.CDR
@@ -18,9 +18,14 @@ namespace Welririx.CDR
         public static bool ValidateFilterCode(CDRProductFamily family, CDRFilterCodeGroupType group, object code1, object code2, object user)
         {
             string first = Convert.ToString(code1).Trim(), second = Convert.ToString(code2).Trim();
-            return first.Length == 0 || Component.Select<FilterCode>(null).Any(f => f.ProductFamily == family && f.GroupType == group
-                && string.Equals(f.Code1, first, StringComparison.OrdinalIgnoreCase)
-                && string.Equals(f.Code2, second, StringComparison.OrdinalIgnoreCase));
+            if (first.Length == 0)
+                return true;
+            foreach (FilterCode code in Component.Select<FilterCode>(null))
+                if (code.ProductFamily == family && code.GroupType == group
+                    && string.Equals(code.Code1, first, StringComparison.OrdinalIgnoreCase)
+                    && string.Equals(code.Code2, second, StringComparison.OrdinalIgnoreCase))
+                    return true;
+            return false;
         }
 
         /// <summary>Whether the application type, work type and occupancy type go together, each pair of them.</summary>
@@ -47,13 +52,19 @@ namespace Welririx.CDR
         {
             if (application == null || applicant == null)
                 return new Result(CDRResultCodes.CDR_INTERNAL_APPLET_ERROR, ResultSeverity.Error, "No application or applicant to check.");
-            ICommonApplicant[] others = application.ContactLinks.Cast<ICommonApplicant>()
-                .Where(a => !ReferenceEquals(a, applicant) && (a.PrimaryKey <= 1 || a.PrimaryKey != applicant.PrimaryKey)).ToArray();
-            if (applicant.IsPrimary && others.Any(a => a.IsPrimary))
+            bool others = false, primary = false, holder = false;
+            foreach (ICommonApplicant other in application.ContactLinks)
+                if (!ReferenceEquals(other, applicant) && (other.PrimaryKey <= 1 || other.PrimaryKey != applicant.PrimaryKey))
+                {
+                    others = true;
+                    primary |= other.IsPrimary;
+                    holder |= other.IsRespAccountHolder;
+                }
+            if (applicant.IsPrimary && primary)
                 return new Result(ReplacesPrimaryApplicant, ResultSeverity.Info, "This action will replace the primary applicant of the application.");
-            if (applicant.IsRespAccountHolder && applicationType.RespAccountHolder != CDRRespAccountHolder.NA && others.Any(a => a.IsRespAccountHolder))
+            if (applicant.IsRespAccountHolder && applicationType.RespAccountHolder != CDRRespAccountHolder.NA && holder)
                 return new Result(ReplacesRespAccountHolder, ResultSeverity.Info, "This action will replace the account-responsible applicant of the application.");
-            if ((action == CDRApplicantChangeAction.Replace || action == CDRApplicantChangeAction.ChangeApplicant) && others.Length > 0)
+            if ((action == CDRApplicantChangeAction.Replace || action == CDRApplicantChangeAction.ChangeApplicant) && others)
                 return new Result(ChangesApplicant, ResultSeverity.Info, "This action will change the applicants of the application.");
             return Result.Success;
         }
@@ -69,9 +80,25 @@ namespace Welririx.CDR
             applicant.IsRespAccountHolder = rule == CDRRespAccountHolder.Applicant
                 || (rule == CDRRespAccountHolder.ContactGroup && applicant.IsPrimary);
             if (applicant.IsRespAccountHolder)
-                foreach (ICommonApplicant other in application.ContactLinks.Cast<ICommonApplicant>().Where(a => !ReferenceEquals(a, applicant)))
-                    other.IsRespAccountHolder = false;
+                foreach (ICommonApplicant other in application.ContactLinks)
+                    if (!ReferenceEquals(other, applicant))
+                        other.IsRespAccountHolder = false;
             return Result.Success;
+        }
+
+        /// <summary>The items in the comparison's order, equal ones as they came; sorted when read.</summary>
+        internal static IEnumerable<T> Sorted<T>(IEnumerable<T> items, Comparison<T> comparison)
+        {
+            List<T> sorted = new List<T>();
+            foreach (T item in items)
+            {
+                int i = sorted.Count;
+                while (i > 0 && comparison(sorted[i - 1], item) > 0)
+                    i--;
+                sorted.Insert(i, item);
+            }
+            foreach (T item in sorted)
+                yield return item;
         }
     }
 

@@ -1,4 +1,3 @@
-using System.Linq;
 using Welririx.Core;
 using Welririx.CDR.Use;
 
@@ -17,8 +16,10 @@ namespace Welririx.CDR
         public Result CopyStartDetails<T>(IApplicationDetailCollection target, IApplicationDetailCollection source, bool copyValues)
         {
             Result result = Result.Success;
-            foreach (IApplicationDetail detail in source.Cast<IApplicationDetail>().Where(d => copyValues || d.ApplicationDetailType.IsShownInStartApplication))
+            foreach (IApplicationDetail detail in source)
             {
+                if (!copyValues && !detail.ApplicationDetailType.IsShownInStartApplication)
+                    continue;
                 IApplicationDetail copy = (IApplicationDetail)ServerApplication.NewComponent("Welririx.CDR.Use.ApplicationDetail", null, null);
                 result += copy.CopyFrom(detail);
                 if (!copyValues)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Welririx.Core;
 
 namespace Welririx.CDR
@@ -149,8 +148,11 @@ namespace Welririx.CDR
             PlanLocation location = Ref<PlanLocation>("CurrentLocation");
             if (location.PrimaryKey <= 1 && location.Code.Trim().Length > 0)
                 location.Load();
-            return location.PrimaryKey > 1 && location.IsSinglePlan
-                && Component.Select<CommonPlanCopy>(null).Any(c => c.PrimaryKey != PrimaryKey && c.GetValue<int>("CurrentLocation") == location.PrimaryKey);
+            if (location.PrimaryKey > 1 && location.IsSinglePlan)
+                foreach (CommonPlanCopy copy in Component.Select<CommonPlanCopy>(null))
+                    if (copy.PrimaryKey != PrimaryKey && copy.GetValue<int>("CurrentLocation") == location.PrimaryKey)
+                        return true;
+            return false;
         }
 
         public override Result Add()
