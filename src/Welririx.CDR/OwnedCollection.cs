@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 
@@ -33,12 +32,6 @@ namespace Welririx.CDR
         protected string OwnerField { get; set; }
 
         protected int OwnerKey { get; set; }
-
-        /// <summary>The components, typed (for queries over them).</summary>
-        internal IEnumerable<T> Items
-        {
-            get { return this; }
-        }
 
         /// <summary>Empties the collection (the rows stay stored).</summary>
         public new Result Clear()

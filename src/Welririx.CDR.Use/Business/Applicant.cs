@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Data.Paging;
 using Welririx.Resources;
@@ -69,6 +68,7 @@ namespace Welririx.CDR.Use
             return base.CopyFrom(other);
         }
 
+        #region Properties
         public int ApplicantKey
         {
             get { return PrimaryKey; }
@@ -148,6 +148,7 @@ namespace Welririx.CDR.Use
         }
 
         public bool AutoLoad { get; set; }
+        #endregion
 
         public bool CompareApplicant(ICommonApplicant other)
         {
@@ -157,8 +158,11 @@ namespace Welririx.CDR.Use
         public Result LoadAPInfoByContractorID(out DataSetPager applications)
         {
             int contact = Contact.ContactKey;
-            applications = Welririx.CDR.Use.UseApplication.ToPager(Component.Select<Applicant>(null)
-                .Where(a => contact > 1 && a.Contact.ContactKey == contact).Select(a => (UseApplication)a.UseApplication));
+            List<UseApplication> found = new List<UseApplication>();
+            foreach (Applicant applicant in Component.Select<Applicant>(null))
+                if (contact > 1 && applicant.Contact.ContactKey == contact)
+                    found.Add((UseApplication)applicant.UseApplication);
+            applications = Welririx.CDR.Use.UseApplication.ToPager(found);
             return Result.Success;
         }
 
@@ -214,28 +218,36 @@ namespace Welririx.CDR.Use
         public Result FindByKey<T>(object key, ref T applicant) where T : class
         {
             int wanted = Convert.ToInt32(key);
-            Applicant found = Items.FirstOrDefault(a => a.PrimaryKey == wanted);
-            if (found == null)
-                return Result.NoDataFound;
-            applicant = found as T;
-            return Result.Success;
+            foreach (Applicant found in this)
+                if (found.PrimaryKey == wanted)
+                {
+                    applicant = found as T;
+                    return Result.Success;
+                }
+            return Result.NoDataFound;
         }
 
         public Result GetPrimaryApplicant(out IApplicant applicant)
         {
-            return Find(a => a.IsPrimaryApplicant, out applicant);
+            return Find(true, out applicant);
         }
 
         public Result GetRespAccountHolder(out IApplicant applicant)
         {
-            return Find(a => a.IsRespAccountHolder, out applicant);
+            return Find(false, out applicant);
         }
 
-        private Result Find(Func<Applicant, bool> match, out IApplicant applicant)
+        /// <summary>The primary applicant, or else the account-responsible one.</summary>
+        private Result Find(bool primary, out IApplicant applicant)
         {
-            Applicant found = Items.FirstOrDefault(match);
-            applicant = found ?? new Applicant();
-            return found == null ? Result.NoDataFound : Result.Success;
+            foreach (Applicant found in this)
+                if (primary ? found.IsPrimaryApplicant : found.IsRespAccountHolder)
+                {
+                    applicant = found;
+                    return Result.Success;
+                }
+            applicant = new Applicant();
+            return Result.NoDataFound;
         }
 
         IEnumerator<IApplicant> IEnumerable<IApplicant>.GetEnumerator()

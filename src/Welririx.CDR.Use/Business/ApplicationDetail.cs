@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Welririx.Core;
 
 namespace Welririx.CDR.Use
@@ -129,10 +128,15 @@ namespace Welririx.CDR.Use
         public Result GetSortedListByDisplayOrder(out IApplicationDetailCollection details)
         {
             ApplicationDetailCollection sorted = new ApplicationDetailCollection();
-            foreach (ApplicationDetail detail in Items.OrderBy(d => d.ApplicationDetailType.DisplayOrder))
+            foreach (ApplicationDetail detail in CDRUtils.Sorted<ApplicationDetail>(this, ByDisplayOrder))
                 sorted.Add(detail);
             details = sorted;
             return Result.Success;
+        }
+
+        private static int ByDisplayOrder(ApplicationDetail x, ApplicationDetail y)
+        {
+            return x.ApplicationDetailType.DisplayOrder.CompareTo(y.ApplicationDetailType.DisplayOrder);
         }
 
         IEnumerator<IApplicationDetail> IEnumerable<IApplicationDetail>.GetEnumerator()

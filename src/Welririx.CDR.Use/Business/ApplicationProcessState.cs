@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Welririx.Core;
 
 namespace Welririx.CDR.Use
@@ -60,12 +59,18 @@ namespace Welririx.CDR.Use
 
         public bool IsInitialProcessState
         {
-            get { return PrimaryKey > 1 && Milestones().First().PrimaryKey == PrimaryKey; }
+            get { return PrimaryKey > 1 && Milestones()[0].PrimaryKey == PrimaryKey; }
         }
 
         public bool IsCompletedProcessState
         {
-            get { return PrimaryKey > 1 && Milestones().Last().PrimaryKey == PrimaryKey; }
+            get
+            {
+                if (PrimaryKey <= 1)
+                    return false;
+                List<ApplicationProcessState> milestones = Milestones();
+                return milestones[milestones.Count - 1].PrimaryKey == PrimaryKey;
+            }
         }
 
         public IEnumerable<IProcessStateStatusCheck> ProcessStateStatusChecks
@@ -88,8 +93,16 @@ namespace Welririx.CDR.Use
         private List<ApplicationProcessState> Milestones()
         {
             int type = GetValue<int>("ApplicationType");
-            return Component.Select<ApplicationProcessState>(null).Where(s => s.GetValue<int>("ApplicationType") == type)
-                .OrderBy(s => s.Sequence).ToList();
+            List<ApplicationProcessState> states = new List<ApplicationProcessState>();
+            foreach (ApplicationProcessState state in Component.Select<ApplicationProcessState>(null))
+                if (state.GetValue<int>("ApplicationType") == type)
+                    states.Add(state);
+            return new List<ApplicationProcessState>(CDRUtils.Sorted(states, BySequence));
+        }
+
+        internal static int BySequence(ApplicationProcessState x, ApplicationProcessState y)
+        {
+            return x.Sequence.CompareTo(y.Sequence);
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Welririx.Core;
 
 namespace Welririx.CDR.Use
@@ -112,7 +111,7 @@ namespace Welririx.CDR.Use
 
         public IEnumerable<IApplicationProcessState> ProcessStates
         {
-            get { return Related<ComponentCollection<ApplicationProcessState>>("ApplicationType").OrderBy(s => s.Sequence); }
+            get { return CDRUtils.Sorted(Related<ComponentCollection<ApplicationProcessState>>("ApplicationType"), ApplicationProcessState.BySequence); }
         }
 
         /// <summary>Loads the type of the code set in ApplicationType.</summary>
@@ -123,9 +122,10 @@ namespace Welririx.CDR.Use
 
         public CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control)
         {
-            Constraint constraint = Component.Select<Constraint>(null)
-                .FirstOrDefault(c => c.ConstraintControlType == control && c.ApplicationTypeKey.ApplicationTypeKey == PrimaryKey);
-            return constraint == null ? CDRConstraintsEnum.None : constraint.Setting;
+            foreach (Constraint constraint in Component.Select<Constraint>(null))
+                if (constraint.ConstraintControlType == control && constraint.ApplicationTypeKey.ApplicationTypeKey == PrimaryKey)
+                    return constraint.Setting;
+            return CDRConstraintsEnum.None;
         }
     }
 }

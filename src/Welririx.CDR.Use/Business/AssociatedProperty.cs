@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Welririx.AssetManagement;
 using Welririx.Core;
 using Welririx.Property;
@@ -69,6 +68,7 @@ namespace Welririx.CDR.Use
 
     public class AssociatedProperty : CDRComponent, IAssociatedProperty
     {
+        #region Properties
         public int AssociatedPropertyKey
         {
             get { return PrimaryKey; }
@@ -196,6 +196,7 @@ namespace Welririx.CDR.Use
         }
 
         public bool AutoLoad { get; set; }
+        #endregion
 
         /// <summary>Whether the other site is the same place (same kind, location, stretch, floor and room).</summary>
         public bool IsSameSite(IAssociatedProperty other)
@@ -248,7 +249,13 @@ namespace Welririx.CDR.Use
 
         public int NextAvailableKey
         {
-            get { return Math.Min(0, Items.Select(p => p.PrimaryKey).DefaultIfEmpty(0).Min()) - 1; }
+            get
+            {
+                int key = 0;
+                foreach (AssociatedProperty site in this)
+                    key = Math.Min(key, site.PrimaryKey);
+                return key - 1;
+            }
         }
 
         IAssociatedProperty IAssociatedPropertyCollection.this[int index]
@@ -259,11 +266,13 @@ namespace Welririx.CDR.Use
         public Result FindByKey<T>(object key, ref T site) where T : class
         {
             int wanted = Convert.ToInt32(key);
-            AssociatedProperty found = Items.FirstOrDefault(p => p.PrimaryKey == wanted);
-            if (found == null)
-                return Result.NoDataFound;
-            site = found as T;
-            return Result.Success;
+            foreach (AssociatedProperty found in this)
+                if (found.PrimaryKey == wanted)
+                {
+                    site = found as T;
+                    return Result.Success;
+                }
+            return Result.NoDataFound;
         }
 
         IEnumerator<IAssociatedProperty> IEnumerable<IAssociatedProperty>.GetEnumerator()

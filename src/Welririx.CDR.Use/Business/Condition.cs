@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 
@@ -146,10 +145,17 @@ namespace Welririx.CDR.Use
             foreach (string field in new[] { "AppliedBy", "AssignedTo", "ApprovedBy" })
             {
                 string employeeId = Ref<Employee>(field).EmployeeID;
-                SetRef(field, string.IsNullOrWhiteSpace(employeeId) ? null
-                    : Component.Select<Employee>(null).FirstOrDefault(e => e.EmployeeID == employeeId));
+                SetRef(field, string.IsNullOrWhiteSpace(employeeId) ? null : FindEmployee(employeeId));
             }
             return result;
+        }
+
+        private static Employee FindEmployee(string employeeId)
+        {
+            foreach (Employee employee in Component.Select<Employee>(null))
+                if (employee.EmployeeID == employeeId)
+                    return employee;
+            return null;
         }
     }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Data;
 
@@ -51,10 +50,10 @@ namespace Welririx.CDR.Use
 
         public Result Load(DBOperativeCollection where)
         {
-            Constraint found = Component.Select<Constraint>(where).FirstOrDefault();
-            if (found == null)
+            List<Constraint> found = Component.Select<Constraint>(where);
+            if (found.Count == 0)
                 return Result.NoDataFound;
-            CopyFrom(found, true);
+            CopyFrom(found[0], true);
             return Result.Success;
         }
     }

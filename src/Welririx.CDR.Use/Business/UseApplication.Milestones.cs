@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.Linq;
 using Welririx.Core;
 using Welririx.Resources;
 
@@ -37,9 +36,14 @@ namespace Welririx.CDR.Use
         public Result GetNextProcessState(out IApplicationProcessState next)
         {
             ApplicationProcessState current = Ref<ApplicationProcessState>("ProcessState");
-            next = Milestones(Ref<ApplicationType>("ApplicationType"))
-                .FirstOrDefault(s => current.PrimaryKey <= 1 || s.Sequence > current.Sequence);
-            return next == null ? Result.NoDataFound : Result.Success;
+            foreach (ApplicationProcessState state in Milestones(Ref<ApplicationType>("ApplicationType")))
+                if (current.PrimaryKey <= 1 || state.Sequence > current.Sequence)
+                {
+                    next = state;
+                    return Result.Success;
+                }
+            next = null;
+            return Result.NoDataFound;
         }
 
         /// <summary>Moves the application to its next milestone when the checks of its milestone pass (NoDataFound when it stays).</summary>
@@ -50,8 +54,9 @@ namespace Welririx.CDR.Use
             IApplicationProcessState next;
             if (!IsCurrentMilestoneValid() || GetNextProcessState(out next).IsNoDataFound)
                 return Result.NoDataFound;
-            if (Evaluate(null).Any(c => c.Value.Any(i => !i.Passed)))
-                return Result.NoDataFound;
+            foreach (KeyValuePair<ProcessStateStatusCheck, List<CheckItem>> check in Evaluate(null))
+                if (!AllPassed(check.Value))
+                    return Result.NoDataFound;
             return MoveTo((ApplicationProcessState)next, 0);
         }
 
@@ -139,9 +144,20 @@ namespace Welririx.CDR.Use
 
         private static List<ApplicationProcessState> Milestones(IApplicationType type)
         {
-            List<ApplicationProcessState> milestones = type.ProcessStates.Cast<ApplicationProcessState>().ToList();
-            milestones.ForEach(s => s.Remember());
+            List<ApplicationProcessState> milestones = new List<ApplicationProcessState>();
+            foreach (ApplicationProcessState state in type.ProcessStates)
+            {
+                state.Remember();
+                milestones.Add(state);
+            }
             return milestones;
+        }
+
+        /// <summary>The type's first milestone (null when it has none).</summary>
+        private static ApplicationProcessState FirstMilestone(IApplicationType type)
+        {
+            List<ApplicationProcessState> milestones = Milestones(type);
+            return milestones.Count > 0 ? milestones[0] : null;
         }
 
         private Result LogStatusChange(StatusLog log, int fromState, int fromStatus, int approvalKey)
@@ -155,32 +171,38 @@ namespace Welririx.CDR.Use
         /// <summary>Adds the details shown when an application starts that its type gives (those it has not yet).</summary>
         public Result AddStartApplicationDetails()
         {
-            return AddDetails(Ref<ApplicationType>("ApplicationType").ApplicationDetailTypes.Cast<ApplicationDetailType>()
-                .Where(t => t.IsShownInStartApplication && (t.AddOnProcessState.IsInitialProcessState || t.AddOnProcessState.Code.Trim() == "")), false);
+            return AddMilestoneDetails(null);
         }
 
-        /// <summary>Adds and stores the details its type gives the application on reaching the milestone.</summary>
+        /// <summary>Adds and stores the details its type gives the application on reaching the milestone (with none: as above, not stored).</summary>
         private Result AddMilestoneDetails(ApplicationProcessState milestone)
         {
-            return AddDetails(Ref<ApplicationType>("ApplicationType").ApplicationDetailTypes.Cast<ApplicationDetailType>()
-                .Where(t => t.AddOnProcessState.ProcessStateKey == milestone.PrimaryKey), true);
-        }
-
-        private Result AddDetails(IEnumerable<ApplicationDetailType> types, bool store)
-        {
+            List<ApplicationDetailType> types = new List<ApplicationDetailType>();
+            foreach (ApplicationDetailType type in Ref<ApplicationType>("ApplicationType").ApplicationDetailTypes)
+                if ((milestone == null ? type.IsShownInStartApplication && (type.AddOnProcessState.IsInitialProcessState || type.AddOnProcessState.Code.Trim() == "")
+                    : type.AddOnProcessState.ProcessStateKey == milestone.PrimaryKey) && type.IsEffective && FormulaHolds(type))
+                    types.Add(type);
             ApplicationDetailCollection details = Related<ApplicationDetailCollection>("UseApplication");
             Result result = Result.Success;
-            foreach (ApplicationDetailType type in types.Where(t => t.IsEffective && FormulaHolds(t)).ToList())
+            foreach (ApplicationDetailType type in types)
             {
-                if (details.Items.Any(d => d.ApplicationDetailType.ApplicationDetailTypeKey == type.PrimaryKey))
+                if (HasDetail(details, type))
                     continue;
                 ApplicationDetail detail = new ApplicationDetail { UseApplication = this };
                 detail.ApplicationDetailType.ApplicationDetailTypeKey = type.PrimaryKey;
-                if (store)
+                if (milestone != null)
                     result += detail.AddApplicationDetail();
                 result += details.Add(detail);
             }
             return result;
+        }
+
+        private static bool HasDetail(ApplicationDetailCollection details, ApplicationDetailType type)
+        {
+            foreach (ApplicationDetail detail in details)
+                if (detail.ApplicationDetailType.ApplicationDetailTypeKey == type.PrimaryKey)
+                    return true;
+            return false;
         }
 
         /// <summary>Whether the detail type's condition formula (an agency handler) holds for the application; true when it has none.</summary>
@@ -224,13 +246,22 @@ namespace Welririx.CDR.Use
             foreach (KeyValuePair<ProcessStateStatusCheck, List<CheckItem>> check in Evaluate(caseStatuses))
             {
                 string type = TypeName(check.Key.CheckType), title = check.Key.Description.Length > 0 ? check.Key.Description : type;
-                string passed = check.Value.All(i => i.Passed) ? "Successful" : "Pending";
+                string passed = AllPassed(check.Value) ? "Successful" : "Pending";
                 status.Rows.Add(passed, title, "", passed, type, 0, state.Code, state.PrimaryKey, "", "", sop);
-                foreach (CheckItem item in check.Value.Where(i => showAll || !i.Passed))
-                    status.Rows.Add(item.Passed ? "Successful" : "Pending", title, item.Description, item.Status, type, item.Key,
-                        state.Code, state.PrimaryKey, item.AssignedTo, item.DueDate == DateTime.MinValue ? "" : item.DueDate.ToShortDateString(), sop, item.ItemType, "", "N");
+                foreach (CheckItem item in check.Value)
+                    if (showAll || !item.Passed)
+                        status.Rows.Add(item.Passed ? "Successful" : "Pending", title, item.Description, item.Status, type, item.Key,
+                            state.Code, state.PrimaryKey, item.AssignedTo, item.DueDate == DateTime.MinValue ? "" : item.DueDate.ToShortDateString(), sop, item.ItemType, "", "N");
             }
             return status.Rows.Count == 0 ? Result.NoDataFound : Result.Success;
+        }
+
+        private static bool AllPassed(List<CheckItem> items)
+        {
+            foreach (CheckItem item in items)
+                if (!item.Passed)
+                    return false;
+            return true;
         }
 
         private static string TypeName(CheckApplication.CheckTypeCode type)
@@ -256,51 +287,70 @@ namespace Welririx.CDR.Use
         {
             ProcessStateStatusCheckCollection checks = new ProcessStateStatusCheckCollection { ProcessState = ProcessState.ProcessStateKey };
             checks.Load();
-            return checks.Items.Where(c => c.IsEffective)
-                .Select(c => new KeyValuePair<ProcessStateStatusCheck, List<CheckItem>>(c, Items(c, caseStatuses))).ToList();
+            List<KeyValuePair<ProcessStateStatusCheck, List<CheckItem>>> evaluated = new List<KeyValuePair<ProcessStateStatusCheck, List<CheckItem>>>();
+            foreach (ProcessStateStatusCheck check in checks)
+                if (check.IsEffective)
+                    evaluated.Add(new KeyValuePair<ProcessStateStatusCheck, List<CheckItem>>(check, Items(check, caseStatuses)));
+            return evaluated;
         }
 
         private List<CheckItem> Items(ProcessStateStatusCheck check, ArrayList caseStatuses)
         {
+            List<CheckItem> items = new List<CheckItem>();
             switch (check.CheckType)
             {
                 case CheckApplication.CheckTypeCode.Mandatory:
                 case CheckApplication.CheckTypeCode.Permit:
                     bool mandatoryOnly = check.CheckType == CheckApplication.CheckTypeCode.Mandatory;
-                    return Fresh<ConditionCollection>().Items.Where(c => !mandatoryOnly || ((ConditionType)c.ConditionType).IsMandatory)
-                        .Select(c => new CheckItem { Key = c.PrimaryKey, Description = c.ConditionType.Code + " " + c.Comments, Passed = c.IsApproved,
-                            Status = c.IsApproved ? "Approved" : "Not Approved", AssignedTo = c.AssignedTo.EmployeeID }).ToList();
+                    foreach (Condition c in Fresh<ConditionCollection>())
+                        if (!mandatoryOnly || ((ConditionType)c.ConditionType).IsMandatory)
+                            items.Add(new CheckItem { Key = c.PrimaryKey, Description = c.ConditionType.Code + " " + c.Comments, Passed = c.IsApproved,
+                                Status = c.IsApproved ? "Approved" : "Not Approved", AssignedTo = c.AssignedTo.EmployeeID });
+                    break;
                 case CheckApplication.CheckTypeCode.Fees:
                     FeeCollection fees = new FeeCollection { Application = Application.ApplicationKey };
                     fees.Load();
-                    return fees.Select(f => new CheckItem { Key = f.PrimaryKey, Description = f.Description, Passed = f.Balance <= 0,
-                        Status = f.Balance <= 0 ? "Paid" : "Unpaid" }).ToList();
+                    foreach (Fee f in fees)
+                        items.Add(new CheckItem { Key = f.PrimaryKey, Description = f.Description, Passed = f.Balance <= 0,
+                            Status = f.Balance <= 0 ? "Paid" : "Unpaid" });
+                    break;
                 case CheckApplication.CheckTypeCode.Inspection:
-                    return Fresh<OwnedCollection<Inspection>>().Select(i => new CheckItem { Key = i.PrimaryKey, Description = i.InspectionType.Code, ItemType = i.InspectionType.Code,
-                        Passed = i.Status == "Passed", Status = i.Status.Length > 0 ? i.Status : "Pending", AssignedTo = i.Inspector, DueDate = i.ScheduledDate }).ToList();
+                    foreach (Inspection i in Fresh<OwnedCollection<Inspection>>())
+                        items.Add(new CheckItem { Key = i.PrimaryKey, Description = i.InspectionType.Code, ItemType = i.InspectionType.Code,
+                            Passed = i.Status == "Passed", Status = i.Status.Length > 0 ? i.Status : "Pending", AssignedTo = i.Inspector, DueDate = i.ScheduledDate });
+                    break;
                 case CheckApplication.CheckTypeCode.Review:
-                    return Fresh<OwnedCollection<Review>>().Select(r => new CheckItem { Key = r.PrimaryKey, Description = r.Description, ItemType = r.ReviewType.Code,
-                        Passed = r.Status == "Passed", Status = r.Status.Length > 0 ? r.Status : "Pending", AssignedTo = r.Reviewer, DueDate = r.DueDate }).ToList();
+                    foreach (Review r in Fresh<OwnedCollection<Review>>())
+                        items.Add(new CheckItem { Key = r.PrimaryKey, Description = r.Description, ItemType = r.ReviewType.Code,
+                            Passed = r.Status == "Passed", Status = r.Status.Length > 0 ? r.Status : "Pending", AssignedTo = r.Reviewer, DueDate = r.DueDate });
+                    break;
                 case CheckApplication.CheckTypeCode.Formula:
                     bool filled = !Component.IsEmptyValue(PropertyPath.Eval(this, check.FieldName));
-                    return new List<CheckItem> { new CheckItem { Key = check.PrimaryKey, Description = check.FieldName, Passed = filled,
-                        Status = filled ? "Filled" : "Pending" } };
+                    items.Add(new CheckItem { Key = check.PrimaryKey, Description = check.FieldName, Passed = filled,
+                        Status = filled ? "Filled" : "Pending" });
+                    break;
                 case CheckApplication.CheckTypeCode.RequiredLicense:
                     DateTime today = ServerApplication.GetDateToday();
-                    return Fresh<OwnedCollection<ApplicantLicenseCheck>>().Select(l => l.RequiredContractorLicense).Select(l => new
+                    foreach (ApplicantLicenseCheck l in Fresh<OwnedCollection<ApplicantLicenseCheck>>())
                     {
-                        License = l,
-                        Current = !l.IsInactive && (l.ExpireDate == DateTime.MinValue || l.ExpireDate > today)
-                    }).Select(l => new CheckItem { Key = l.License.ContractorsLicenseKey, Description = l.License.LicenseNumber, Passed = l.Current,
-                        Status = l.Current ? "Current" : "Not Current", DueDate = l.License.ExpireDate }).ToList();
+                        IContractorsLicense license = l.RequiredContractorLicense;
+                        bool current = !license.IsInactive && (license.ExpireDate == DateTime.MinValue || license.ExpireDate > today);
+                        items.Add(new CheckItem { Key = license.ContractorsLicenseKey, Description = license.LicenseNumber, Passed = current,
+                            Status = current ? "Current" : "Not Current", DueDate = license.ExpireDate });
+                    }
+                    break;
                 case CheckApplication.CheckTypeCode.OpenCase:
-                    List<string> statuses = check.ProcessStateCaseStatusChecks.Select(s => s.CaseInfoStatus)
-                        .Concat((caseStatuses ?? new ArrayList()).Cast<object>().Select(Convert.ToString)).ToList();
-                    return OpenCases().Select(c => new CheckItem { Key = c.ApplicationKey, Description = "Case " + c.ApplicationKey,
-                        Passed = !statuses.Contains(c.CaseStatus, StringComparer.OrdinalIgnoreCase), Status = c.CaseStatus }).ToList();
-                default:
-                    return new List<CheckItem>();
+                    HashSet<string> statuses = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                    foreach (IProcessStateCaseStatusCheck s in check.ProcessStateCaseStatusChecks)
+                        statuses.Add(s.CaseInfoStatus);
+                    foreach (object s in caseStatuses ?? new ArrayList())
+                        statuses.Add(Convert.ToString(s));
+                    foreach (Application c in OpenCases())
+                        items.Add(new CheckItem { Key = c.ApplicationKey, Description = "Case " + c.ApplicationKey,
+                            Passed = !statuses.Contains(c.CaseStatus), Status = c.CaseStatus });
+                    break;
             }
+            return items;
         }
 
         /// <summary>The rows of the application in a collection of the kind, loaded now.</summary>
@@ -315,10 +365,15 @@ namespace Welririx.CDR.Use
         private IEnumerable<Application> OpenCases()
         {
             int key = Application.ApplicationKey;
-            return Component.Select<ApplicationRelatedLink>(null)
-                .Where(l => l.Application1.ApplicationKey == key || l.Application2.ApplicationKey == key)
-                .Select(l => (Application)(l.Application1.ApplicationKey == key ? l.Application2 : l.Application1))
-                .Where(a => a.CDRProductFamily == CDRProductFamily.Case);
+            List<Application> cases = new List<Application>();
+            foreach (ApplicationRelatedLink l in Component.Select<ApplicationRelatedLink>(null))
+                if (l.Application1.ApplicationKey == key || l.Application2.ApplicationKey == key)
+                {
+                    Application linked = (Application)(l.Application1.ApplicationKey == key ? l.Application2 : l.Application1);
+                    if (linked.CDRProductFamily == CDRProductFamily.Case)
+                        cases.Add(linked);
+                }
+            return cases;
         }
         #endregion
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using Welririx.Core;
 using Welririx.Property;
 
@@ -10,6 +9,7 @@ namespace Welririx.CDR.Use
     /// <summary>The sites of a Use application and the owners of its primary site.</summary>
     public partial class UseApplication
     {
+        #region Sites
         public Result CopySites(IUseApplication target, bool copySites)
         {
             return CopySites(target, copySites, false);
@@ -51,15 +51,19 @@ namespace Welririx.CDR.Use
 
         public Result isAssocPropADuplicate(IAssociatedProperty site)
         {
-            bool duplicate = Related<AssociatedPropertyCollection>("UseApplication").Items
-                .Any(p => p.PrimaryKey != site.AssociatedPropertyKey && p.IsSameSite(site));
-            return duplicate ? Result.Success : Result.NoDataFound;
+            foreach (AssociatedProperty other in Related<AssociatedPropertyCollection>("UseApplication"))
+                if (other.PrimaryKey != site.AssociatedPropertyKey && other.IsSameSite(site))
+                    return Result.Success;
+            return Result.NoDataFound;
         }
 
         /// <summary>Adds the locations linked to the primary site as associated sites (those not there yet).</summary>
         public Result FillAssociatedProperties()
         {
-            int primarySites = new[] { Address.AddressKey, Parcel.ParcelKey, Property.PropertyKey, Asset.AssetKey }.Count(k => k > 1);
+            int primarySites = 0;
+            foreach (int key in new[] { Address.AddressKey, Parcel.ParcelKey, Property.PropertyKey, Asset.AssetKey })
+                if (key > 1)
+                    primarySites++;
             if (primarySites == 0)
                 return new Result(1, ResultSeverity.Error, "No primary sites found. Unable to load associated properties.");
             if (primarySites > 1)
@@ -71,8 +75,9 @@ namespace Welririx.CDR.Use
         public Result FillLinkedProperties()
         {
             AssociatedPropertyCollection sites = Related<AssociatedPropertyCollection>("UseApplication");
-            foreach (AssociatedProperty linked in sites.Items.Where(p => p.isLinkedLocation).ToList())
-                sites.Remove(linked);
+            foreach (AssociatedProperty linked in new List<AssociatedProperty>(sites))
+                if (linked.isLinkedLocation)
+                    sites.Remove(linked);
             return AddLinkedLocations(true);
         }
 
@@ -98,7 +103,9 @@ namespace Welririx.CDR.Use
             }
             return result;
         }
+        #endregion
 
+        #region Owners
         public Result FillPrimarySiteCurrentOwners()
         {
             return FillPrimarySiteCurrentOwners(ApplicationSiteOption.Unknown, 0);
@@ -155,5 +162,6 @@ namespace Welririx.CDR.Use
                     return true;
             return false;
         }
+        #endregion
     }
 }

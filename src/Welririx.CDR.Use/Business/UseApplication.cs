@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.Linq;
 using Welririx.AssetManagement;
 using Welririx.Core;
 using Welririx.Core.Data.Paging;
@@ -408,7 +407,12 @@ namespace Welririx.CDR.Use
         /// <summary>The primary applicant (an empty one when the application has none).</summary>
         public IApplicant PrimaryApplicant
         {
-            get { return Related<ApplicantCollection>("UseApplication").Items.FirstOrDefault(a => a.IsPrimaryApplicant) ?? new Applicant(); }
+            get
+            {
+                IApplicant primary;
+                Related<ApplicantCollection>("UseApplication").GetPrimaryApplicant(out primary);
+                return primary;
+            }
         }
 
         public ICommonApplicantCollection ContactLinks
@@ -421,8 +425,9 @@ namespace Welririx.CDR.Use
             get
             {
                 ApplicantCollection others = new ApplicantCollection();
-                foreach (Applicant applicant in Related<ApplicantCollection>("UseApplication").Items.Where(a => !a.IsPrimaryApplicant))
-                    others.Add(applicant);
+                foreach (Applicant applicant in Related<ApplicantCollection>("UseApplication"))
+                    if (!applicant.IsPrimaryApplicant)
+                        others.Add(applicant);
                 return others;
             }
         }
@@ -538,8 +543,9 @@ namespace Welririx.CDR.Use
         private AssociatedPropertyCollection Sites(bool linked)
         {
             AssociatedPropertyCollection sites = new AssociatedPropertyCollection();
-            foreach (AssociatedProperty site in Related<AssociatedPropertyCollection>("UseApplication").Items.Where(p => p.isLinkedLocation == linked))
-                sites.Add(site);
+            foreach (AssociatedProperty site in Related<AssociatedPropertyCollection>("UseApplication"))
+                if (site.isLinkedLocation == linked)
+                    sites.Add(site);
             return sites;
         }
         #endregion
@@ -553,8 +559,8 @@ namespace Welririx.CDR.Use
         /// <summary>The primary applicant (left null when the application has none).</summary>
         public Result GetPrimaryApplicant(ref ICommonApplicant primaryApplicant)
         {
-            Applicant primary = Related<ApplicantCollection>("UseApplication").Items.FirstOrDefault(a => a.IsPrimaryApplicant);
-            if (primary == null)
+            IApplicant primary;
+            if (Related<ApplicantCollection>("UseApplication").GetPrimaryApplicant(out primary).IsNoDataFound)
                 return Result.NoDataFound;
             primaryApplicant = primary;
             return Result.Success;
@@ -568,9 +574,10 @@ namespace Welririx.CDR.Use
         public CDRConstraintsEnum GetConstraintSetting(CDRConstraintControlEnum control)
         {
             int milestone = ProcessState.ProcessStateKey;
-            Constraint constraint = Component.Select<Constraint>(null)
-                .FirstOrDefault(c => milestone > 1 && c.ConstraintControlType == control && c.Milestone.ProcessStateKey == milestone);
-            return constraint == null ? CDRConstraintsEnum.None : constraint.Setting;
+            foreach (Constraint constraint in Component.Select<Constraint>(null))
+                if (milestone > 1 && constraint.ConstraintControlType == control && constraint.Milestone.ProcessStateKey == milestone)
+                    return constraint.Setting;
+            return CDRConstraintsEnum.None;
         }
 
         public override Result Update()
@@ -603,7 +610,7 @@ namespace Welririx.CDR.Use
             foreach (IEnumerable rows in OwnedRows())
                 foreach (Component row in rows)
                     row.PrimaryKey = 0;
-            ApplicationProcessState first = Milestones(type).FirstOrDefault();
+            ApplicationProcessState first = FirstMilestone(type);
             if (first != null)
                 EnterMilestone(first);
 
@@ -642,9 +649,10 @@ namespace Welririx.CDR.Use
             if (PrimaryKey <= 1)
                 return Result.NoDataFound;
             Application application = Ref<Application>("Application");
-            if (application.FeePayments.Any(p => p.PaymentStatus == PaymentStatus.Paid))
-                return new Result(CDRResultCodes.CDR_CANNOT_DELETE_APPLICATION, ResultSeverity.Error,
-                    "Payments were made on application " + ApplicationNumber + ".");
+            foreach (IFeePayment payment in application.FeePayments)
+                if (payment.PaymentStatus == PaymentStatus.Paid)
+                    return new Result(CDRResultCodes.CDR_CANNOT_DELETE_APPLICATION, ResultSeverity.Error,
+                        "Payments were made on application " + ApplicationNumber + ".");
 
             Result result = BeginTransaction("DeleteApplication");
             if (application.Fees.Count > 0)
@@ -662,12 +670,13 @@ namespace Welririx.CDR.Use
             }
             else
             {
-                OwnedRows().ToList(); // read now, the collections are deleted with the application
-                foreach (ApplicationGroupLink link in Component.Select<ApplicationGroupLink>(null).Where(l => l.Application.ApplicationKey == application.ApplicationKey))
-                    result += link.Delete();
-                foreach (ApplicationRelatedLink link in Component.Select<ApplicationRelatedLink>(null)
-                    .Where(l => l.Application1.ApplicationKey == application.ApplicationKey || l.Application2.ApplicationKey == application.ApplicationKey))
-                    result += link.Delete();
+                OwnedRows(); // read now, the collections are deleted with the application
+                foreach (ApplicationGroupLink link in Component.Select<ApplicationGroupLink>(null))
+                    if (link.Application.ApplicationKey == application.ApplicationKey)
+                        result += link.Delete();
+                foreach (ApplicationRelatedLink link in Component.Select<ApplicationRelatedLink>(null))
+                    if (link.Application1.ApplicationKey == application.ApplicationKey || link.Application2.ApplicationKey == application.ApplicationKey)
+                        result += link.Delete();
                 if (application.PrimaryKey > 1)
                     result += application.Delete();
                 result += Delete();
@@ -682,10 +691,11 @@ namespace Welririx.CDR.Use
         public Result CheckInDatabase()
         {
             string number = ApplicationNumber;
-            bool exists = number.Trim().Length > 0 && Component.Select<UseApplication>(null)
-                .Any(a => a.PrimaryKey != PrimaryKey && string.Equals(a.ApplicationNumber, number, StringComparison.OrdinalIgnoreCase));
-            return exists ? new Result(CDRResultCodes.CDR_ATTEMPT_TO_CHANGE_KEY_OF_EXSISTING_RECORD, ResultSeverity.Warning, "Application " + number + " exists.")
-                : Result.NoDataFound;
+            if (number.Trim().Length > 0)
+                foreach (UseApplication application in Component.Select<UseApplication>(null))
+                    if (application.PrimaryKey != PrimaryKey && string.Equals(application.ApplicationNumber, number, StringComparison.OrdinalIgnoreCase))
+                        return new Result(CDRResultCodes.CDR_ATTEMPT_TO_CHANGE_KEY_OF_EXSISTING_RECORD, ResultSeverity.Warning, "Application " + number + " exists.");
+            return Result.NoDataFound;
         }
 
         public Result ClearAgencyChildren()
@@ -722,7 +732,7 @@ namespace Welririx.CDR.Use
             SetRef("ProcessState", state);
             if (typeChanged && state.Load().IsNoDataFound)
             {
-                ApplicationProcessState first = Milestones(type).FirstOrDefault();
+                ApplicationProcessState first = FirstMilestone(type);
                 if (first != null)
                     EnterMilestone(first);
             }
@@ -772,8 +782,16 @@ namespace Welririx.CDR.Use
         {
             OwnedCollection<Valuation> valuations = new OwnedCollection<Valuation>();
             ((IRelatedCollection)valuations).LoadWhere("UseApplication", PrimaryKey);
-            CalculatedValuation = valuations.Sum(v => v.CalculatedValuation);
-            UseArea = valuations.Where(v => v.ValuationSetup.UseSquareFootage).Sum(v => v.UseArea);
+            decimal valuation = 0M;
+            double area = 0;
+            foreach (Valuation each in valuations)
+            {
+                valuation += each.CalculatedValuation;
+                if (each.ValuationSetup.UseSquareFootage)
+                    area += each.UseArea;
+            }
+            CalculatedValuation = valuation;
+            UseArea = area;
             return Update();
         }
 
@@ -860,7 +878,11 @@ namespace Welririx.CDR.Use
         public Result LoadAPInfoByAddressKey(out DataSetPager applications)
         {
             int address = Address.AddressKey;
-            applications = ToPager(Component.Select<UseApplication>(null).Where(a => address > 1 && a.Address.AddressKey == address));
+            List<UseApplication> found = new List<UseApplication>();
+            foreach (UseApplication application in Component.Select<UseApplication>(null))
+                if (address > 1 && application.Address.AddressKey == address)
+                    found.Add(application);
+            applications = ToPager(found);
             return Result.Success;
         }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
@@ -49,10 +48,9 @@ namespace Welririx.CDR.Use
         {
             base.Clear();
             bool bySite = address.Count > 0 || associatedSites.Count > 0;
-            foreach (UseApplication found in Component.Select<UseApplication>(application)
-                .Where(a => !bySite || (address.Count > 0 && address.Matches(a)) || (associatedSites.Count > 0 && associatedSites.Matches(a)))
-                .Take(maxRows))
-                Add(found);
+            foreach (UseApplication found in Component.Select<UseApplication>(application))
+                if (Count < maxRows && (!bySite || (address.Count > 0 && address.Matches(found)) || (associatedSites.Count > 0 && associatedSites.Matches(found))))
+                    Add(found);
             return Count == 0 ? Result.NoDataFound : Result.Success;
         }
 
@@ -75,8 +73,9 @@ namespace Welririx.CDR.Use
         /// </summary>
         private static Result AddApplicant(UseApplication application, IApplicant applicant, ISupervisorApproval approval, object transferType)
         {
-            if (application.Applicants.Any(a => a.Contact.ContactKey == applicant.Contact.ContactKey))
-                return new Result(1, ResultSeverity.Error, "The contact is an applicant of application " + application.ApplicationNumber + " already.");
+            foreach (IApplicant other in application.Applicants)
+                if (other.Contact.ContactKey == applicant.Contact.ContactKey)
+                    return new Result(1, ResultSeverity.Error, "The contact is an applicant of application " + application.ApplicationNumber + " already.");
             Applicant copy = new Applicant();
             Result result = copy.CopyFrom(applicant);
             copy.UseApplication = application;
