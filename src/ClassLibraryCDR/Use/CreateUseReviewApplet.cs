@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Linq;
 using Welririx.Core;
 using Welririx.UI.Web;
 
@@ -33,8 +32,11 @@ namespace Welririx.CDR.Use
         internal static Result FindApplications(string numbers, out ArrayList keys)
         {
             keys = new ArrayList();
-            foreach (string number in (numbers ?? "").Split(',').Select(n => n.Trim()).Where(n => n.Length > 0))
+            foreach (string named in (numbers ?? "").Split(','))
             {
+                string number = named.Trim();
+                if (number.Length == 0)
+                    continue;
                 UseApplication application = new UseApplication { ApplicationNumber = number };
                 if (application.Load().IsNoDataFound)
                     return new Result(1, ResultSeverity.Error, "There is no application " + number + ".");

@@ -3,7 +3,6 @@ namespace Welririx.CDR.Use
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;
-	using System.Linq;
 	using Welririx.Core;
 	using Welririx.UI.Web;
 	using Welririx.CDR;
@@ -20,6 +19,7 @@ namespace Welririx.CDR.Use
 		private const string m_APUSE = "UseApplication";
 		private const string m_MULTIKEYS = "MultiKeys";
 
+		#region Applet Life Cycle Events
 		protected override Result SetDefaultValues()
 		{
 			Result oResult = base.SetDefaultValues();
@@ -64,21 +64,27 @@ namespace Welririx.CDR.Use
 		{
 			Result oResult = base.InitialLoad();
 
+			List<string> oNumbers = new List<string>();
 			ArrayList oKeys = GetStateValue<ArrayList>(m_MULTIKEYS);
 			if (oKeys != null)
 			{
-				SetControlValue("ebApNumber", string.Join(", ", LoadApplications(oKeys).Select(a => a.ApplicationNumber)));
+				foreach (IUseApplication oUseApp in LoadApplications(oKeys))
+					oNumbers.Add(oUseApp.ApplicationNumber);
+				SetControlValue("ebApNumber", string.Join(", ", oNumbers));
 			}
 			else
 			{
 				IUseApplication oUseApp = (IUseApplication)CompList.GetByID(m_APUSE);
-				SetControlValue("ProjectNoEditBox", string.Join(", ", oUseApp.AssociatedProjectApplications
-					.Cast<IProjectUseApplication>().Select(p => p.ProjectApplication.ApplicationNumber)));
+				foreach (IProjectUseApplication oProject in oUseApp.AssociatedProjectApplications)
+					oNumbers.Add(oProject.ProjectApplication.ApplicationNumber);
+				SetControlValue("ProjectNoEditBox", string.Join(", ", oNumbers));
 			}
 
 			return oResult;
 		}
+		#endregion
 
+		#region Event Handlers
 		/// <summary>Stores the job description of the application and closes with the status page's values.</summary>
 		public Result OnChangeAPInfoSave()
 		{
@@ -169,7 +175,9 @@ namespace Welririx.CDR.Use
 			CompList.Clear();
 			return CloseView(false);
 		}
+		#endregion
 
+		#region Private methods
 		/// <summary>Checks the work and occupancy types against the application type, as the start page does.</summary>
 		private bool ValidateCodes(string sApType, string sWorkType, string sOccupancyType)
 		{
@@ -206,5 +214,6 @@ namespace Welririx.CDR.Use
 			}
 			return oApplications;
 		}
+		#endregion
 	}
 }
