@@ -42,7 +42,7 @@ namespace Welririx.CDR.Use.Tests
         [Fact]
         public void ChangesTheJobDescriptionOfSeveralApplicationsAtOnce()
         {
-            string[] names = { m_app.Browser().Open(JobDescription + "2").Field("APNameEditBox"), m_app.Browser().Open(JobDescription + "4").Field("APNameEditBox") };
+            Browser[] before = { m_app.Browser().Open(JobDescription + "2"), m_app.Browser().Open(JobDescription + "4") };
 
             Browser page = SearchPage.Act(m_app, "mcChangeApplicationInfo", "RES-000002", "COM-000004");
             Assert.Contains("RES-000002, COM-000004", page.Html);
@@ -54,7 +54,8 @@ namespace Welririx.CDR.Use.Tests
                 page = m_app.Browser().Open(JobDescription + (i == 0 ? "2" : "4"));
                 Assert.Equal("14", page.Field("NoOfPgEditBox"));
                 Assert.Equal("NORMAL", page.Field("PriorityEditBox"));
-                Assert.Equal(names[i], page.Field("APNameEditBox"));
+                Assert.Equal(before[i].Field("APNameEditBox"), page.Field("APNameEditBox"));
+                Assert.Equal(before[i].Field("NoOfPlanEditBox"), page.Field("NoOfPlanEditBox"));
             }
         }
 

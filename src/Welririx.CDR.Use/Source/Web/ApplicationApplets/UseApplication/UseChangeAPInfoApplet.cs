@@ -5,6 +5,7 @@ namespace Welririx.CDR.Use
 	using System.Collections.Generic;
 	using Welririx.Core;
 	using Welririx.UI.Web;
+	using Welririx.UI.Web.Controls;
 	using Welririx.CDR;
 	using Welririx.CDR.Project;
 
@@ -118,8 +119,8 @@ namespace Welririx.CDR.Use
 			string sName = Converter.CastToString(GetControlValue("APNameEditBox")).Trim();
 			string sDescription = Converter.CastToString(GetControlValue("HTMLDescOfWork")).Trim();
 			object oArea = GetControlValue("SquareFtEditBox");
-			object oPlans = GetControlValue("NoOfPlanEditBox");
-			object oPages = GetControlValue("NoOfPgEditBox");
+			string sPlans = FindControl<EditBox>("NoOfPlanEditBox").Text.Trim();
+			string sPages = FindControl<EditBox>("NoOfPgEditBox").Text.Trim();
 			object oDeclared = GetControlValue("DeclaredValEditBox");
 
 			List<IUseApplication> oApplications = LoadApplications(GetStateValue<ArrayList>(m_MULTIKEYS));
@@ -151,10 +152,10 @@ namespace Welririx.CDR.Use
 					oUseApp.Comments = sDescription;
 				if (oArea != null)
 					oUseApp.UseArea = Convert.ToDouble(oArea);
-				if (oPlans != null)
-					oUseApp.NumberOfPlans = Convert.ToInt32(oPlans);
-				if (oPages != null)
-					oUseApp.NumberOfPages = Convert.ToInt32(oPages);
+				if (sPlans.Length > 0)
+					oUseApp.NumberOfPlans = Convert.ToInt32(sPlans);
+				if (sPages.Length > 0)
+					oUseApp.NumberOfPages = Convert.ToInt32(sPages);
 				if (oDeclared != null)
 					oUseApp.DeclaredValuation = Convert.ToDecimal(oDeclared);
 
