@@ -998,7 +998,7 @@ namespace Welririx.UI.Web
                 m_controlValues[control.ID] = value;
                 valueControl.Value = value;
             }
-            else if (valueControl != null && m_controlValues.ContainsKey(control.ID))
+            else if (valueControl != null && m_controlValues.ContainsKey(control.ID) && !ShowsPostedValue(control, valueControl))
                 valueControl.Value = m_controlValues[control.ID];
             else if (control is Grid && valueControl != null)
                 m_controlValues[control.ID] = valueControl.Value;
@@ -1009,6 +1009,12 @@ namespace Welririx.UI.Web
             IValidated validated = control as IValidated;
             if (validated != null)
                 validated.ValidationMessage = ValidationMessageOf(control.ID);
+        }
+
+        /// <summary>Whether an edit box shows, as the browser posted it, the value kept (a blank number box is 0, and stays blank).</summary>
+        private bool ShowsPostedValue(Control control, IValueControl valueControl)
+        {
+            return control is EditBox && control.Page.Request.Form[control.UniqueID] != null && Equals(valueControl.Value, m_controlValues[control.ID]);
         }
 
         private static void ApplyAttribute(Control control, string attribute, object value)
