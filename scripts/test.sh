@@ -15,4 +15,11 @@ if [ -n "$missing" ]; then
   DEBIAN_FRONTEND=noninteractive $sudo apt-get install -y -q $missing
 fi
 dotnet build Welririx.CDR.Use.sln -nologo
-dotnet test Welririx.CDR.Use.sln -nologo --no-build
+# Mono's test host now and then crashes in the runtime itself (seen once in CI, on arm64), before
+# any test fails: the servers it started are stopped and the tests are run once more.
+out=$(mktemp)
+if ! dotnet test Welririx.CDR.Use.sln -nologo --no-build 2>&1 | tee "$out"; then
+  grep -q "Test host process crashed" "$out" || exit 1
+  for run in .run/*/; do WX_PORT=$(basename "$run") bash scripts/stop.sh; done
+  dotnet test Welririx.CDR.Use.sln -nologo --no-build
+fi
