@@ -41,7 +41,10 @@ http {
 }
 CONF
 # Each server compiles its views in its own temporary folder (servers side by side do not share one).
-TMPDIR=$RUN/tmp setsid fastcgi-mono-server4 /applications=/:"$ROOT/web/" /socket=tcp:127.0.0.1:$FCGI_PORT \
+# Mono watches each compiled view with an inotify instance of its own, and a few servers use up the
+# user's limit (128), after which a view fails with an IOException: the views are not watched
+# (restart the server after changing one).
+TMPDIR=$RUN/tmp MONO_MANAGED_WATCHER=disabled setsid fastcgi-mono-server4 /applications=/:"$ROOT/web/" /socket=tcp:127.0.0.1:$FCGI_PORT \
   > "$RUN/fastcgi.log" 2>&1 < /dev/null &
 echo $! > "$RUN/fastcgi.pid"
 nginx -c "$RUN/nginx.conf"
