@@ -363,7 +363,7 @@ namespace Welririx.CDR.Use
 					cond.Comments = GetGridCellData("Comments", grdN, nAction);
 
 				// do action
-				if (nAction == m_nActionUpd)
+				if (nAction == m_nActionUpd && result.IsSuccess)
 				{
 					string strKey = GetGridCellData("ConditionKey", grdN, nAction);
 					cond.ConditionKey = (int) TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(strKey);
