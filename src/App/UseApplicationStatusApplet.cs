@@ -84,8 +84,8 @@ namespace Welririx.CDR.Use
                 string zm = (string)GetStateValue("ZoomMessage");
                 string em = (string)GetStateValue("EndMessage");
                 string moniker = (string)GetStateValue("ZoomMoniker");
-                int theKey = (int)GetStateValue("TheKey");
-                int zoomKey = (int)GetStateValue("ZoomKey");
+                int theKey = (int)(GetStateValue("TheKey") ?? 0);
+                int zoomKey = (int)(GetStateValue("ZoomKey") ?? 0);
 
 
                 TextButton tbBM = (TextButton)FindControl("tbBeginMsg");
