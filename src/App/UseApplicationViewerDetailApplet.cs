@@ -333,9 +333,10 @@ namespace Welririx.CDR.Use
                 }
                 else
                 {
-                    Rule_swpComments();
-                    //call itself if htmlc was not found yet
-                    OnSelectComments();
+                    res += Rule_swpComments();
+                    //call itself once the comments control can be found
+                    if (res.IsSuccess && (FindControl("hcComments") is HTMLComments || GetDecoratedName("hcComments") != null))
+                        res += OnSelectComments();
                 }
             }
 
