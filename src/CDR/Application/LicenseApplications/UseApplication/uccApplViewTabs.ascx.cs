@@ -529,6 +529,7 @@ namespace Welririx.CDR.Use
 
 			if (gs.ID.IndexOf("gridApplicationDetails") != -1)
 			{
+				ArrayList aAllowed = new ArrayList();
 				foreach (int key in gs.DeletedKeys)
 				{
 					IApplicationDetail oDetail = (IApplicationDetail)NewComponent("Welririx.CDR.Use.ApplicationDetail");
@@ -552,7 +553,7 @@ namespace Welririx.CDR.Use
 											"Application Detail", "Delete", "Status",
 											oDetail.UseApplication.UseApplicationStatus.Code }))
 									{
-										sResult += base.DeleteGridRows(gs);
+										aAllowed.Add(key);
 									}
 									else
 										SetValidationMessage(gs.ID, "User does not have access to delete " +
@@ -572,6 +573,11 @@ namespace Welririx.CDR.Use
 								oDetail.ApplicationDetailType.Description + " application details.");
 					}
 				}
+
+				gs.DeletedKeys.Clear();
+				gs.DeletedKeys.AddRange(aAllowed);
+				if (aAllowed.Count > 0)
+					sResult += base.DeleteGridRows(gs);
 
 				gs.Refresh(true);
 			}
@@ -775,7 +781,7 @@ namespace Welririx.CDR.Use
 
 				// call the appropriate method from the Use Application to update or add the new
 				// condition to the database
-				if (nAction == (int)FormAction.Update)
+				if (sResult.IsSuccess && nAction == (int)FormAction.Update)
 				{
 					string sConditionKey = GetGridCellData("ConditionKey", sGridTarget, nAction);
 					oCondition.ConditionKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sConditionKey); ;
