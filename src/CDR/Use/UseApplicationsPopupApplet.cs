@@ -768,6 +768,7 @@ namespace Welririx.CDR.Use
             cParam[0] = true;
             cParam[1] = CDRProductFamily.Use;
             cParam[2] = sGroupName;
+            VContext.Session[SessionPopupSource] = VContext.SourceID;
             retVal = this.CallChildApplet("Welririx.CDR.ApplicationGroupPopupApplet", new EventDelegate(OnGroupClosePopup), cParam);
             return retVal;
         }
@@ -804,7 +805,7 @@ namespace Welririx.CDR.Use
                                 }
                                 else if (cell.Column.Bind.CompareTo("ApplicationGroup.ApplicationGroupName") == 0)
                                 {
-                                    this.SetControlValue(this.VContext.SourceID, cell.Value.ToString());
+                                    this.SetControlValue((string)VContext.Session[SessionPopupSource] ?? this.VContext.SourceID, cell.Value.ToString());
                                 }
                             }
                         }
