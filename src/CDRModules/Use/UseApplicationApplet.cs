@@ -540,7 +540,8 @@ namespace Welririx.CDR.Use
                 UseCDRBilling = CurrentUser.HasPurchasedServerLicense("CDR Billing");
             }
 
-            rResult = OpenWindow(m_PageURL, 820, 776);
+            if (rResult.IsSuccess)
+                rResult = OpenWindow(m_PageURL, 820, 776);
 
             SaveStateValue("CurrentPage", m_PageURL.Substring(m_PageURL.IndexOf("/")));
             return rResult;
