@@ -50,14 +50,19 @@ namespace Welririx.CDR.Use
             if (!ValidatePageControls())
                 return Result.Success;
             Result result = Result.Success;
+            ArrayList remaining = new ArrayList();
             foreach (int key in (ArrayList)GetStateValue("Keys"))
             {
                 Review review = new Review();
                 review.ReviewType.Code = Converter.CastToString(GetControlValue("ddbReviewType"));
                 review.DueDate = GetControlValue("ebDueDate") is DateTime ? (DateTime)GetControlValue("ebDueDate") : DateTime.MinValue;
                 review.Reviewer = Converter.CastToString(GetControlValue("ebReviewer"));
-                result += review.AddReview(key);
+                Result added = review.AddReview(key);
+                if (!added.IsSuccess)
+                    remaining.Add(key);
+                result += added;
             }
+            SaveStateValue("Keys", remaining);
             return result.IsSuccess ? CloseView(true, GetStateValue("Numbers")) : result;
         }
     }
