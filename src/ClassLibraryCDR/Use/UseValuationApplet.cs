@@ -113,7 +113,7 @@ namespace Welririx.CDR.Use
 
                 IUseApplication comUse = (IUseApplication)CompList.GetByID(m_Use);
                 comUse.UseApplicationKey = (int) objUseKey;
-                result = comUse.LoadByKey();
+                result += comUse.LoadByKey();
 
                 if (result.IsSuccess)
                 {
