@@ -368,8 +368,12 @@ namespace Welririx.CDR.Use
 				{
 					pa.ApplicationNumber = (string)GetControlValue("ebAppNo");
 					rVal = pa.LoadByID();
-					if (rVal.IsSuccess)
-						op.ProjectApplication.ProjectApplicationKey = pa.ProjectApplicationKey;
+					if (!rVal.IsSuccess || rVal.IsNoDataFound)
+					{
+						base.OpenMessageBox("Application Number Not Found");
+						return rVal;
+					}
+					op.ProjectApplication.ProjectApplicationKey = pa.ProjectApplicationKey;
 				}
 				if (op != null && parent != null)
 				{
