@@ -281,6 +281,14 @@ namespace Welririx.CDR.Use
                                         result = cdrUse.Parcel.LoadByKey();
                                         cdrUse.Address.Clear();
                                         cdrUse.Property.Clear();
+                                        if (result.IsSuccess)
+                                        {
+                                            result = FillLinkedLocation(ApplicationSiteOption.Parcel, projAppl.Parcel.ParcelKey);
+                                            if (result.IsSuccess)
+                                            {
+                                                result = LoadSitesGrids();
+                                            }
+                                        }
                                     }
                                     else if (projAppl.Property.PropertyKey > 1)
                                     {
@@ -302,7 +310,7 @@ namespace Welririx.CDR.Use
                                 }
                             }
 
-                            if (result.IsSuccess && result.Code == Result.NoDataFound.Code)
+                            else if (result.IsSuccess && result.Code == Result.NoDataFound.Code)
                             {
                                 if (bValidate)
                                 {
