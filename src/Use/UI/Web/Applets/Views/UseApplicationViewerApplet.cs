@@ -199,7 +199,7 @@ namespace Welririx.CDR.Use {
             if (application != null) {
                 appType = application.ApplicationType.ApplicationType;
             }
-            if (appType != null) {
+            if (appType != null && application != null) {
                 if (NextPrevOrInitialLoad == "I") {
                     Grid gApplicants = (Grid)FindControl(GetDecoratedName("gApplicants"));
                     if (gApplicants != null) {
@@ -225,7 +225,7 @@ namespace Welririx.CDR.Use {
             if (application != null) {
                 appType = application.ApplicationType.ApplicationType;
             }
-            if(appType != null) {
+            if(appType != null && application != null) {
                 CDRConstraintsEnum consValAssoc = GetConstraint(application.ProcessState.ProcessStateKey,CDRConstraintControlEnum.AppSAssoc);
                 CDRConstraintsEnum consValLink = GetConstraint(application.ProcessState.ProcessStateKey,CDRConstraintControlEnum.AppSLink);
                 bool existingApp = (application.ProcessState.ProcessStateKey > (int)ProcessStateKeyEnum.Undefined);
@@ -281,7 +281,7 @@ namespace Welririx.CDR.Use {
             if(application != null) {
                 appType = application.ApplicationType.ApplicationType;
             }
-            if(appType != null) {
+            if(appType != null && application != null) {
                 if(NextPrevOrInitialLoad == "I") {
                     Grid gEmployees = (Grid) FindControl(GetDecoratedName("gEmployees"));
                     if(gEmployees != null) {
@@ -317,7 +317,7 @@ namespace Welririx.CDR.Use {
             if(application != null) {
                 appType = application.ApplicationType.ApplicationType;
             }
-            if(appType != null) {
+            if(appType != null && application != null) {
                 
                 Grid grParents = (Grid) FindControl(GetDecoratedName("grParents"));
                 if (grParents != null) {
