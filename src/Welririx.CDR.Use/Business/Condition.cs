@@ -139,7 +139,8 @@ namespace Welririx.CDR.Use
             if (type.PrimaryKey <= 1 && type.Code.Trim().Length > 0)
             {
                 type.ApplicationType = UseApplication.ApplicationType;
-                type.ValidateConditionType();
+                if (result.IsSuccess && type.ValidateConditionType().IsNoDataFound)
+                    result = new Result(1, ResultSeverity.Error, type.Code + " is an invalid value for Condition Type");
             }
             SetRef("ConditionType", type);
             foreach (string field in new[] { "AppliedBy", "AssignedTo", "ApprovedBy" })
