@@ -1054,6 +1054,10 @@ namespace Welririx.CDR.Use
                                         oResult = CallChildApplet("Welririx.CDR.Use.UseChangeApplicantsApplet", null, nSelectedKey, "SEARCHUSEAPPLICATIONS");
                                     }
                                 }
+                                else if (oResult.IsNoDataFound)
+                                {
+                                    oResult = CallChildApplet("Welririx.CDR.Use.UseChangeApplicantsApplet", null, nSelectedKey, "SEARCHUSEAPPLICATIONS");
+                                }
                             }
                             else
                             {
