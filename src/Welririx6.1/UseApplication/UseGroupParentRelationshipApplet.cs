@@ -373,13 +373,20 @@ namespace Welririx.CDR.Use
 						}
 						break;
 					}
+					if (!oResult.IsSuccess)
+					{
+						break;
+					}
 				}
 				if (oResult.IsSuccess)
 				{
 					if (nErrorCode == ValidationErrors.None || nErrorCode == ValidationErrors.AlreadyParent)
 					{
 						oResult = applications.CommitTransaction("UpdateParent");
-						oResult = CloseModalView(true);
+						if (oResult.IsSuccess)
+						{
+							oResult = CloseModalView(true);
+						}
 					}
 					else
 					{
