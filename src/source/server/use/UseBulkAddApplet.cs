@@ -210,7 +210,7 @@ namespace Welririx.CDR.Use
             foreach (int key in alKeys)
             {
                 IAssociatedProperty oAssociatedProperty = (IAssociatedProperty)NewComponent("Welririx.CDR.Use.AssociatedProperty");
-                oAssociatedProperty.AssociatedPropertyKey = oAssociatedPropertyCollection.Count + 1;
+                oAssociatedProperty.AssociatedPropertyKey = NextKey;
 
                 switch (pType)
                 {
@@ -652,7 +652,7 @@ namespace Welririx.CDR.Use
                             }
 
                             //if we have picked a new primary for the app, we need to handle it now
-                            if (bIsDefaultApplicantSelected)
+                            if (bIsDefaultApplicantSelected && m_Result.IsSuccess)
                             {
                                 IApplicant oApplicant = (IApplicant)CompList.GetByID(m_Applicant);
                                 IApplicant oApplicantCopy = (IApplicant)NewComponent("Welririx.CDR.Use.Applicant", CurrentUser);
@@ -1817,8 +1817,6 @@ namespace Welririx.CDR.Use
         {
             Result m_Result = Result.Success;
 
-            bIsDefaultApplicantSelected = true;
-
             if (this.ValidatePageControls())
             {
                 m_Result = CallContactOnClose();
@@ -1828,6 +1826,7 @@ namespace Welririx.CDR.Use
                 {
                     //this is an option that continues the processing and calls the base applet to set the current app's values.
                     CurrentPage = "UseBulkAdd.aspx";
+                    bIsDefaultApplicantSelected = true;
                     m_Result = this.CloseModalView("OnCreateApplicationGroup");
                 }
             }
