@@ -44,8 +44,9 @@ namespace Welririx.Core
 
         public static Result Success { get { return new Result(0, ResultSeverity.Success, ""); } }
 
-        /// <summary>A success that found nothing (a load or search without a matching row).</summary>
-        public static Result NoDataFound { get { return new Result(0, ResultSeverity.Success, "") { IsNoDataFound = true }; } }
+        /// <summary>A success that found nothing (a load or search without a matching row); its code is 100,
+        /// which callers compare (Code != Result.NoDataFound.Code, Code != 100).</summary>
+        public static Result NoDataFound { get { return new Result(100, ResultSeverity.Success, "") { IsNoDataFound = true }; } }
 
         public long Code { get; private set; }
         public ResultSeverity Severity { get; private set; }
