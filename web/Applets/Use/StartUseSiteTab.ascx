@@ -1,5 +1,6 @@
 <%@ Control Language="C#" Inherits="Welririx.CDR.Use.StartUseSiteTab" %>
 <wx:GroupBox ID="gbSites" runat="server" GroupBoxTitle="Primary Site">
+  <p>Project number <wx:EditBox ID="ebProjNumber" runat="server" ChangeMethod="OnProjectNumberValidate" PopupMethod="OnProjectPopup" /></p>
   <p>Site type
     <wx:DropDownBox ID="ddbSiteType" runat="server" AutoPostBack="true" ChangeMethod="OnSelectSiteRule">
       <wx:DropDownItem ID="ddiAddress" Value="address" Text="Address" />
