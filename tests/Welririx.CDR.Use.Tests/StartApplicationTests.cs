@@ -120,6 +120,17 @@ namespace Welririx.CDR.Use.Tests
             Assert.Matches("id=\"(?:[^\"]*_)?" + box + "\"(?:(?!type=\"text\").)*wx-validation\">" + message + "<", page.Html);
         }
 
+        /// <summary>An expired project keeps its own message; a project with only a parcel fills the parcel's linked sites.</summary>
+        [Theory]
+        [InlineData("PRJ-2020-0001", "Project number Expired Project Application Site type")]
+        [InlineData("PRJ-2024-0002", "Linked Sites Type Street Parcel address Associated Sites")]
+        public void AProjectNumberIsCheckedAndBringsTheProjectsSite(string number, string shown)
+        {
+            Browser page = Start().Click("tab_tpgApplSites", "APTypeEditBox", "RES", "ebProjNumber", number);
+
+            Assert.Contains(shown, page.Text);
+        }
+
         [Fact]
         public void UnknownApplicationTypeIsNotSaved()
         {

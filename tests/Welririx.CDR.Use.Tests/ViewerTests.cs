@@ -105,6 +105,17 @@ namespace Welririx.CDR.Use.Tests
         }
 
         [Fact]
+        public void AssociatesAProjectOnlyByTheNumberOfAnExistingOne()
+        {
+            Browser page = m_app.Viewer("COM-000004").Click("tab_tpgRelatedRecords").Click("grUseProjects$add").Click("button1", "ebAppNo", "PRJ-9999");
+            Assert.Contains("Application Number Not Found", page.Text);
+
+            page = page.Click("button2");
+            Assert.Matches("Projects Project $", page.Text);
+            Assert.Contains("Projects Project PRJ-2024-0001", page.Click("grUseProjects$add").Click("button1", "ebAppNo", "PRJ-2024-0001").Text);
+        }
+
+        [Fact]
         public void MovesThroughTheApplicationsFoundAndSaysWhereTheyEnd()
         {
             Browser page = m_app.Viewer("RES-00000");
