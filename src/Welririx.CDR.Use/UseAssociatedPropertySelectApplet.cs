@@ -34,7 +34,7 @@ namespace Welririx.CDR.Use
         public Result OnSelect()
         {
             IAssociatedProperty site = CompList.GetById<IAssociatedProperty>(m_SITE);
-            site.Type = (ApplicationSiteOption)PropertyPath.ConvertTo(GetControlValue("ddbSiteType"), typeof(ApplicationSiteOption));
+            site.Type = GetControlValue<ApplicationSiteOption>("ddbSiteType");
             switch (site.Type)
             {
                 case ApplicationSiteOption.Parcel:

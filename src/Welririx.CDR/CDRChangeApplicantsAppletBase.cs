@@ -242,7 +242,7 @@ namespace Welririx.CDR
             ICommonApplicant known = null;
             foreach (ICommonApplicant link in application.ContactLinks)
                 if (known == null && (ReferenceEquals(link, applicant)
-                    || (Converter.CastToInt(link.PrimaryKey) > 1 && Converter.CastToInt(link.PrimaryKey) == Converter.CastToInt(applicant.PrimaryKey))))
+                    || (link.PrimaryKey > 1 && link.PrimaryKey == applicant.PrimaryKey)))
                     known = link;
             if (known == null)
             {
@@ -277,7 +277,7 @@ namespace Welririx.CDR
         {
             if (!HasCDRBillingLicense || !applicant.IsRespAccountHolder)
                 return Result.Success;
-            return new Result((int)WaitingForConfirmation, ResultSeverity.Success, "The billing account changes.");
+            return new Result(WaitingForConfirmation, ResultSeverity.Success, "The billing account changes.");
         }
 
         /// <summary>Removes the applicant (the contact entered) from each application; the ones that
@@ -298,7 +298,7 @@ namespace Welririx.CDR
                             link = other;
                 Result removed = link == null ? new Result(1, ResultSeverity.Error, "Not an applicant.") : CheckApplicantsMayChange(application);
                 if (removed.IsSuccess)
-                    removed += application.ContactLinks.RemoveByKey(Converter.CastToInt(link.PrimaryKey));
+                    removed += application.ContactLinks.RemoveByKey(link.PrimaryKey);
                 if (removed.IsSuccess)
                     removed += ((Component)application).Update();
                 if (!removed.IsSuccess)

@@ -168,7 +168,7 @@ namespace Welririx.UI.Web.Controls
             if (m_action == "change" && state.SelectedKey == null)
                 return;
             string method = m_action == "add" ? AddMethod : m_action == "change" ? ChangeMethod : DeleteMethod;
-            AppletHost.Raise(this, method, m_action == "delete" ? (object)state : state.SelectedKey);
+            AppletHost.Raise(this, method, m_action == "delete" ? state : state.SelectedKey);
         }
 
         protected override void Render(HtmlTextWriter writer)

@@ -155,7 +155,7 @@ namespace Welririx.Search
         {
             foreach (Control control in ViewControls().Where(c => c is IValueControl && c.ID != null))
                 if (!OnClearingControlValue(control.ID, ((IValueControl)control).Value))
-                    SetControlValue(control.ID, control is Grid ? (object)new GridState() : control is Welririx.UI.Web.Controls.CheckBox ? (object)false : null);
+                    SetControlValue(control.ID, control is Grid ? new GridState() : control is Welririx.UI.Web.Controls.CheckBox ? (object)false : null);
             foreach (VisualApplet child in Children.Where(c => c.ContainerId != null))
                 foreach (EditBox field in child.ViewControls().OfType<EditBox>())
                     child.SetControlValue(field.ID, null);
