@@ -103,9 +103,9 @@ namespace Welririx.CDR
         {
             switch (code)
             {
-                case 2290983L:
+                case CDRUtils.ReplacesPrimaryApplicant:
                     return "Change Primary Applicant";
-                case 2290982L:
+                case CDRUtils.ReplacesRespAccountHolder:
                     return "Change Responsible Account Holder";
                 default:
                     return "Change Applicant";

@@ -37,9 +37,9 @@ namespace Welririx.CDR
         }
 
         /// <summary>Success code: the applicant will replace the application's primary applicant.</summary>
-        private const int ReplacesPrimaryApplicant = 2290983;
+        internal const int ReplacesPrimaryApplicant = 2290983;
         /// <summary>Success code: the applicant will replace the application's account-responsible applicant.</summary>
-        private const int ReplacesRespAccountHolder = 2290982;
+        internal const int ReplacesRespAccountHolder = 2290982;
         /// <summary>Success code: the action will change an applicant of the application.</summary>
         private const int ChangesApplicant = 2290981;
 

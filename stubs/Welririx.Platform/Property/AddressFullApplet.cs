@@ -18,7 +18,7 @@ namespace Welririx.Property
         /// <summary>The key of the address entered (1 when none).</summary>
         public int PrimaryKey
         {
-            get { return GetStateValue<int?>("PrimaryKey") ?? 1; }
+            get { return GetStateValue<int?>("PrimaryKey") ?? Core.Config.Common.NewKey; }
             set { SaveStateValue("PrimaryKey", value); }
         }
 
@@ -52,7 +52,7 @@ namespace Welririx.Property
         /// <summary>Empties the form: no address entered.</summary>
         public Result ClearAddress()
         {
-            PrimaryKey = 1;
+            PrimaryKey = Core.Config.Common.NewKey;
             SetControlValue("ebHouseNumber", "");
             SetControlValue("ebStreetName", "");
             SetControlValue("ebCity", "");
@@ -67,8 +67,8 @@ namespace Welririx.Property
             string city = Converter.CastToString(GetControlValue("ebCity")).Trim();
             if (street.Length == 0)
             {
-                PrimaryKey = 1;
-                SetBoundKey(1);
+                PrimaryKey = Core.Config.Common.NewKey;
+                SetBoundKey(Core.Config.Common.NewKey);
                 if (!Required)
                     return Result.Success;
                 SetValidationMessage("ebStreetName", "Required Field");

@@ -19,7 +19,7 @@ namespace Welririx.Resources
         /// <summary>The key of the contact entered (1 when none).</summary>
         public int PrimaryKey
         {
-            get { return GetStateValue<int?>("PrimaryKey") ?? 1; }
+            get { return GetStateValue<int?>("PrimaryKey") ?? Core.Config.Common.NewKey; }
             set { SaveStateValue("PrimaryKey", value); }
         }
 
@@ -66,7 +66,7 @@ namespace Welririx.Resources
             Contact contact = new Contact { ContactKey = key };
             if (key <= 1 || contact.LoadByKey().IsNoDataFound)
                 contact = new Contact();
-            PrimaryKey = contact.ContactKey > 1 ? contact.ContactKey : 1;
+            PrimaryKey = contact.ContactKey > 1 ? contact.ContactKey : Core.Config.Common.NewKey;
             SetControlValue("ebFirstName", contact.Identity.FirstName);
             SetControlValue("ebLastName", contact.Identity.LastName);
             SetControlValue("ebOrganization", contact.Identity.OrganizationName);
@@ -82,8 +82,8 @@ namespace Welririx.Resources
             string first = Text("ebFirstName"), last = Text("ebLastName"), organization = Text("ebOrganization");
             if (last.Length == 0 && organization.Length == 0)
             {
-                PrimaryKey = 1;
-                SetBoundKey(1);
+                PrimaryKey = Core.Config.Common.NewKey;
+                SetBoundKey(Core.Config.Common.NewKey);
                 if (!Required)
                     return Result.Success;
                 SetValidationMessage("ebLastName", "Required Field");
