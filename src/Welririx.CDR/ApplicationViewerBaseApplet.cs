@@ -208,9 +208,8 @@ namespace Welririx.CDR
 
         protected string GetResponsibleAccountHolderName()
         {
-            IApplication application = GetCDRApplicationObject();
             ICommonApplicant holder = null;
-            ICommonApplication common = application as ICommonApplication;
+            ICommonApplication common = GetCDRApplicationObject() as ICommonApplication;
             if (common == null || !common.GetPrimaryApplicant(ref holder).IsSuccess || holder == null)
                 return "";
             return DataStore.Text(PropertyPath.Eval(holder, "Contact.Identity.LastName"));

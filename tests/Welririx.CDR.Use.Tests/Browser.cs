@@ -59,7 +59,7 @@ namespace Welririx.CDR.Use.Tests
         /// <summary>The value of the field whose name ends with the id.</summary>
         public string Field(string id)
         {
-            return Fields().Single(f => Names(f.Key, id)).Value;
+            return Fields().Single(f => IsFieldOf(f.Key, id)).Value;
         }
 
         /// <summary>Checks these rows (from 0) of the grid of the id for the next post.</summary>
@@ -75,12 +75,12 @@ namespace Welririx.CDR.Use.Tests
         {
             Dictionary<string, string> fields = Fields();
             for (int i = 0; i < values.Length; i += 2)
-                fields[Names().Single(n => Names(n, values[i]))] = values[i + 1];
-            fields[Names().Single(n => Names(n, button))] = "x";
+                fields[Names().Single(n => IsFieldOf(n, values[i]))] = values[i + 1];
+            fields[Names().Single(n => IsFieldOf(n, button))] = "x";
             var posted = fields.Where(f => f.Value != "" || !IsCheckBox(f.Key)).ToList();
             foreach (KeyValuePair<string, int[]> grid in m_checkedRows)
             {
-                string name = Names().First(n => Names(n, grid.Key));
+                string name = Names().First(n => IsFieldOf(n, grid.Key));
                 posted.RemoveAll(f => f.Key == name);
                 posted.AddRange(grid.Value.Select(r => new KeyValuePair<string, string>(name, r.ToString())));
             }
@@ -90,7 +90,7 @@ namespace Welririx.CDR.Use.Tests
         }
 
         /// <summary>Whether a form field's name is that of the control of the id.</summary>
-        private static bool Names(string name, string id)
+        private static bool IsFieldOf(string name, string id)
         {
             return name == id || name.EndsWith("$" + id);
         }
