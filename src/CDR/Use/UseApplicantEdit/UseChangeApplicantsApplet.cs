@@ -617,7 +617,8 @@ namespace Welririx.CDR.Use
                                     if (result.Code != 2290971)
                                     {
                                         result = AddOrUpdateApplicantInfo();
-                                        result = CloseModalView("OnApplicantGridReload");
+                                        if (result.IsSuccess)
+                                            result = CloseModalView("OnApplicantGridReload");
                                     }
                                 }
                             }
