@@ -234,7 +234,7 @@ namespace Welririx.CDR.Use
 					catch(System.Exception err)
 					{
 						OpenErrorBox(err);
-						result += Conditions.RollBackTransaction("MultiApproval");
+						result = new Result(-1, ResultSeverity.Error, err) + Conditions.RollBackTransaction("MultiApproval");
 					}
 				}
 			
